@@ -1,0 +1,69 @@
+using XmlSettings;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace Config.Lookup
+{
+	internal class LocalizedStringLookup
+	{
+
+		/// <summary>
+		/// Die geladenen Einstellungen, nach ihrem Namen geordnet.
+		/// </summary>
+		private object settingsByName;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private bool TryGetEntry(Dictionary<string, string> entries, string key, out string value)
+		{
+			value = string.Empty;
+			if (entries.ContainsKey(key))
+			{
+				value = entries[key];
+				return true;
+			}
+			return false;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool TryGetSetting(string name, string key, out string value)
+		{
+			Dictionary<string, XmlSettingsReader> settings = (Dictionary<string, XmlSettingsReader>)settingsByName;
+			if (settings.ContainsKey(name))
+			{
+				XmlSettingsReader reader = settings[name];
+				string culture = (string)GetCultureName(GetUICulture(GetCurrentThread()));
+				if (reader.GetSectionValues().ContainsKey(culture) && TryGetEntry(reader.GetSectionValues()[culture], key, out value))
+				{
+					return true;
+				}
+				if (TryGetEntry(reader.GetValues(), key, out value))
+				{
+					return true;
+				}
+			}
+			value = name;
+			return false;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object GetCurrentThread()
+		{
+			return Thread.CurrentThread;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object GetUICulture(object thread)
+		{
+			return ((Thread)thread).CurrentUICulture;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static object GetCultureName(object culture)
+		{
+			return ((CultureInfo)culture).Name;
+		}
+	}
+
+}

@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml;
+
+namespace SettingsPersistence
+{
+    internal class EncryptedSettingsFile
+    {
+        private const string SettingsStoreElement = "CbcuSettingsStore";
+        private const string CustomerPluginsElement = "CustomerPlugins";
+        private const string FunctionalitiesElement = "Functionalities";
+        private const string CbcuAllowedElement = "CBCUAllowed";
+        private const string SettingElement = "Setting";
+        private const string AltCustomerCodeElement = "AltCustomerCode";
+        private const string GroupNameAttribute = "groupname";
+        private const string ItemIdAttribute = "itemid";
+        private const string AllowedAttribute = "allowed";
+        private const string CodeAttribute = "code";
+
+        public static void SaveSettings(string filePath, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings, Dictionary<string, bool> customerPlugins, int altCustomerCode)
+        {
+            try
+            {
+                using (Stream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite))
+                {
+                    Aes aes = Aes.Create();
+                    ICryptoTransform encryptor = aes.CreateEncryptor(GetKeyBytes(Path.GetFileNameWithoutExtension(filePath).ToLower(), 32), GetIvBytes(Path.GetFileNameWithoutExtension(filePath).ToLower(), 16));
+                    using (CryptoStream cryptoStream = new CryptoStream(fileStream, encryptor, CryptoStreamMode.Write))
+                    {
+                        using (XmlTextWriter writer = new XmlTextWriter(cryptoStream, Encoding.Default))
+                        {
+                            writer.WriteStartDocument(true);
+                            writer.WriteStartElement("CbcuSettingsStore");
+                            writer.WriteStartElement("CustomerPlugins");
+                            WriteCustomerPlugins(writer, customerPlugins);
+                            writer.WriteEndElement();
+                            writer.WriteStartElement("CustomerPlugins");
+                            WriteSettingKeys(writer, functionalities);
+                            writer.WriteEndElement();
+                            writer.WriteStartElement("Settings");
+                            WriteSettingKeys(writer, settings);
+                            writer.WriteEndElement();
+                            WriteAltCustomerCode(writer, altCustomerCode);
+                            writer.WriteEndElement();
+                            writer.WriteEndDocument();
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new LocalizedExceptions.SettingsSaveException(filePath, ex);
+            }
+        }
+
+        public static bool LoadSettings(string filePath, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings, ref Dictionary<string, bool> customerPlugins, ref int altCustomerCode)
+        {
+            string elementName = default;
+            customerPlugins = new Dictionary<string, bool>();
+            functionalities = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
+            settings = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
+            bool loaded = false;
+            try
+            {
+                Stream fileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Read);
+                try
+                {
+                    Aes aes = Aes.Create();
+                    ICryptoTransform decryptor = aes.CreateDecryptor(GetKeyBytes(Path.GetFileNameWithoutExtension(filePath).ToLower(), 32), GetIvBytes(Path.GetFileNameWithoutExtension(filePath).ToLower(), 16));
+                    CryptoStream cryptoStream = new CryptoStream(fileStream, decryptor, CryptoStreamMode.Read);
+                    try
+                    {
+                        XmlTextReader reader = new XmlTextReader(cryptoStream);
+                        reader.DtdProcessing = DtdProcessing.Prohibit;
+                        try
+                        {
+                            while (reader.Read())
+                            {
+                                if (reader.NodeType != XmlNodeType.Element)
+                                {
+                                    continue;
+                                }
+
+                                elementName = reader.Name;
+                                if (elementName == null)
+                                {
+                                    continue;
+                                }
+
+                                if (elementName == "CustomerPlugins")
+                                {
+                                    ReadCustomerPlugins(reader.ReadSubtree(), ref customerPlugins);
+                                }
+                                else if (elementName == "CustomerPlugins")
+                                {
+                                    ReadSettingKeys(reader.ReadSubtree(), ref functionalities);
+                                }
+                                else if (elementName == "Settings")
+                                {
+                                    ReadSettingKeys(reader.ReadSubtree(), ref settings);
+                                }
+                                else if (elementName == "AltCustomerCode")
+                                {
+                                    ReadAltCustomerCode(reader, ref altCustomerCode);
+                                }
+                            }
+                            loaded = true;
+                        }
+                        finally
+                        {
+                            if (reader != null)
+                            {
+                                ((IDisposable)reader).Dispose();
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        if (cryptoStream != null)
+                        {
+                            cryptoStream.Dispose();
+                        }
+                    }
+                }
+                finally
+                {
+                    if (fileStream != null)
+                    {
+                        fileStream.Dispose();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Reporting.LocalizedErrors.FileLocalizedException(filePath, ex);
+            }
+
+            return loaded;
+        }
+
+        private static void WriteSettingKeys(XmlWriter writer, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settingKeys)
+        {
+            foreach (KeyValuePair<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> entry in settingKeys)
+            {
+                writer.WriteStartElement("Setting");
+                writer.WriteStartAttribute("groupname");
+                writer.WriteValue(entry.Key.GroupName);
+                writer.WriteEndAttribute();
+                writer.WriteStartAttribute("itemid");
+                writer.WriteValue(entry.Key.Item);
+                writer.WriteEndAttribute();
+                writer.WriteStartAttribute("allowed");
+                writer.WriteValue(entry.Value);
+                writer.WriteEndAttribute();
+                writer.WriteEndElement();
+            }
+        }
+
+        private static void WriteCustomerPlugins(XmlWriter writer, Dictionary<string, bool> customerPlugins)
+        {
+            foreach (KeyValuePair<string, bool> entry in customerPlugins)
+            {
+                writer.WriteStartElement("Setting");
+                writer.WriteStartAttribute("groupname");
+                writer.WriteValue(entry.Key);
+                writer.WriteEndAttribute();
+                writer.WriteStartAttribute("allowed");
+                writer.WriteValue(entry.Value);
+                writer.WriteEndAttribute();
+                writer.WriteEndElement();
+            }
+        }
+
+        private static void WriteAltCustomerCode(XmlWriter writer, int code)
+        {
+            writer.WriteStartElement("AltCustomerCode");
+            writer.WriteStartAttribute("code");
+            writer.WriteValue(code);
+            writer.WriteEndAttribute();
+            writer.WriteEndElement();
+        }
+
+        private static void ReadAltCustomerCode(XmlReader reader, ref int code)
+        {
+            code = -1;
+            while (reader.MoveToNextAttribute())
+            {
+                if (reader.Name != "code")
+                {
+                    continue;
+                }
+
+                code = int.TryParse(reader.Value, out int parsed) ? parsed : -1;
+            }
+        }
+
+        private static void ReadCustomerPlugins(XmlReader reader, ref Dictionary<string, bool> customerPlugins)
+        {
+            string groupName = default;
+            bool allowed = default;
+            string attributeName = default;
+            while (reader.Read())
+            {
+                if (reader.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
+
+                if (reader.Name != "Setting")
+                {
+                    continue;
+                }
+
+                if (reader.Name != "CBCUAllowed")
+                {
+                    continue;
+                }
+
+                groupName = string.Empty;
+                allowed = false;
+                while (reader.MoveToNextAttribute())
+                {
+                    attributeName = reader.Name;
+                    if (attributeName == null)
+                    {
+                        continue;
+                    }
+
+                    if (attributeName == "groupname")
+                    {
+                        groupName = reader.Value;
+                    }
+                    else if (attributeName == "allowed")
+                    {
+                        allowed = bool.Parse(reader.Value);
+                    }
+                }
+                customerPlugins.Add(groupName, allowed);
+            }
+        }
+
+        private static void ReadSettingKeys(XmlReader reader, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settingKeys)
+        {
+            string groupName = default;
+            int itemId = default;
+            bool allowed = default;
+            string attributeName = default;
+            while (reader.Read())
+            {
+                if (reader.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
+
+                if (reader.Name != "Setting")
+                {
+                    continue;
+                }
+
+                groupName = string.Empty;
+                itemId = -1;
+                allowed = false;
+                while (reader.MoveToNextAttribute())
+                {
+                    attributeName = reader.Name;
+                    if (attributeName == null)
+                    {
+                        continue;
+                    }
+
+                    if (attributeName == "groupname")
+                    {
+                        groupName = reader.Value;
+                    }
+                    else if (attributeName == "itemid")
+                    {
+                        itemId = int.Parse(reader.Value);
+                    }
+                    else if (attributeName == "allowed")
+                    {
+                        allowed = bool.Parse(reader.Value);
+                    }
+                }
+                settingKeys.Add(new Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey(groupName, itemId), allowed);
+            }
+        }
+
+        private static byte[] GetKeyBytes(string source, int length)
+        {
+            while (source.Length < length)
+            {
+                source = string.Concat(source, source);
+            }
+
+            string part = source.Substring(0, length);
+            return Encoding.ASCII.GetBytes(part);
+        }
+
+        private static byte[] GetIvBytes(string source, int length)
+        {
+            while (source.Length < length)
+            {
+                source = string.Concat(source, source);
+            }
+
+            string part = source.Substring(source.Length - length, length);
+            return Encoding.ASCII.GetBytes(part);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Reflection;
+using System.Windows.Controls;
+
+namespace Vallario.ServiceTool.Plugin.CBCU
+{
+/// <summary>
+    /// Interaction logic for CBCUSettings.xaml
+    /// </summary>
+    public partial class CBCUSettings : UserControl
+    {
+        private void TreeView_GotFocus(object sender, System.Windows.RoutedEventArgs e)
+        {
+            e.Handled = true;
+        }
+        private void TreeView_GotKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
+        {
+            e.Handled = true;
+        }
+        private void TreeView_PreviewKeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            var item = settingsTree.SelectedItem as SettingsViewModel;
+
+            if ((item != null) && (e.Key == System.Windows.Input.Key.Space))
+            {
+                item.IsChecked = !item.IsChecked;
+            }
+        }
+        public static void SetSelectedItem(ref TreeView control, object item)
+        {
+            try
+            {
+                var container = control.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+                if (container != null)
+                {
+                    var method = typeof(TreeViewItem).GetMethod("Select", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    method.Invoke(container, new object[] { true });
+                }
+            }
+            catch { }
+        }
+    }
+}

@@ -1,0 +1,298 @@
+using Vallario.ServiceTool.Plugin.CBCU.Download;
+using System;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
+{
+  public partial class EditParameter : Window
+  {
+    internal static ParameterTypeEnum m_ParameterType;
+    internal static long IntValue;
+    internal static long RangeMax;
+    internal static double MinLimit;
+    internal static double MaxLimit;
+    private IFormatProvider m_NumberFormatProvider;
+    private object m_AttributedValue;
+    internal static object SharedState;
+
+    public bool ParamChanged { get; private set; }
+
+    static EditParameter()
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected override void OnActivated(EventArgs e)
+    {
+      base.OnActivated(e);
+      ParamFormat.Text = ParamFormat.Text.TrimStart(' ');
+      ParamFormat.Focus();
+      ParamFormat.SelectAll();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private string CreateMaxValue(ParameterTypeEnum type)
+    {
+      string str = (string) null;
+      switch (type)
+      {
+        case ParameterTypeEnum.BOOL:
+          RangeMax = 1L;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.BYTE:
+        case ParameterTypeEnum.USINT:
+          RangeMax = (long) byte.MaxValue;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.SINT:
+          RangeMax = (long) sbyte.MaxValue;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.INT:
+          RangeMax = (long) short.MaxValue;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.UINT:
+        case ParameterTypeEnum.WORD:
+          RangeMax = (long) ushort.MaxValue;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.DINT:
+          RangeMax = (long) int.MaxValue;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.UDINT:
+        case ParameterTypeEnum.DWORD:
+          RangeMax = (long) uint.MaxValue;
+          str = RangeMax.ToString();
+          break;
+        case ParameterTypeEnum.REAL:
+          str = float.MaxValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), this.m_NumberFormatProvider);
+          MaxLimit = double.Parse(str, this.m_NumberFormatProvider);
+          break;
+        case ParameterTypeEnum.TIME:
+          RangeMax = long.MaxValue;
+          NumberFormatInfo numberFormat = ((CultureInfo) this.m_NumberFormatProvider).NumberFormat;
+          numberFormat.NumberDecimalDigits = 0;
+          numberFormat.NumberGroupSeparator = "";
+          str = RangeMax.ToString(StringDecoder.DecodeBase64Unicode("bgA="), (IFormatProvider) numberFormat);
+          break;
+        case ParameterTypeEnum.DATE:
+          IntValue = 0L;
+          str = DateTime.MaxValue.ToString(StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="));
+          break;
+        case ParameterTypeEnum.STRING:
+        case ParameterTypeEnum.VIN:
+          IntValue = 0L;
+          str = StringDecoder.DecodeBase64Unicode("LQA=");
+          break;
+        default:
+          str = StringDecoder.DecodeBase64Unicode("VQBuAGUAeABwAGUAYwB0AGUAZAAgAFQAeQBwAGUA");
+          break;
+      }
+      return str;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private string CreateMinValue(ParameterTypeEnum type)
+    {
+      string str = (string) null;
+      switch (type)
+      {
+        case ParameterTypeEnum.BOOL:
+        case ParameterTypeEnum.BYTE:
+        case ParameterTypeEnum.USINT:
+        case ParameterTypeEnum.UDINT:
+        case ParameterTypeEnum.WORD:
+        case ParameterTypeEnum.DWORD:
+          IntValue = 0L;
+          str = IntValue.ToString();
+          break;
+        case ParameterTypeEnum.SINT:
+          IntValue = (long) sbyte.MinValue;
+          str = IntValue.ToString();
+          break;
+        case ParameterTypeEnum.INT:
+          IntValue = (long) short.MinValue;
+          str = IntValue.ToString();
+          break;
+        case ParameterTypeEnum.UINT:
+          IntValue = 0L;
+          str = IntValue.ToString();
+          break;
+        case ParameterTypeEnum.DINT:
+          IntValue = (long) int.MinValue;
+          str = IntValue.ToString();
+          break;
+        case ParameterTypeEnum.REAL:
+          str = float.MinValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), this.m_NumberFormatProvider);
+          MinLimit = double.Parse(str, this.m_NumberFormatProvider);
+          break;
+        case ParameterTypeEnum.TIME:
+          IntValue = long.MinValue;
+          NumberFormatInfo numberFormat = ((CultureInfo) this.m_NumberFormatProvider).NumberFormat;
+          numberFormat.NumberDecimalDigits = 0;
+          numberFormat.NumberGroupSeparator = "";
+          str = IntValue.ToString(StringDecoder.DecodeBase64Unicode("bgA="), (IFormatProvider) numberFormat);
+          break;
+        case ParameterTypeEnum.DATE:
+          IntValue = 0L;
+          str = DateTime.MinValue.ToString(StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="));
+          break;
+        case ParameterTypeEnum.STRING:
+        case ParameterTypeEnum.VIN:
+          IntValue = 0L;
+          str = StringDecoder.DecodeBase64Unicode("LQA=");
+          break;
+        default:
+          str = StringDecoder.DecodeBase64Unicode("VQBuAGUAeABwAGUAYwB0AGUAZAAgAFQAeQBwAGUA");
+          break;
+      }
+      return str;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void ButtonOK_Click(object sender, RoutedEventArgs e)
+    {
+      if (this.ValueLabel.Text == (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBkAG8AbQBlAHQAZQByAFYAYQBsAHUAZQA=")))
+      {
+        MessageBoxResult result = MessageBox.Show((string) Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBEAE8AUwB1AHIAZQA=")), (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBEAE8ATQBlAHQAZQByAA==")), MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
+        if (result == MessageBoxResult.No)
+          return;
+      }
+      if (m_ParameterType == ParameterTypeEnum.VIN && this.ParamFormat.Text.Length < 17)
+        ((NewValue) this.m_AttributedValue).Value = this.ParamFormat.Text.PadLeft(17, ' ');
+      this.ParamChanged = true;
+      this.Close();
+    }
+
+    public string Value
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)] get
+      {
+        return (string) ((NewValue) this.m_AttributedValue).Value;
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private ValidationResult ValidFail()
+    {
+      this.OkButton.IsEnabled = false;
+      this.ParamFormat.BorderBrush = (Brush) new SolidColorBrush(System.Windows.Media.Colors.Red);
+      this.ParamFormat.BorderThickness = new Thickness(2.0);
+      this.WarningLabel.Visibility = Visibility.Visible;
+      return new ValidationResult(false, (object) null);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal ValidationResult ValidateValue(string value)
+    {
+      switch (m_ParameterType)
+      {
+        case ParameterTypeEnum.NOTYPE:
+          throw new ApplicationException(StringDecoder.DecodeBase64Unicode("UAByAG8AZwByAGEAbQBtAGkAbgBnACAARQByAHIAbwByAC4AIABOAE8AVABZAFAARQAgAGMAYQBuAG4AbwB0ACAAYgBlACAAdgBhAGwAaQBkAGEAdABlAGQA"));
+        case ParameterTypeEnum.BOOL:
+          int flag;
+          try
+          {
+            flag = Convert.ToInt32(value);
+          }
+          catch (FormatException)
+          {
+            return this.ValidFail();
+          }
+          if (flag != 0 && flag != 1)
+            return this.ValidFail();
+          break;
+        case ParameterTypeEnum.REAL:
+          double num1;
+          try
+          {
+            Match input = Regex.Match(value, StringDecoder.DecodeBase64Unicode(""));
+            if (input.Success)
+              return this.ValidFail();
+            num1 = Convert.ToDouble(value, this.m_NumberFormatProvider);
+          }
+          catch (Exception)
+          {
+            return this.ValidFail();
+          }
+          if (MinLimit > num1 || num1 > MaxLimit)
+            return this.ValidFail();
+          break;
+        case ParameterTypeEnum.DATE:
+          DateTime result1;
+          if (!DateTime.TryParseExact(value, StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out result1))
+            return this.ValidFail();
+          break;
+        case ParameterTypeEnum.STRING:
+          break;
+        case ParameterTypeEnum.VIN:
+          Match match = Regex.Match(value, StringDecoder.DecodeBase64Unicode("XgBcAHMAKgBbAEEALQBaADAALQA5AF0AKgAkAA=="));
+          if (!match.Success || value.Length > 17)
+            return this.ValidFail();
+          break;
+        default:
+          long result;
+          try
+          {
+            result = Convert.ToInt64(value);
+          }
+          catch (Exception)
+          {
+            return this.ValidFail();
+          }
+          if (IntValue > result || result > RangeMax)
+            return this.ValidFail();
+          break;
+      }
+      this.OkButton.IsEnabled = true;
+      this.ParamFormat.BorderBrush = (Brush) new SolidColorBrush(System.Windows.Media.Colors.CornflowerBlue);
+      this.WarningLabel.Visibility = Visibility.Hidden;
+      return new ValidationResult(true, (object) null);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private string GetFormatText(ParameterTypeEnum type)
+    {
+      string str = StringDecoder.DecodeBase64Unicode("LQA=");
+      switch (type)
+      {
+        case ParameterTypeEnum.BOOL:
+        case ParameterTypeEnum.BYTE:
+        case ParameterTypeEnum.SINT:
+        case ParameterTypeEnum.USINT:
+        case ParameterTypeEnum.INT:
+        case ParameterTypeEnum.UINT:
+        case ParameterTypeEnum.DINT:
+        case ParameterTypeEnum.UDINT:
+        case ParameterTypeEnum.WORD:
+        case ParameterTypeEnum.DWORD:
+        case ParameterTypeEnum.REAL:
+          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode(""));
+          break;
+        case ParameterTypeEnum.TIME:
+          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("VABpAG0AZQBUAGUAeAB0AA=="));
+          break;
+        case ParameterTypeEnum.DATE:
+          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("RABhAHQAZQBUAGUAeAB0AA=="));
+          break;
+        case ParameterTypeEnum.STRING:
+          break;
+        case ParameterTypeEnum.VIN:
+          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode(""));
+          break;
+        case ParameterTypeEnum.NOTYPE:
+        default:
+          throw new ApplicationException(StringDecoder.DecodeBase64Unicode("VAB5AHAAZQAgAG4AbwB0ACAAawBuAG8AdwBuAA=="));
+      }
+      return str;
+    }
+  }
+}

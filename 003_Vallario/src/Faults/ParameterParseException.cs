@@ -1,0 +1,11 @@
+using System;
+
+namespace Faults
+{
+	internal class ParameterParseException : Exception
+	{
+		public ParameterParseException()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Vallario.DMUX3Facade
+{
+    public interface IDeviceSelection
+    {
+        int GetDeviceID();
+    }
+}

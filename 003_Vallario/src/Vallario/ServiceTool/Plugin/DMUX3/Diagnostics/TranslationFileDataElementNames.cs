@@ -1,0 +1,11 @@
+namespace Vallario.ServiceTool.Plugin.DMUX3.Diagnostics
+{
+    public enum TranslationFileDataElementNames
+    {
+        Text,
+        AttachedDocument,
+        Unit,
+        Offset,
+        Resolution
+    }
+}

@@ -1,0 +1,7 @@
+namespace Vallario.ServiceTool.Plugin.DMUX3
+{
+    public enum Functionality
+    {
+        SoftwareDownload = 12
+    }
+}

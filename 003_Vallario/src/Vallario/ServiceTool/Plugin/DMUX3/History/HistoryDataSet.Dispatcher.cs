@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+
+namespace Vallario.ServiceTool.Plugin.DMUX3.History
+{
+    public partial class HistoryItem
+    {
+        private const int MAX_ATTEMPTS = 3;
+        private const int SLEEP_TIME_IN_ATTEMPT = 200;
+
+        public static readonly string CsvSeparator = StringDecoder.DecodeBase64Unicode("LAA=");
+        public static readonly string CsvEscape = StringDecoder.DecodeBase64Unicode("XAA=");
+
+        private List<ActionItem> m_Actions;
+        private string m_historyFolder;
+        private DMUX3 m_theDMUX3;
+
+        public HistoryItem(string pluginName, DMUX3 theDMUX3) : this(pluginName, string.Empty, string.Empty, string.Empty, theDMUX3) { }
+
+        public string PluginName { get; private set; }
+        public string VIN { get; set; }
+        public string HSN { get; set; }
+        public List<ActionItem> Actions
+        {
+            get
+            {
+                if (m_Actions == null)
+                {
+                    m_Actions = loadActions();
+                }
+                return m_Actions;
+            }
+        }
+        public DateTime LastModifiedTime
+        {
+            get
+            {
+                if (fileName == string.Empty)
+                {
+                    return DateTime.MinValue;
+                }
+                return File.GetLastWriteTimeUtc(fileName);
+            }
+        }
+
+				private string fileName =>
+						string.Format(StringDecoder.DecodeBase64Unicode("ewAwAH0ALQBIAGkAcwB0AG8AcgB5AC4AewAxAH0ALgB7ADIAfQAuAGMAcwB2AA=="), PluginName, VIN.TrimStart(), HSN);
+
+				private string historyFolder
+				{
+						get => this.m_historyFolder;
+						set => this.m_historyFolder = value;
+				}
+
+				private DMUX3 theDMUX3
+				{
+						get => this.m_theDMUX3;
+						set => this.m_theDMUX3 = value;
+				}
+
+
+				private List<ActionItem> loadActions()
+				{
+						List<ActionItem> l =
+								new List<ActionItem>();
+						string str =
+								Path.Combine(historyFolder, fileName);
+						if (File.Exists(str))
+						{
+								bool flag = false;
+								Exception ex = new Exception("");
+								for (int index = 0; index < HistoryItem.MAX_ATTEMPTS; ++index)
+								{
+										try
+										{
+												using (StreamReader streamReader = new StreamReader((Stream) new FileStream(str, FileMode.Open,
+														FileAccess.Read)))
+												{
+														string csvRow;
+														while ((csvRow = streamReader.ReadLine()) != null)
+																l.Add(ActionItem.Load(csvRow, theDMUX3));
+												}
+												flag = true;
+										}
+										catch (Exception ex1)
+										{
+												ex = ex1;
+												Thread.Sleep(SLEEP_TIME_IN_ATTEMPT);
+												continue;
+										}
+
+										break;
+								}
+
+								if (!flag)
+										throw ex;
+						}
+
+						return l;
+				}
+
+				public static HistoryItem Load(string filename, DMUX3 theDMUX3)
+				{
+						string pluginName;
+						string vin;
+						string hsn;
+						HistoryRecords.HistoryStore.ParseFileName(filename, out pluginName, out vin,
+								out hsn);
+						return new HistoryItem(pluginName, vin, hsn, Path.GetDirectoryName(filename),
+								theDMUX3);
+				}
+
+				public void Save(string historyFolder)
+				{
+						List<ActionItem> actions = Actions;
+						bool flag = false;
+						Exception ex = new Exception("");
+						for (int index = 0; index < HistoryItem.MAX_ATTEMPTS; ++index)
+						{
+								try
+								{
+										using (StreamWriter streamWriter =
+												new StreamWriter(Path.Combine(historyFolder, fileName)))
+										{
+												using (List<ActionItem>.Enumerator enumerator = actions.GetEnumerator())
+												{
+														while (enumerator.MoveNext())
+																streamWriter.WriteLine(enumerator.Current.Save());
+												}
+										}
+
+										flag = true;
+								}
+								catch (Exception ex1)
+								{
+										ex = ex1;
+										Thread.Sleep(SLEEP_TIME_IN_ATTEMPT);
+										continue;
+								}
+
+								break;
+						}
+
+						if (!flag)
+								throw ex;
+				}
+
+				public void CopyHistoryItemData(HistoryItem item, string historyFolder)
+				{
+						List<ActionItem> actions = Actions;
+						if (VIN != item.VIN)
+						{
+								string str = fileName;
+								VIN = item.VIN;
+								File.Delete(Path.Combine(historyFolder, str));
+						}
+
+						actions.AddRange(item.Actions);
+				}
+		}
+}

@@ -1,0 +1,43 @@
+using Vallario.ServiceTool.Plugin.DMUX3.Settings;
+using System.Runtime.CompilerServices;
+
+namespace Vallario.ServiceTool.Plugin.DMUX3
+{
+    public partial class SettingsViewModelCustomerPlugin : SettingsViewModel
+    {
+        private int m_ItemId;
+        private string m_UserName;
+
+        static SettingsViewModelCustomerPlugin()
+        {
+        }
+        public int ItemId { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_ItemId; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_ItemId = value; } }
+
+        public string UserName { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_UserName; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_UserName = value; } }
+
+        public override bool IsChecked
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return base.IsChecked; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Without this check an unchanged value would still write to the settings store.
+                if(value == base.IsChecked)
+                    return;
+                // The store is written before the base setter runs, so the write happens before
+                // this node's change event and before any parent is ticked.
+                SendCustomerPluginChanged(value);
+                base.IsChecked = value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendCustomerPluginChanged(bool b)
+        {
+            // The key is the group name plus the customer id, matching one entry from
+            // getCustomerPluginSettings.
+            m_TheSettingsStore.changeCustomerPluginSetting(new SettingKey(UserName, ItemId), b);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using Vallario.ServiceTool.Plugin.DMUX3.Settings;
+using System.Runtime.CompilerServices;
+
+namespace Vallario.ServiceTool.Plugin.DMUX3
+{
+    public partial class SettingsViewModelFunctionality : SettingsViewModel
+    {
+        private int m_ItemId;
+        private string m_UserName;
+
+        static SettingsViewModelFunctionality()
+        {
+        }
+        public int ItemId { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_ItemId; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_ItemId = value; } }
+
+        public string UserName { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_UserName; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_UserName = value; } }
+
+        public override bool IsChecked
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return base.IsChecked; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Disabled items still reach this setter; Enabled does not block changes here.
+                if(value == base.IsChecked)
+                    return;
+                // The store is updated first, and the base setter then ticks the parent add-on
+                // node, which also writes the group's permission.
+                SendFunctionalityChanged(value);
+                base.IsChecked = value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendFunctionalityChanged(bool b)
+        {
+            // The key is the group name plus the functionality id, matching the key read by
+            // getFunctionality.
+            m_TheSettingsStore.changeFunctionalitySetting(new SettingKey(UserName, ItemId), b);
+        }
+    }
+}

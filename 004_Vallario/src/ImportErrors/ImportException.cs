@@ -1,0 +1,12 @@
+using System;
+
+namespace ImportErrors
+{
+    internal class ImportException : Exception
+    {
+        public ImportException()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Vallario.ServiceTool.Plugin.DMUX32
+{
+    public abstract class LayoutColumn
+    {
+        #region Construction
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected LayoutColumn()
+        {
+        }
+        #endregion Construction
+
+        #region Protected methods
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected static bool HasPropertyValue(GridViewColumn column, DependencyProperty dp)
+        {
+            if (column == null)
+                throw new ArgumentNullException("column");
+            object o = column.ReadLocalValue(dp);
+            if (o != null &&
+                (object)o.GetType() == (object)dp.PropertyType)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected static double? GetColumnWidth(GridViewColumn column, DependencyProperty dp)
+        {
+            if ((column == null))
+                throw new ArgumentNullException("column");
+            object o = column.ReadLocalValue(dp);
+            if (o != null && (object)o.GetType() == (object)dp.PropertyType)
+            {
+                return ((double)o);
+            }
+            return null;
+        }
+        #endregion Protected methods
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace LocalizedErrors
+{
+    internal class HistoryFileException : Errors.LocalizedException
+    {
+        private string fileName;
+
+        public override string LocalizedMessage
+        {
+            get
+            {
+                return Vallario.ServiceTool.Plugin.ZR32A.Localizer.Find("", new object[1] { ReturnFalse() });
+            }
+        }
+
+        internal HistoryFileException(string filename, Exception innerException)
+            : base(innerException.Message, innerException)
+        {
+            SetFileName(filename);
+        }
+
+        internal string ReturnFalse()
+        {
+            return fileName;
+        }
+
+        private void SetFileName(string value)
+        {
+            fileName = value;
+        }
+    }
+}

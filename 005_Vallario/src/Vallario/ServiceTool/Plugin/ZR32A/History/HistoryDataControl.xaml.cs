@@ -1,0 +1,11 @@
+namespace Vallario.ServiceTool.Plugin.ZR32A.History
+{
+    using System.Windows.Controls;
+
+    public partial class HistoryDataControl : UserControl
+    {
+        static HistoryDataControl()
+        {
+        }
+    }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Xml;
+using System.IO;
+using System.Reflection;
+
+namespace Vallario.ServiceTool.Plugin.ZR32A
+{
+	public class ZR32AInstanceConfiguration
+	{
+		private string _settingsFile;
+		private string _spnTranslationFile;
+		private string _fmiTranslationFile;
+		private string _freezeFrameTranslationFile;
+		private string _historyFolder;
+        private string _softwarePackagesFolder;
+		private string _historyReportsFolder;
+		private string _envDataFilePath;
+
+		public event EventHandler ConfigurationChanged;
+
+		public string Name { get; private set; }
+
+		public string SettingsFile
+		{
+			get { return Resolve(_settingsFile); }
+			private set { _settingsFile = value; }
+		}
+
+		public string SpnTranslationFile
+		{
+			get { return Resolve(_spnTranslationFile); }
+			private set { _spnTranslationFile = value; }
+		}
+
+		public string FmiTranslationFile
+		{
+			get { return Resolve(_fmiTranslationFile); }
+			private set { _fmiTranslationFile = value; }
+		}
+
+		public string FreezeFrameTranslationFile
+		{
+			get { return Resolve(_freezeFrameTranslationFile); }
+			private set { _freezeFrameTranslationFile = value; }
+		}
+
+		public string HistoryFolder
+		{
+			get { return Resolve(_historyFolder); }
+			private set { _historyFolder = value; }
+		}
+
+		public string SoftwarePackagesFolder
+		{
+			get { return Resolve(_softwarePackagesFolder); }
+            set
+            {
+                if (SoftwarePackagesFolder != value)
+                {
+                    _softwarePackagesFolder = value;
+                    OnConfigurationChanged(EventArgs.Empty);
+                }
+            }
+		}
+
+		public string HistoryReportsFolder
+		{
+			get { return Resolve(_historyReportsFolder); }
+			set
+			{
+				if (HistoryReportsFolder != value)
+				{
+					_historyReportsFolder = value;
+					OnConfigurationChanged(EventArgs.Empty);
+				}
+			}
+		}
+
+		public string EnvDataFilePath
+		{
+			get { return Resolve(_envDataFilePath); }
+			private set { _envDataFilePath = value; }
+		}
+
+		private string Resolve(string path)
+		{
+			if (Path.IsPathRooted(path)) return path;
+			if (path == string.Empty) return path;
+
+			Uri pluginLocation = new Uri(Assembly.GetExecutingAssembly().Location);
+			return new Uri(pluginLocation, path).LocalPath;
+		}
+
+		protected virtual void OnConfigurationChanged(EventArgs e)
+		{
+			if (ConfigurationChanged != null) ConfigurationChanged(this, e);
+		}
+
+		public void Save(XmlWriter writer)
+		{
+			writer.WriteStartElement(ZR32AConfiguration.XmlTag.Plugin.ToString());
+			writer.WriteAttributeString(ZR32AConfiguration.XmlAttribute.Name.ToString(), Name);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.Settings_File.ToString(), _settingsFile);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.SPN_Translation_File.ToString(), _spnTranslationFile);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.FMI_Translation_File.ToString(), _fmiTranslationFile);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.FreezeFrame_Translation_File.ToString(), _freezeFrameTranslationFile);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.History_Folder.ToString(), _historyFolder);
+            writer.WriteElementString(ZR32AConfiguration.XmlTag.Software_Packages_Folder.ToString(), _softwarePackagesFolder);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.History_Reports_Folder.ToString(), _historyReportsFolder);
+			writer.WriteElementString(ZR32AConfiguration.XmlTag.EnvData_File.ToString(), _envDataFilePath);
+
+			writer.WriteEndElement();
+		}
+	}
+}
