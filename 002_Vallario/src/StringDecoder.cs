@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-internal static class StringDecoder
+internal static partial class StringDecoder
 {
     /// <summary>
     /// Each character becomes 255 minus its low byte, so 'A' (65) becomes 190. For characters above

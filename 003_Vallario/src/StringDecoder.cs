@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-internal class StringDecoder
+internal static partial class StringDecoder
 {
 	internal static string InvertString(string text)
 	{
@@ -13,9 +13,4 @@ internal class StringDecoder
 		return result;
 	}
 
-	internal static string DecodeBase64Unicode(string text)
-	{
-		byte[] bytes = Convert.FromBase64String(text);
-		return Encoding.Unicode.GetString(bytes, 0, bytes.Length);
-	}
 }
