@@ -5,8 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Vallario.KWP2000;
-using Vallario.ServiceTool.Interface.Interfaces;
 using Vallario.ServiceTool.SamtecObject;
+using Vallario.ZR32AFacade;
 using SAMDIAXLib;
 namespace Vallario.DMUX3Facade
 {
@@ -28,6 +28,13 @@ namespace Vallario.DMUX3Facade
         private int m_iProgressCallCount;
 
         public event EventHandler<FacadeEventArgs> FacadeEvent;
+
+        public DMUX3Facade(FormSamtec device)
+        {
+            m_Device = device;
+            m_Protocol = new KWP2000Protocol(device.AxSamDiax);
+            m_EcuInfoCallResult = new EcuInfoCallResult();
+        }
 
         #region Public Methods
         public void Initialize(ICustomerAccess customerAccess, IDeviceSelection deviceSelection)

@@ -1,4 +1,5 @@
 using System;
+using Vallario.ZR32AFacade;
 
 namespace Vallario.DMUX3Facade
 {
