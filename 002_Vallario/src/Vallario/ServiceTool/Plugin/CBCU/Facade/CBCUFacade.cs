@@ -13,6 +13,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
     using System.Globalization;
     using System.Windows.Forms;
     using System.Threading;
+    using Vallario.ZR32AFacade;
 
 
     public partial class CBCUFacade : ICBCUFacade
@@ -51,19 +52,25 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
         private bool transmissionStopped;
         private bool transmissionError;
 
-        private byte WRT_ECUISP1;
-        private byte WRT_STARTADDR;
-        private byte WRT_ECUISP3;
-        private byte WRT_ECUSN;
-        private byte WRT_SSPLCSVN;
+        private byte WRT_ECUISP1 = (byte)CBCURoutineEntryOption.StartStopPLC;
+        private byte WRT_STARTADDR = (byte)CBCURoutineEntryOption.TransferEepromVars;
+        private byte WRT_ECUISP3 = (byte)CBCURoutineEntryOption.TransferEepromParams;
+        private byte WRT_ECUSN = (byte)CBCURoutineEntryOption.GetCustomerNr;
+        private byte WRT_SSPLCSVN = (byte)CBCURoutineEntryOption.SetOdoValue;
 
-        private byte RD_ECUINFO_OK;
+        private byte RD_ECUINFO_OK = (byte)CBCURoutineEntryOption.GetOdoValue;
         private byte RD_ECUINFO_NG;
         #endregion
 
         #region Members
 
         public event EventHandler<FacadeEventArgs> FacadeEvent;
+
+        public CBCUFacade(FormSamtec formSamtec)
+        {
+            samtecForm = formSamtec;
+            protokoll = new KWP2000Protocol(formSamtec.AxSamDiax);
+        }
 
         public void Initialize(ICustomerAccess customerAccess, IDeviceSelection deviceSelection,
                                ILocalizer localizer)
@@ -92,6 +99,52 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             StopCom();
 
             return ss;
+        }
+
+        /// <summary>
+        /// Clears the DTCs of the unit given by ECUSN and SSPLCSVN and returns the DTCs left.
+        /// </summary>
+        public string[] ClearDiagnostics(string ECUSN, string SSPLCSVN)
+        {
+            string[] ss = null;
+            byte[] pByte;
+
+            StartSecuredSession(0x83, 0x01, 0x05);
+            VerifyEcuIdentity(ECUSN, SSPLCSVN);
+
+            // All groups of DTCs
+            pByte = ClearDiagnosticInfo2(protokoll, new byte[] { 0xFF, 0x00 });
+            CheckResponse(pByte, 0x54, 0x00050100U);
+
+            ss = ReadDTC();
+
+            ReadEcuInfoData();
+            StopCom();
+
+            return ss;
+        }
+
+        /// <summary>
+        /// Reads the DTCs of all groups. The reply holds their number, then the DTCs of equal
+        /// length; each becomes the text of its bytes in hex, separated by spaces.
+        /// </summary>
+        private string[] ReadDTC()
+        {
+            byte[] pByte;
+            string[] dtcs;
+            int length;
+
+            pByte = ReadDtcByStatus(protokoll, (byte)CBCUDTCStatus.VehicleManSpecfic3Byte, new byte[] { 0xFF, 0x00 });
+            CheckResponse(pByte, 0x58, 0x00030100U);
+
+            dtcs = new string[pByte[1]];
+            length = dtcs.Length == 0 ? 0 : (pByte.Length - 2) / dtcs.Length;
+            for (int i = 0; i < dtcs.Length; i++)
+            {
+                dtcs[i] = BitConverter.ToString(pByte, 2 + i * length, length).Replace('-', ' ');
+            }
+
+            return dtcs;
         }
 
         public void ReadEcuInfo()
@@ -657,6 +710,9 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             byte[] ResponseECUCom;
             StringBuilder sSsplcsvn;
             CultureInfo culture;
+
+            // A new result per read, so the results of earlier actions stay as they were.
+            ecuInfo = new EcuInfoCallResult();
 
             // VIN
             ResponseECUCom = ReadEcuIdentification2(protokoll, RD_REDUN_ECU_INFO);

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.CBCU.Download;
+using Vallario.ZR32AFacade;
 
 #endregion
 
