@@ -326,7 +326,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// <returns>The instance.</returns>
         private ICBCUFacade GetFacade(ICustomerAccess customerAccess, IDeviceSelection deviceSelection)
         {
-            CBCUFacadeOp facade = new CBCUFacadeOp();
+            CBCUFacade facade = new CBCUFacade(formSamtec);
             facade.Initialize(customerAccess, deviceSelection, this._Localizer);
             return facade;
         }
