@@ -39,6 +39,9 @@ namespace EcuSimulation
         /// <summary>Seed length: 2 for CBCU/ZR32A, 4 for DMUX3/DMUX32.</summary>
         public int SeedLength { get; set; } = 2;
 
+        /// <summary>Seed answered to every seed request; null gives a fresh random seed each time.</summary>
+        public byte[] FixedSeed { get; set; }
+
         /// <summary>Identification records by option; 1A reads them, 3B writes them.</summary>
         public Dictionary<byte, byte[]> Records { get; } = new Dictionary<byte, byte[]>();
 
@@ -172,6 +175,7 @@ namespace EcuSimulation
                 seedLevel = level;
                 seed = new byte[SeedLength];
                 random.NextBytes(seed);
+                seed = FixedSeed ?? seed;
                 return Concat(new byte[] { 0x67, level }, seed);
             }
 
