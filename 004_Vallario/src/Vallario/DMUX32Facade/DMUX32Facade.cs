@@ -10,6 +10,8 @@ namespace Vallario.DMUX32Facade
     using System.IO;
     using System.Linq;
     using Vallario.ServiceTool.SamtecObject;
+    using Vallario.DMUX3Facade;
+    using Vallario.ZR32AFacade;
 
     public class DMUX32Facade : IDMUX32Facade
     {
@@ -44,6 +46,13 @@ namespace Vallario.DMUX32Facade
         private bool errorMessageReceived;
 
         public event EventHandler<FacadeEventArgs> FacadeEvent;
+
+        public DMUX32Facade(FormSamtec formSamtec)
+        {
+            this.formSamtec = formSamtec;
+            this.logProtocol = new KWP2000Protocol(formSamtec.AxSamDiax);
+            this.ecuInfoCallResult = new EcuInfoCallResult();
+        }
 
         public void Initialize(ICustomerAccess customerAccess, IDeviceSelection deviceSelection)
         {
@@ -89,18 +98,18 @@ namespace Vallario.DMUX32Facade
             step = 1;
             OnFacadeEvent(new FacadeEventArgs(status, step, progress));
 
-            if (!FileExists(CombineStrings(path, StringDecoder.w("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4A"))))
+            if (!FileExists(CombineStrings(path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4A"))))
             {
                 ThrowFacadeError(17242880u);
             }
 
-            if (!FileExists(CombineStrings(path, StringDecoder.w("XABQAFIATwBHAC4AVgBSAFMA"))))
+            if (!FileExists(CombineStrings(path, StringDecoder.DecodeBase64Unicode("XABQAFIATwBHAC4AVgBSAFMA"))))
             {
                 ThrowFacadeError(17243136u);
             }
 
-            parameterText = (string)ConvertDbf(CombinePaths(path, StringDecoder.w("UABBAFIAQQBfAEEAUgBUAC4ARABCAEYA")), CombinePaths(path, StringDecoder.w("UABBAFIAQQBNAEUAVABFAC4ARABCAEYA")));
-            if (IsEmptyString(parameterText) && !FileExists(CombineStrings(path, StringDecoder.w("XABEAE0AMwAyADEAMAA1AC4AUABBAFIA"))))
+            parameterText = (string)ConvertDbf(CombinePaths(path, StringDecoder.DecodeBase64Unicode("UABBAFIAQQBfAEEAUgBUAC4ARABCAEYA")), CombinePaths(path, StringDecoder.DecodeBase64Unicode("UABBAFIAQQBNAEUAVABFAC4ARABCAEYA")));
+            if (IsEmptyString(parameterText) && !FileExists(CombineStrings(path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AUABBAFIA"))))
             {
                 ThrowFacadeError(17243392u);
             }
@@ -109,37 +118,37 @@ namespace Vallario.DMUX32Facade
             SetSyncTimeout(GetAxSamDiax(formSamtec), 60000);
             SetPcFolder(GetFiles(GetAxSamDiax(formSamtec)), path);
 
-            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w(""), 3, ConcatThreeStrings(StringDecoder.w("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADgAMAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.w("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4AIgAsACAARgBtAHQAPQBiAGkAbgAsACAAcwB0AG8AcABhAGQAcgA9ADAAeAAwADYARgBGAEYARgBdAEQAIAAlAFIA")));
+            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode(""), 3, ConcatThreeStrings(StringDecoder.DecodeBase64Unicode("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADgAMAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4AIgAsACAARgBtAHQAPQBiAGkAbgAsACAAcwB0AG8AcABhAGQAcgA9ADAAeAAwADYARgBGAEYARgBdAEQAIAAlAFIA")));
             if (!imported)
             {
                 ThrowFacadeError(17236224u);
             }
 
-            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w(""), 3, ConcatThreeStrings(StringDecoder.w("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwAEYAOAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.w("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4AIgAsACAARgBtAHQAPQBiAGkAbgAsACAAcwB0AGEAcgB0AGEAZAByAD0AMAB4ADAANwA4ADAAMAAwAF0ARAAgACUAUgA=")));
+            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode(""), 3, ConcatThreeStrings(StringDecoder.DecodeBase64Unicode("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwAEYAOAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4AIgAsACAARgBtAHQAPQBiAGkAbgAsACAAcwB0AGEAcgB0AGEAZAByAD0AMAB4ADAANwA4ADAAMAAwAF0ARAAgACUAUgA=")));
             if (!imported)
             {
                 ThrowFacadeError(17236480u);
             }
 
-            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w("UABSAE8ARwAuAHMAYgAyAA=="), 3, ConcatThreeStrings(StringDecoder.w("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAyADIAMAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.w("XABQAFIATwBHAC4AVgBSAFMAIgAsACAARgBtAHQAPQBiAGkAbgAsAF0ARAAgACUAUgA=")));
+            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABSAE8ARwAuAHMAYgAyAA=="), 3, ConcatThreeStrings(StringDecoder.DecodeBase64Unicode("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAyADIAMAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.DecodeBase64Unicode("XABQAFIATwBHAC4AVgBSAFMAIgAsACAARgBtAHQAPQBiAGkAbgAsAF0ARAAgACUAUgA=")));
             if (!imported)
             {
                 ThrowFacadeError(17236736u);
             }
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w("UABSAE8ARwAuAHMAYgAyAA==")));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABSAE8ARwAuAHMAYgAyAA==")));
             programFileSize = GetBlockPosition(transmission, GetBlockNumber(transmission) - 1) + GetBlockSize(transmission, GetBlockNumber(transmission) - 1) - GetBlockPosition(transmission, 0);
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w("")));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
             secondFileSize = GetBlockPosition(transmission, GetBlockNumber(transmission) - 1) + GetBlockSize(transmission, GetBlockNumber(transmission) - 1) - GetBlockPosition(transmission, 0);
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w("")));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
             firstFileSize = GetBlockPosition(transmission, GetBlockNumber(transmission) - 1) + GetBlockSize(transmission, GetBlockNumber(transmission) - 1) - GetBlockPosition(transmission, 0);
 
             totalSize = programFileSize + secondFileSize + firstFileSize + additionalSize;
 
-            SetResponse(transmission, StringDecoder.w("NwAxACAARgBEAA=="));
-            SetResponseMask(transmission, StringDecoder.w("RgBGACAARgBGAA=="));
+            SetResponse(transmission, StringDecoder.DecodeBase64Unicode("NwAxACAARgBEAA=="));
+            SetResponseMask(transmission, StringDecoder.DecodeBase64Unicode("RgBGACAARgBGAA=="));
             SetResponseEqual(transmission, true);
             SetResponseWhole(transmission, true);
             SetSilent(transmission, false);
@@ -199,15 +208,15 @@ namespace Vallario.DMUX32Facade
 
             if (errorMessageReceived)
             {
-                ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.w(""), GetLastErrorMessage(logProtocol), StringDecoder.w("")));
+                ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
 
             RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
             RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w("")));
-            SetResponse(transmission, StringDecoder.w("NwAxACAARgBEAA=="));
-            SetResponseMask(transmission, StringDecoder.w("RgBGACAARgBGAA=="));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
+            SetResponse(transmission, StringDecoder.DecodeBase64Unicode("NwAxACAARgBEAA=="));
+            SetResponseMask(transmission, StringDecoder.DecodeBase64Unicode("RgBGACAARgBGAA=="));
             SetResponseEqual(transmission, true);
             SetResponseWhole(transmission, true);
             SetSilent(transmission, false);
@@ -243,7 +252,7 @@ namespace Vallario.DMUX32Facade
 
             if (errorMessageReceived)
             {
-                ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.w(""), GetLastErrorMessage(logProtocol), StringDecoder.w("")));
+                ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
 
             RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
@@ -259,9 +268,9 @@ namespace Vallario.DMUX32Facade
             StopCommunication();
             StartSessionWithData(133, 5, 5, 20);
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.w("UAByAG8AZwAuAHMAYgAyAA==")));
-            SetResponse(transmission, StringDecoder.w("NwAxACAARgBEAA=="));
-            SetResponseMask(transmission, StringDecoder.w("RgBGACAARgBGAA=="));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UAByAG8AZwAuAHMAYgAyAA==")));
+            SetResponse(transmission, StringDecoder.DecodeBase64Unicode("NwAxACAARgBEAA=="));
+            SetResponseMask(transmission, StringDecoder.DecodeBase64Unicode("RgBGACAARgBGAA=="));
             SetResponseEqual(transmission, true);
             SetResponseWhole(transmission, true);
             SetSilent(transmission, false);
@@ -318,7 +327,7 @@ namespace Vallario.DMUX32Facade
 
             if (errorMessageReceived)
             {
-                ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.w(""), GetLastErrorMessage(logProtocol), StringDecoder.w("")));
+                ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
 
             RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
@@ -340,7 +349,7 @@ namespace Vallario.DMUX32Facade
 
             if (IsEmptyString(parameterText))
             {
-                reader = (TextReader)OpenTextFile(CombineStrings(path, StringDecoder.w("XABEAE0AMwAyADEAMAA1AC4AUABBAFIA")));
+                reader = (TextReader)OpenTextFile(CombineStrings(path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AUABBAFIA")));
             }
             else
             {
@@ -357,7 +366,7 @@ namespace Vallario.DMUX32Facade
             response = WriteDataByLocalId(logProtocol, 31, new byte[] { 43 });
             CheckResponse(response, 123, 17239808u);
 
-            if (AreStringsEqual(extension, StringDecoder.w("TQBPAEsASQAzADIAQwBfAEEA")) || AreStringsEqual(extension, StringDecoder.w("TQBPAEsASQAzADIATQBfAEEA")))
+            if (AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIAQwBfAEEA")) || AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIATQBfAEEA")))
             {
                 response = WriteDataByLocalId(logProtocol, 0, ParseHexLine((string)ReadLine2(reader)));
                 CheckResponse(response, 123, 17240064u);
@@ -371,7 +380,7 @@ namespace Vallario.DMUX32Facade
                     CheckResponse(response, 123, 17240576u);
                 }
             }
-            else if (AreStringsEqual(extension, StringDecoder.w("RABNAFUAWAAzADIAQwBfAEEA")) || AreStringsEqual(extension, StringDecoder.w("RABNAFUAWAAzADIATQBfAEEA")))
+            else if (AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzADIAQwBfAEEA")) || AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzADIATQBfAEEA")))
             {
                 response = WriteDataByLocalId(logProtocol, 0, ParseHexLineTail((string)ReadLine2(reader)));
                 CheckResponse(response, 123, 17240064u);
@@ -405,13 +414,13 @@ namespace Vallario.DMUX32Facade
 
             CloseReader(reader);
 
-            savedParameterValue = (string)GetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.w("UABJAEQAXwBQADIATQBBAFgA")));
-            SetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.w("UABJAEQAXwBQADIATQBBAFgA")), StringDecoder.w("MgAwADAAMAAwAA=="));
+            savedParameterValue = (string)GetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")));
+            SetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")), StringDecoder.DecodeBase64Unicode("MgAwADAAMAAwAA=="));
 
             response = ResetEcu(logProtocol, new byte[] { 129 });
             CheckResponse(response, 81, 17242624u);
 
-            SetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.w("UABJAEQAXwBQADIATQBBAFgA")), savedParameterValue);
+            SetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")), savedParameterValue);
 
             StopCommunication();
             StartSession(131, 3, 20);
@@ -675,7 +684,7 @@ namespace Vallario.DMUX32Facade
 
             if (response.Length == 3 && response[0] == 0 && response[1] == 0 && response[2] == 0)
             {
-                ThrowFacadeError(errorCode, (string)ConcatThreeStrings(StringDecoder.w(""), GetLastErrorMessage(logProtocol), StringDecoder.w("")));
+                ThrowFacadeError(errorCode, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
                 return;
             }
 
@@ -688,7 +697,7 @@ namespace Vallario.DMUX32Facade
 
             if (GetStringLength(line) > 0)
             {
-                if (StringStartsWith(line, StringDecoder.w("IAA=")))
+                if (StringStartsWith(line, StringDecoder.DecodeBase64Unicode("IAA=")))
                 {
                     line = (string)RemoveChars(line, 0, 1);
                 }
@@ -715,7 +724,7 @@ namespace Vallario.DMUX32Facade
 
             if (GetStringLength(line) > 0)
             {
-                if (StringStartsWith(line, StringDecoder.w("IAA=")))
+                if (StringStartsWith(line, StringDecoder.DecodeBase64Unicode("IAA=")))
                 {
                     line = (string)RemoveChars(line, 0, 1);
                 }
@@ -865,23 +874,23 @@ namespace Vallario.DMUX32Facade
 
         internal static object DecodeString(object b, byte[] e) { return ((System.Text.Encoding)b).GetString(e); }
 
-        internal static void SetEcuSerialNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).ECUSN = (string)e; }
+        internal static void SetEcuSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).ECUSN = (string)e; }
 
-        internal static void SetSsfldSerialNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSFLDSN = (string)e; }
+        internal static void SetSsfldSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSFLDSN = (string)e; }
 
         internal static object AppendText(object b, object e) { return ((System.Text.StringBuilder)b).Append((string)e); }
 
-        internal static object GetSsfldSerialNumber(object b) { return ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSFLDSN; }
+        internal static object GetSsfldSerialNumber(object b) { return ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSFLDSN; }
 
-        internal static void SetSsfldVersionNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSFLDSVN = (string)e; }
+        internal static void SetSsfldVersionNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSFLDSVN = (string)e; }
 
-        internal static void SetSsecuSerialNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSECUSN = (string)e; }
+        internal static void SetSsecuSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSECUSN = (string)e; }
 
-        internal static void SetSsecuVersionNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSECUSVN = (string)e; }
+        internal static void SetSsecuVersionNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSECUSVN = (string)e; }
 
-        internal static void SetSplcSerialNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSPLCSN = (string)e; }
+        internal static void SetSplcSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSPLCSN = (string)e; }
 
-        internal static void SetSplcVersionNumber(object b, object e) { ((Vallario.DMUX32Facade.EcuInfoCallResult)b).SSPLCSVN = (string)e; }
+        internal static void SetSplcVersionNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSPLCSVN = (string)e; }
 
         internal static int GetStringLength(object b) { return ((string)b).Length; }
 

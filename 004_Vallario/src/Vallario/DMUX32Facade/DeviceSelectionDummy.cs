@@ -1,3 +1,5 @@
+using Vallario.DMUX3Facade;
+
 namespace Vallario.DMUX32Facade
 {
   public class DeviceSelectionDummy : IDeviceSelection

@@ -36,11 +36,11 @@ namespace Vallario.DMUX32Facade.DbfImport
         public void Load(string filePath)
         {
             this.Clear();
-            string str = StringDecoder.w("RAByAGkAdgBlAHIAPQB7AHsATQBpAGMAcgBvAHMAbwBmAHQAIABkAEIAYQBzAGUAIABEAHIAaQB2AGUAcgAgACgAKgAuAGQAYgBmACkAfQB9ADsAUwBvAHUAcgBjAGUAVAB5AHAAZQA9AEQAQgBGADsARABiAHEAPQB7ADAAfQA7AEUAeABjAGwAdQBzAGkAdgBlAD0ATgBvADsAIABDAG8AbABsAGEAdABlAD0ATQBhAGMAaABpAG4AZQA7AE4AVQBMAEwAPQBOAE8AOwBEAEUATABFAFQARQBEAD0ATgBPADsAQgBBAEMASwBHAFIATwBVAE4ARABGAEUAVABDAEgAPQBOAE8AOwA=");
+            string str = StringDecoder.DecodeBase64Unicode("RAByAGkAdgBlAHIAPQB7AHsATQBpAGMAcgBvAHMAbwBmAHQAIABkAEIAYQBzAGUAIABEAHIAaQB2AGUAcgAgACgAKgAuAGQAYgBmACkAfQB9ADsAUwBvAHUAcgBjAGUAVAB5AHAAZQA9AEQAQgBGADsARABiAHEAPQB7ADAAfQA7AEUAeABjAGwAdQBzAGkAdgBlAD0ATgBvADsAIABDAG8AbABsAGEAdABlAD0ATQBhAGMAaABpAG4AZQA7AE4AVQBMAEwAPQBOAE8AOwBEAEUATABFAFQARQBEAD0ATgBPADsAQgBBAEMASwBHAFIATwBVAE4ARABGAEUAVABDAEgAPQBOAE8AOwA=");
             string arg = System.IO.Path.GetDirectoryName(filePath);
             string connectionString = string.Format(str, arg);
             string arg2 = System.IO.Path.GetFileName(filePath);
-            string selectStr = string.Format(StringDecoder.w("UwBFAEwARQBDAFQAIAAqACAARgBSAE8ATQAgAHsAMAB9AA=="), arg2);
+            string selectStr = string.Format(StringDecoder.DecodeBase64Unicode("UwBFAEwARQBDAFQAIAAqACAARgBSAE8ATQAgAHsAMAB9AA=="), arg2);
 
             OdbcConnection odbcConnection = new OdbcConnection(connectionString);
             using (odbcConnection)
@@ -81,8 +81,8 @@ namespace Vallario.DMUX32Facade.DbfImport
             this._Records.Clear();
         }
 
-        private List<string> _Columns;
+        private List<string> _Columns = new List<string>();
 
-        private List<DbfDataRecord> _Records;
+        private List<DbfDataRecord> _Records = new List<DbfDataRecord>();
     }
 }

@@ -21,7 +21,7 @@ namespace Vallario.DMUX32Facade.DbfImport
 
     static DbfDataRecord()
     {
-      culture = new CultureInfo(StringDecoder.w("ZQBuAC0AVQBTAA=="));
+      culture = new CultureInfo(StringDecoder.DecodeBase64Unicode("ZQBuAC0AVQBTAA=="));
     }
 
 
@@ -36,7 +36,7 @@ namespace Vallario.DMUX32Facade.DbfImport
       get
       {
         return items
-            .Select(item => string.Format(StringDecoder.w("ewAwAH0AIABbAHsAMQB9AF0A"), item, item.GetType().Name))
+            .Select(item => string.Format(StringDecoder.DecodeBase64Unicode("ewAwAH0AIABbAHsAMQB9AF0A"), item, item.GetType().Name))
             .ToArray();
       }
     }
@@ -73,7 +73,7 @@ namespace Vallario.DMUX32Facade.DbfImport
         return (double) value;
 
       if (!(value is string))
-        throw new DbfDataException(StringDecoder.w("VQBuAGEAYgBsAGUAIAB0AG8AIABjAG8AbgB2AGUAcgB0ACAAdABvACAAYQAgAG4AdQBtAGIAZQByACAAYgBlAGMAYQB1AHMAZQAgAG8AZgAgAGEAbgAgAGkAbgB2AGEAbABpAGQAIABkAGEAdABhACAAdAB5AHAAZQA="));
+        throw new DbfDataException(StringDecoder.DecodeBase64Unicode("VQBuAGEAYgBsAGUAIAB0AG8AIABjAG8AbgB2AGUAcgB0ACAAdABvACAAYQAgAG4AdQBtAGIAZQByACAAYgBlAGMAYQB1AHMAZQAgAG8AZgAgAGEAbgAgAGkAbgB2AGEAbABpAGQAIABkAGEAdABhACAAdAB5AHAAZQA="));
 
       string text = ((string) value).Trim();
       if (string.IsNullOrEmpty(text))
@@ -81,7 +81,7 @@ namespace Vallario.DMUX32Facade.DbfImport
         // Blank or whitespace-only text throws unless emptyIsZero is set, in which case it counts
         // as zero.
         if (!emptyIsZero)
-          throw new DbfDataException(StringDecoder.w("VQBuAGEAYgBsAGUAIAB0AG8AIABjAG8AbgB2AGUAcgB0ACAAdABvACAAYQAgAG4AdQBtAGIAZQByACAAYgBlAGMAYQB1AHMAZQAgAG8AZgAgAGEAbgAgAGUAbQBwAHQAeQAgAGYAaQBlAGwAZAA="));
+          throw new DbfDataException(StringDecoder.DecodeBase64Unicode("VQBuAGEAYgBsAGUAIAB0AG8AIABjAG8AbgB2AGUAcgB0ACAAdABvACAAYQAgAG4AdQBtAGIAZQByACAAYgBlAGMAYQB1AHMAZQAgAG8AZgAgAGEAbgAgAGUAbQBwAHQAeQAgAGYAaQBlAGwAZAA="));
         return 0D;
       }
 
@@ -90,7 +90,7 @@ namespace Vallario.DMUX32Facade.DbfImport
         return double.Parse(text, culture.NumberFormat);
       } catch
       {
-        throw new DbfDataException(StringDecoder.w("VQBuAGEAYgBsAGUAIAB0AG8AIABjAG8AbgB2AGUAcgB0ACAAdABvACAAYQAgAG4AdQBtAGIAZQByACAAYgBlAGMAYQB1AHMAZQAgAG8AZgAgAGEAbgAgAGkAbgB2AGEAbABpAGQAIABkAGEAdABhACAAdAB5AHAAZQA="));
+        throw new DbfDataException(StringDecoder.DecodeBase64Unicode("VQBuAGEAYgBsAGUAIAB0AG8AIABjAG8AbgB2AGUAcgB0ACAAdABvACAAYQAgAG4AdQBtAGIAZQByACAAYgBlAGMAYQB1AHMAZQAgAG8AZgAgAGEAbgAgAGkAbgB2AGEAbABpAGQAIABkAGEAdABhACAAdAB5AHAAZQA="));
       }
     }
   }
