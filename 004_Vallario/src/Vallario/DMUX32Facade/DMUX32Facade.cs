@@ -118,7 +118,7 @@ namespace Vallario.DMUX32Facade
             SetSyncTimeout(GetAxSamDiax(formSamtec), 60000);
             SetPcFolder(GetFiles(GetAxSamDiax(formSamtec)), path);
 
-            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode(""), 3, ConcatThreeStrings(StringDecoder.DecodeBase64Unicode("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADgAMAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4AIgAsACAARgBtAHQAPQBiAGkAbgAsACAAcwB0AG8AcABhAGQAcgA9ADAAeAAwADYARgBGAEYARgBdAEQAIAAlAFIA")));
+            imported = ImportFile(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4A"), 3, ConcatThreeStrings(StringDecoder.DecodeBase64Unicode("MwAxACAARgBEACAANwA4ACAAJQBbAEwAZQBuAGcAdABoAD0AIAAzACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADgAMAAwADAAMAAsACAASQBuAGMAcgBlAG0AZQBuAHQAIAA9ACAAMAB4ADAAMQAsACAAQwBvAHUAbgB0AEUAbABlAG0AZQBuAHQAPQBBAGQAZAByAGUAcwBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAxACwAIABJAG4AaQB0AFYAYQBsAHUAZQA9ADAAeAAwADAALAAgAEkAbgBjAHIAZQBtAGUAbgB0ACAAPQAgADAAeAAwADEALAAgAEMAbwB1AG4AdABFAGwAZQBtAGUAbgB0AD0AQgB5AHQAZQBzAF0AQwAlAFsATABlAG4AZwB0AGgAPQAyADQAMAAsACAAUwByAGMAPQAiAA=="), path, StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4AIgAsACAARgBtAHQAPQBiAGkAbgAsACAAcwB0AG8AcABhAGQAcgA9ADAAeAAwADYARgBGAEYARgBdAEQAIAAlAFIA")));
             if (!imported)
             {
                 ThrowFacadeError(17236224u);
@@ -142,7 +142,7 @@ namespace Vallario.DMUX32Facade
             transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
             secondFileSize = GetBlockPosition(transmission, GetBlockNumber(transmission) - 1) + GetBlockSize(transmission, GetBlockNumber(transmission) - 1) - GetBlockPosition(transmission, 0);
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("XABEAE0AMwAyADEAMAA1AC4AQgBJAE4A")));
             firstFileSize = GetBlockPosition(transmission, GetBlockNumber(transmission) - 1) + GetBlockSize(transmission, GetBlockNumber(transmission) - 1) - GetBlockPosition(transmission, 0);
 
             totalSize = programFileSize + secondFileSize + firstFileSize + additionalSize;
@@ -268,7 +268,7 @@ namespace Vallario.DMUX32Facade
             StopCommunication();
             StartSessionWithData(133, 5, 5, 20);
 
-            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UAByAG8AZwAuAHMAYgAyAA==")));
+            transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABSAE8ARwAuAHMAYgAyAA==")));
             SetResponse(transmission, StringDecoder.DecodeBase64Unicode("NwAxACAARgBEAA=="));
             SetResponseMask(transmission, StringDecoder.DecodeBase64Unicode("RgBGACAARgBGAA=="));
             SetResponseEqual(transmission, true);
