@@ -1,3 +1,5 @@
+using Vallario.DMUX3Facade;
+
 namespace Vallario.ZR32AFacade
 {
 	public class DeviceSelectionDummy : IDeviceSelection

@@ -12,6 +12,7 @@ namespace Vallario.ZR32AFacade
   using Vallario.ServiceTool.SamtecObject;
   using SAMDIAXLib;
   using Vallario.ServiceTool.Interface;
+  using Vallario.DMUX3Facade;
 
   public partial class ZR32AFacade : IZR32AFacade
   {

@@ -1,0 +1,14 @@
+namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
+{
+    /// <summary>
+    /// Layout of the DTC records in a diagnostic upload buffer; the value is the record length.
+    /// </summary>
+    public enum DTCDataType
+    {
+        /// <summary>
+        /// SPN and FMI packed into three bytes as in a J1939 DTC: SPN bits 0-15 in the first two
+        /// bytes, then SPN bits 16-18 in the top three bits and the FMI in the low five bits.
+        /// </summary>
+        Compressed = 3
+    }
+}
