@@ -54,6 +54,9 @@ namespace EcuSimulation
         /// <summary>Stored DTCs, each entry as it appears in the 58/57 reply.</summary>
         public List<byte[]> Dtcs { get; } = new List<byte[]>();
 
+        /// <summary>Memory ranges (start, length) holding DTC records; the ZR32A clear erases them.</summary>
+        public Dictionary<uint, int> DtcBuffers { get; } = new Dictionary<uint, int>();
+
         /// <summary>Uploads (35) starting at one of these addresses are images: the first 76
         /// frame carries the total length, little-endian, before the data.</summary>
         public List<uint> ImageUploadAddresses { get; } = new List<uint>();
@@ -220,9 +223,15 @@ namespace EcuSimulation
                     count = BlockLength - 6;
                 }
                 // An image is sent in whole frames (the reader cuts it to the length); any other
-                // upload ends exactly at its range.
+                // upload ends at its range or at the first byte not held (erased or never written).
                 if (!uploadIsImage)
+                {
                     count = (int)Math.Min(count, uploadStart + uploadSize - uploadPointer);
+                    int held = 0;
+                    while (held < count && memory.ContainsKey(uploadPointer + (uint)held))
+                        held++;
+                    count = held;
+                }
                 reply.AddRange(ReadMemory(uploadPointer, count));
                 uploadPointer += (uint)count;
                 return reply.ToArray();
@@ -269,6 +278,9 @@ namespace EcuSimulation
             if (rli == 0xFC && args.Length == 2 && (args[1] == 0x01 || args[1] == 0x02)) // ZR32A clear
             {
                 Dtcs.Clear();
+                foreach (KeyValuePair<uint, int> buffer in DtcBuffers)
+                    for (uint a = buffer.Key; a < buffer.Key + buffer.Value; a++)
+                        memory.Remove(a);
                 return new byte[] { 0x71, 0xFC };
             }
 
