@@ -8,6 +8,7 @@ using EcuSimulation;
 using Vallario.DMUX32Facade;
 using Vallario.ServiceTool.SamtecObject;
 using Vallario.ZR32AFacade;
+using DeviceSelectionDummy = Vallario.DMUX32Facade.DeviceSelectionDummy;
 using Xunit;
 
 namespace Tests.DMUX32
