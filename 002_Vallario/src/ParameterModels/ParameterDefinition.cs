@@ -1,5 +1,6 @@
 #region Using directives
 
+using Vallario.ServiceTool.Plugin;
 using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ServiceTool.Plugin.CBCU.Download;
 

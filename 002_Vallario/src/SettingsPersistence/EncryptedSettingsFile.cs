@@ -20,6 +20,12 @@ namespace SettingsPersistence
         private const string AllowedAttribute = "allowed";
         private const string CodeAttribute = "code";
 
+        /// <summary>
+        /// Writes, in this order, the group flags (the third dictionary) as CBCUAllowed, the
+        /// customer rights (the first) as CustomerPlugins and the functionality rights (the second)
+        /// as Functionalities, then the alternative customer code. LoadSettings takes them in the
+        /// same order.
+        /// </summary>
         public static void SaveSettings(string filePath, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings, Dictionary<string, bool> customerPlugins, int altCustomerCode)
         {
             try
@@ -34,13 +40,13 @@ namespace SettingsPersistence
                         {
                             writer.WriteStartDocument(true);
                             writer.WriteStartElement("CbcuSettingsStore");
-                            writer.WriteStartElement("CustomerPlugins");
+                            writer.WriteStartElement(CbcuAllowedElement);
                             WriteCustomerPlugins(writer, customerPlugins);
                             writer.WriteEndElement();
-                            writer.WriteStartElement("CustomerPlugins");
+                            writer.WriteStartElement(CustomerPluginsElement);
                             WriteSettingKeys(writer, functionalities);
                             writer.WriteEndElement();
-                            writer.WriteStartElement("Settings");
+                            writer.WriteStartElement(FunctionalitiesElement);
                             WriteSettingKeys(writer, settings);
                             writer.WriteEndElement();
                             WriteAltCustomerCode(writer, altCustomerCode);
@@ -90,15 +96,15 @@ namespace SettingsPersistence
                                     continue;
                                 }
 
-                                if (elementName == "CustomerPlugins")
+                                if (elementName == CbcuAllowedElement)
                                 {
                                     ReadCustomerPlugins(reader.ReadSubtree(), ref customerPlugins);
                                 }
-                                else if (elementName == "CustomerPlugins")
+                                else if (elementName == CustomerPluginsElement)
                                 {
                                     ReadSettingKeys(reader.ReadSubtree(), ref functionalities);
                                 }
-                                else if (elementName == "Settings")
+                                else if (elementName == FunctionalitiesElement)
                                 {
                                     ReadSettingKeys(reader.ReadSubtree(), ref settings);
                                 }
@@ -210,11 +216,6 @@ namespace SettingsPersistence
                 }
 
                 if (reader.Name != "Setting")
-                {
-                    continue;
-                }
-
-                if (reader.Name != "CBCUAllowed")
                 {
                     continue;
                 }

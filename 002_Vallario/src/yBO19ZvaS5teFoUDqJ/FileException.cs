@@ -31,7 +31,7 @@ namespace yBO19ZvaS5teFoUDqJ
         {
             get
             {
-                return Vallario.ServiceTool.Plugin.CBCU.Localizer.Find(StringDecoder.DecodeBase64Unicode(""), new object[] { this.GetFileName() });
+                return Vallario.ServiceTool.Plugin.Localizer.Find(StringDecoder.DecodeBase64Unicode(""), new object[] { this.GetFileName() });
             }
         }
     }

@@ -1,4 +1,5 @@
 using Support.Exceptions;
+using Vallario.ServiceTool.Plugin;
 using Vallario.ServiceTool.Plugin.CBCU;
 using System;
 using System.Runtime.CompilerServices;

@@ -1,3 +1,4 @@
+using Vallario.ServiceTool.Plugin;
 using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ServiceTool.Plugin.Common.Operations;
 using System;
@@ -20,7 +21,9 @@ namespace Reporting.Problems
 		{
 			Primary = 1,
 
-			Secondary = 2
+			Secondary = 2,
+
+			AsamFileError = 3
 		}
 
 		/// <summary>

@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Vallario.ServiceTool.Interface;
-using Vallario.ServiceTool.Plugin.CBCU.Model;
-using Vallario.ServiceTool.Plugin.CBCU.DiagnosisServices.Connection;
 using SettingKeyComparers;
 using SettingsPersistence;
 using Support.Exceptions;
@@ -110,6 +108,16 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Settings
                 // true so the caller can tell nothing was written.
                 MessageBox.Show(ex.LocalizedMessage, Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
+        }
+
+        /// <summary>
+        /// Reads the rights, group flags and alternative customer code back from the file, in the
+        /// order SaveSettingsStore writes them. A file that cannot be read throws.
+        /// </summary>
+        public void LoadSettingsStore()
+        {
+            EncryptedSettingsFile.LoadSettings(path, ref CustomerPluginSettings, ref FunctionalitySettings, ref CBCUPerGroupSettings, ref altCustomerCode);
+            SettingsChanged = false;
         }
 
         public Dictionary<int, bool> getFunctionality(IGroup theGroup)
