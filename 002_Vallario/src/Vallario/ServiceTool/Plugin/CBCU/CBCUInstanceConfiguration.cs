@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
+using System.Xml.Linq;
 
 namespace Vallario.ServiceTool.Plugin.CBCU
 {
@@ -78,6 +79,30 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 writer.WriteElementString(CBCUConfiguration.XmlTag.History_Reports_Folder.ToString(), HistoryReportsFolderValue);
             }
             writer.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Reads the Plugin element that Save writes, at the reader's position. Relative paths
+        /// stay as written; the properties resolve them against the plug-in's DLL.
+        /// </summary>
+        public static CBCUInstanceConfiguration Load(XmlReader reader)
+        {
+            XElement plugin = XElement.Load(reader);
+            CBCUInstanceConfiguration configuration = new CBCUInstanceConfiguration();
+            configuration.Name = (string)plugin.Attribute(CBCUConfiguration.XmlAttribute.Name.ToString());
+            configuration.SettingsFileValue = ReadElement(plugin, CBCUConfiguration.XmlTag.Settings_File);
+            configuration.SpnTranslationFileValue = ReadElement(plugin, CBCUConfiguration.XmlTag.SPN_Translation_File);
+            configuration.FmiTranslationFileValue = ReadElement(plugin, CBCUConfiguration.XmlTag.FMI_Translation_File);
+            configuration.FreezeFrameTranslationFileValue = ReadElement(plugin, CBCUConfiguration.XmlTag.FreezeFrame_Translation_File);
+            configuration.HistoryFolderValue = ReadElement(plugin, CBCUConfiguration.XmlTag.History_Folder);
+            configuration.SoftwarePackagesFolderValue = ReadElement(plugin, CBCUConfiguration.XmlTag.Software_Packages_Folder);
+            configuration.HistoryReportsFolderValue = ReadElement(plugin, CBCUConfiguration.XmlTag.History_Reports_Folder);
+            return configuration;
+        }
+
+        private static string ReadElement(XElement plugin, CBCUConfiguration.XmlTag tag)
+        {
+            return (string)plugin.Element(tag.ToString());
         }
     }
 }
