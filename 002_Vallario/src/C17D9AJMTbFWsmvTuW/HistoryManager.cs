@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows;
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.CBCU;
-using Vallario.ServiceTool.Plugin.CBCU.Facade;
+using Vallario.ZR32AFacade;
 using Vallario.ServiceTool.Plugin.CBCU.History;
 
 namespace C17D9AJMTbFWsmvTuW
@@ -12,6 +12,7 @@ namespace C17D9AJMTbFWsmvTuW
     internal class HistoryManager
     {
         private object historyItems;
+        private string historyItemsHsn;
         private string historyFolder;
         private HistoryItem currentItem;
         private ActionItem currentAction;
@@ -41,15 +42,22 @@ namespace C17D9AJMTbFWsmvTuW
             set { plugin = value; }
         }
 
+        public HistoryManager(string historyFolder, CBCU plugin)
+        {
+            HistoryFolder = historyFolder;
+            Plugin = plugin;
+        }
+
         /// <summary>
-        /// The list is loaded once and then cached. The first call needs CurrentItem set, because
-        /// loading filters on its HSN.
+        /// The list is loaded for the current item's HSN and cached until an item of another HSN
+        /// is recorded, so CurrentItem must be set.
         /// </summary>
         public List<HistoryItem> GetHistoryItems()
         {
-            if (historyItems == null)
+            if (historyItems == null || historyItemsHsn != CurrentItem.HSN)
             {
                 historyItems = LoadHistoryItems();
+                historyItemsHsn = CurrentItem.HSN;
             }
             return (List<HistoryItem>)historyItems;
         }

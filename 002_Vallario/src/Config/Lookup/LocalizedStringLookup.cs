@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Xml;
 
 namespace Config.Lookup
 {
@@ -13,6 +14,26 @@ namespace Config.Lookup
 		/// Die geladenen Einstellungen, nach ihrem Namen geordnet.
 		/// </summary>
 		private object settingsByName;
+
+		/// <summary>
+		/// Loads the entries of a settings file, each child of the root being one entry (see
+		/// XmlSettingsReader), with the values of the given element names.
+		/// </summary>
+		internal LocalizedStringLookup(string fileName, List<string> names)
+		{
+			XmlDocument document = new XmlDocument();
+			document.Load(fileName);
+			Dictionary<string, XmlSettingsReader> settings = new Dictionary<string, XmlSettingsReader>();
+			foreach (XmlNode node in document.DocumentElement.ChildNodes)
+			{
+				if (node.NodeType == XmlNodeType.Element)
+				{
+					XmlSettingsReader reader = new XmlSettingsReader(node, names);
+					settings[reader.Name] = reader;
+				}
+			}
+			settingsByName = settings;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool TryGetEntry(Dictionary<string, string> entries, string key, out string value)
@@ -34,11 +55,11 @@ namespace Config.Lookup
 			{
 				XmlSettingsReader reader = settings[name];
 				string culture = (string)GetCultureName(GetUICulture(GetCurrentThread()));
-				if (reader.GetSectionValues().ContainsKey(culture) && TryGetEntry(reader.GetSectionValues()[culture], key, out value))
+				if (reader.Sections.ContainsKey(culture) && TryGetEntry(reader.Sections[culture], key, out value))
 				{
 					return true;
 				}
-				if (TryGetEntry(reader.GetValues(), key, out value))
+				if (TryGetEntry(reader.Values, key, out value))
 				{
 					return true;
 				}

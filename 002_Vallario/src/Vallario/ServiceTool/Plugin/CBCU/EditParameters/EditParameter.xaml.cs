@@ -26,6 +26,30 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
     {
     }
 
+    /// <summary>
+    /// Edits the new value of the parameter (or ECU information): it shows the parameter, its
+    /// format and limits, and checks each input; Value holds the input once ParamChanged.
+    /// </summary>
+    public EditParameter(Parameter parameter, Window owner)
+    {
+      this.InitializeComponent();
+      this.Owner = owner;
+      m_ParameterType = parameter.ParameterType;
+      this.m_NumberFormatProvider = (CultureInfo) CultureInfo.InvariantCulture.Clone();
+      this.m_AttributedValue = new NewValue() { Value = parameter.NewValue };
+      this.TitleLabel.Text = parameter.Name;
+      this.ValueLabel.Text = parameter.Name;
+      this.DescriptionLabel.Text = parameter.Identifier;
+      this.HintLabel.Text = this.GetFormatText(m_ParameterType) + " (" + this.CreateMinValue(m_ParameterType) + " .. " + this.CreateMaxValue(m_ParameterType) + ")";
+      this.ParamFormat.Text = parameter.NewValue;
+      this.ParamFormat.TextChanged += (sender, e) =>
+      {
+        ((NewValue) this.m_AttributedValue).Value = this.ParamFormat.Text;
+        this.ValidateValue(this.ParamFormat.Text);
+      };
+      this.ValidateValue(this.ParamFormat.Text);
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnActivated(EventArgs e)
     {
@@ -214,9 +238,6 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
           double num1;
           try
           {
-            Match input = Regex.Match(value, StringDecoder.DecodeBase64Unicode(""));
-            if (input.Success)
-              return this.ValidFail();
             num1 = Convert.ToDouble(value, this.m_NumberFormatProvider);
           }
           catch (Exception)

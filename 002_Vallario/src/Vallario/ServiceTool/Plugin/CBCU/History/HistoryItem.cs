@@ -86,6 +86,15 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
         {
         }
 
+        public HistoryItem(string pluginName, string vin, string hsn, string folder, CBCU theCBCU)
+        {
+            PluginName = pluginName;
+            VIN = vin;
+            HSN = hsn;
+            Folder = folder;
+            TheCbcu = theCBCU;
+        }
+
         private List<ActionItem> LoadActions()
         {
             List<ActionItem> aItem = new List<ActionItem>();
@@ -137,7 +146,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
             String vin;
             String hsn;
 
-            FileNameParser.HistoryManager.ParseHistoryFileName(filename, out pluginName, out vin, out hsn);
+            C17D9AJMTbFWsmvTuW.HistoryManager.ParseHistoryFileName(filename, out pluginName, out vin, out hsn);
             string vinFileDirectory = Path.GetDirectoryName(filename);
             return new HistoryItem(pluginName, vin, hsn, vinFileDirectory, theCBCU);
         }

@@ -17,6 +17,20 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Information
 
         public enum Access { Readonly, Writable };
 
+        public CBCUInformation(string description, Access access, string currentValue, Download.ParameterTypeEnum type)
+        {
+            Description = description;
+            WriteAccess = access;
+            CurrentValue = currentValue;
+            Type = type;
+        }
+
+        public CBCUInformation(CBCUInformation other)
+            : this(other.Description, other.WriteAccess, other.CurrentValue, other.Type)
+        {
+            NewValue = other.NewValue;
+        }
+
         public string Description
         {
             get { return strDescription; }
