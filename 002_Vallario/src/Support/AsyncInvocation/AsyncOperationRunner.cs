@@ -1,4 +1,4 @@
-using ExceptionHandling;
+using Async;
 using Vallario.ServiceTool.Plugin.CBCU.Information;
 using System;
 using System.Collections.Generic;
