@@ -1,9 +1,13 @@
+// Outside the namespace, so that CBCU's own AsyncWorker (imported below) comes before ZR32A's.
+using Vallario.ServiceTool.Plugin.ZR32A.Threading;
+
 namespace Vallario.ServiceTool.Plugin.CBCU
 {
     using A2lParsing;
+    using Async;
     using C17D9AJMTbFWsmvTuW;
+    using Config.DeviceSelection;
     using CustomerAccessAdapters;
-    using ExceptionHandling;
     using FeatureToggles;
     using Vallario.ServiceTool.Interface;
     using Vallario.ServiceTool.Plugin.CBCU.Diagnostics;
@@ -14,6 +18,8 @@ namespace Vallario.ServiceTool.Plugin.CBCU
     using Vallario.ServiceTool.Plugin.CBCU.Settings;
     using Vallario.ServiceTool.Plugin.CBCU.Threading;
     using Vallario.ServiceTool.Plugin.Common.Helpers;
+    using Vallario.ServiceTool.SamtecObject;
+    using Vallario.ZR32AFacade;
     using Reporting.Problems;
     using Support.AsyncInvocation;
     using System;
@@ -28,8 +34,9 @@ namespace Vallario.ServiceTool.Plugin.CBCU
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using System.Windows.Threading;
-    using ThreadingExtensions;
+    using SynchronizationExtensions;
     using Action = Vallario.ServiceTool.Plugin.CBCU.History.Action;
+    using HistoryRecorder = C17D9AJMTbFWsmvTuW.HistoryManager;
 
     public partial class CBCU : IPlugin
     {
@@ -40,6 +47,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         internal static byte pluginId = 16;
 
         private ILocalizer _Localizer;
+        private FormSamtec formSamtec;
 
         private CBCUDisplay pluginDisplay;
 
@@ -67,6 +75,32 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         public event EventHandler CommunicationStopped;
 
         public event EventHandler<ProgressEventArgs> ProgressChanged;
+
+        /// <summary>
+        /// Starts the plug-in with what the host hands in: its configuration and localizer, the form
+        /// carrying the diagnostic interface, and this plug-in's entry of the host's configuration file.
+        /// </summary>
+        public CBCU(IConfiguration configuration, ILocalizer localizer, FormSamtec formSamtec, CBCUInstanceConfiguration instanceConfiguration)
+        {
+            Localizer.Initialize(localizer);
+            this._Localizer = localizer;
+            this._Configuration = configuration;
+            this.formSamtec = formSamtec;
+            this.creationConfiguration = instanceConfiguration;
+            this._SpnTranslatedCultureLock = new object();
+            this.SetUiCulture(Thread.CurrentThread.CurrentUICulture);
+            this.LastActionFacadeObj = new object[4];
+            this.messageQueueContext = SynchronizationContext.Current;
+            this.timerCommunicationStopped = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(PostActionLockTimeInMillis) };
+            this.timerCommunicationStopped.Tick += this.CommunicationStoppedHandler;
+            this.customerSetting = new CBCUCustomerSettings();
+            List<int> customerIds = this.customerSetting.GetCustomerIds(false).Union(this.customerSetting.GetCustomerIds(true)).ToList();
+            this.settingsStore = new SettingsStore(configuration, instanceConfiguration.SettingsFile, customerIds, Enum.GetValues(typeof(Functionality)).Cast<int>().ToList());
+            this.historyRecorder = new HistoryRecorder(instanceConfiguration.HistoryFolder, this);
+            this.customerAccess = new CustomerAccess(this.customerSetting, this);
+            this.deviceSelection = new ConfigDeviceSelector(configuration);
+            this.TranslatorObj = new DiagnosticsTranslator(instanceConfiguration.SpnTranslationFile, instanceConfiguration.FmiTranslationFile, instanceConfiguration.FreezeFrameTranslationFile);
+        }
 
         public EcuInfoCallResult LastActionCallResult { get { return this.EcuInfoObj; } }
 
@@ -428,17 +462,17 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
         private void CommunicationStarted_Execute(StartCommunicationEventsArgs args)
         {
-            SynchronizationContextExtensions.RaiseEventOnContext<StartCommunicationEventsArgs>(this.messageQueueContext, new Action<StartCommunicationEventsArgs>(this.OnCommunicationStarted), args);
+            SynchronizationContextExtensions.RaiseEvent<StartCommunicationEventsArgs>(this.messageQueueContext, new Action<StartCommunicationEventsArgs>(this.OnCommunicationStarted), args);
         }
 
         private void CommunicationStopped_Execute(EventArgs args)
         {
-            SynchronizationContextExtensions.RaiseEventOnContext<EventArgs>(this.messageQueueContext, new Action<EventArgs>(this.OnCommunicationStopped), args);
+            SynchronizationContextExtensions.RaiseEvent<EventArgs>(this.messageQueueContext, new Action<EventArgs>(this.OnCommunicationStopped), args);
         }
 
         private void ProgressChanged_Execute(ProgressEventArgs args)
         {
-            SynchronizationContextExtensions.RaiseEventOnContext<ProgressEventArgs>(this.messageQueueContext, new Action<ProgressEventArgs>(this.OnProgressChanged), args);
+            SynchronizationContextExtensions.RaiseEvent<ProgressEventArgs>(this.messageQueueContext, new Action<ProgressEventArgs>(this.OnProgressChanged), args);
         }
 
         #endregion
@@ -569,9 +603,9 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 functionalities.Add(Functionality.VINWrite);
                 using (CBCU.HistoryScope historyObject = new CBCU.HistoryScope(this, Action.InformationRead, functionalities.ToArray()))
                 {
-                    CBCUInformation.Access ecuInstallationDateAccess = this.GetFunctionalityToggle(Functionality.ECUInstallationDateWrite).IsFullyEnabled() ? CBCUInformation.Access.Write : CBCUInformation.Access.Readonly;
-                    CBCUInformation.Access odometerAccess = this.GetFunctionalityToggle(Functionality.OdometerWrite).IsFullyEnabled() ? CBCUInformation.Access.Write : CBCUInformation.Access.Readonly;
-                    CBCUInformation.Access vinAccess = this.GetFunctionalityToggle(Functionality.VINWrite).IsFullyEnabled() ? CBCUInformation.Access.Write : CBCUInformation.Access.Readonly;
+                    CBCUInformation.Access ecuInstallationDateAccess = this.GetFunctionalityToggle(Functionality.ECUInstallationDateWrite).IsFullyEnabled() ? CBCUInformation.Access.Writable : CBCUInformation.Access.Readonly;
+                    CBCUInformation.Access odometerAccess = this.GetFunctionalityToggle(Functionality.OdometerWrite).IsFullyEnabled() ? CBCUInformation.Access.Writable : CBCUInformation.Access.Readonly;
+                    CBCUInformation.Access vinAccess = this.GetFunctionalityToggle(Functionality.VINWrite).IsFullyEnabled() ? CBCUInformation.Access.Writable : CBCUInformation.Access.Readonly;
 
                     infoList.Add(new CBCUInformation(Localizer.Find(StringDecoder.DecodeBase64Unicode("QwBCAEMAVQBTAGUAcgBpAGEAbABOAHUAbQBiAGUAcgA=")), CBCUInformation.Access.Readonly
                         , output.ECUSN, ParameterTypeEnum.STRING));
@@ -1071,7 +1105,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     int addressCounter = 0;
                     foreach (Parameter currentParameter in paramList)
                     {
-                        readInfo[addressCounter++] = new EEPROMDataInfo(currentParameter.Address, currentParameter.IsVariable, new byte[currentParameter.NumBytes]);
+                        readInfo[addressCounter++] = new EEPROMDataInfo(currentParameter.Address, currentParameter.IsVariable, new byte[currentParameter.NumBytes * (currentParameter.IsArray ? currentParameter.ArraySize : 1)]);
                     }
 
                     if (this.CurrentFacade.WriteToEeprom(ECUSN, SSPLCSVN, SettingsgiveToDevice.ToArray(), readInfo))
@@ -1325,6 +1359,12 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             {
             }
 
+            public BusyScope(CBCU cbcu, string text)
+            {
+                this.SetOwner(cbcu);
+                cbcu.CommunicationStarted_Execute(new StartCommunicationEventsArgs());
+            }
+
             public CBCU GetOwner()
             {
                 return this.owner;
@@ -1348,6 +1388,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             private bool storeEcuInfo;
             private bool completed;
             private Action action;
+
+            public HistoryScope(CBCU owner, Action action, Functionality[] functionalities)
+            {
+                this.owner = owner;
+                this.action = action;
+                this.storeEcuInfo = true;
+                owner.GetDiagnosticsSession().StartAction(owner.Name, action, owner.GetConfiguration().LoggedInUser);
+            }
 
             public void AddDetails(params string[] details)
             {

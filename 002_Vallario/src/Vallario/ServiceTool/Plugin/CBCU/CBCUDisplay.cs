@@ -1,12 +1,14 @@
 using C17D9AJMTbFWsmvTuW;
-using ExceptionHandling;
-using ExceptionHandling2;
+using Async;
+using PluginErrors;
 using Vallario.ServiceTool.Plugin.CBCU.Diagnostics;
 using Vallario.ServiceTool.Plugin.CBCU.Download;
 using Vallario.ServiceTool.Plugin.CBCU.EditParameters;
 using Vallario.ServiceTool.Plugin.CBCU.History;
 using Vallario.ServiceTool.Plugin.CBCU.Information;
 using Vallario.ServiceTool.Plugin.CBCU.Threading;
+using Vallario.ServiceTool.Plugin.ZR32A.Threading;
+using Vallario.ZR32AFacade;
 using Vallario.ServiceTool.Plugin.Common.Operations;
 using Reporting.Problems;
 using System;
@@ -53,6 +55,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             InitializeComponent();
         }
 
+        public CBCUDisplay(CBCU plugin) : this()
+        {
+            m_Plugin = plugin;
+            m_ReportFileExtension = ".html";
+            m_LastReportsFolderSelected = plugin.GetInstanceConfiguration().HistoryReportsFolder;
+            m_Plugin.FocusFirstTabRequested += OnFocusFirstTabRequested;
+        }
+
         private void OnLoadInformationButtonClick(object sender, RoutedEventArgs e)
         {
             if (MessageBox.Show(Localizer.Find("DisplayMessage.ReadInfo.Message"), Localizer.Find("DisplayMessage.ReadInfo.Caption"), MessageBoxButton.OKCancel, 
@@ -91,7 +101,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 foreach (var descr in informationList.Items.SortDescriptions)
                     items.Add(descr);
 
-                result.ThrowIfFaulted();
+                result.Rethrow();
 
                 var updatedItems = new List<CBCUInformation>();
                 foreach (var item in m_Informations)
@@ -605,7 +615,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
             m_LastTabSelected = (TabItem)tabControl.SelectedItem;
 
-            if (m_LastTabSelected != null && m_LastTabSelected.Name.Equals("") && !m_HistoryLoaded)
+            if (m_LastTabSelected == reportsTab && !m_HistoryLoaded)
             {
                 LoadHistoryGroups();
                 e.Handled = true;
@@ -629,7 +639,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     string vin = null;
                     string ecuSerial = null;
 
-                    Path.GetFileName(fileName).ParseHistoryFileName(out ecuName, out vin, out ecuSerial);
+                    HistoryManager.ParseHistoryFileName(Path.GetFileName(fileName), out ecuName, out vin, out ecuSerial);
 
                     if (ecuName != m_Plugin.Name)
                         continue;
@@ -686,7 +696,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
             try
             {
-                result.ThrowIfFaulted();
+                result.Rethrow();
             }
             catch (OperationException exception)
             {

@@ -8,6 +8,20 @@ namespace Vallario.ServiceTool.Plugin.CBCU
     /// </summary>
     public partial class CBCUSettings : UserControl
     {
+        public CBCUSettings(CBCU plugin)
+        {
+            InitializeComponent();
+            settingsTree.ItemsSource = SettingsViewModel.CreateSettingsList(plugin.Name, plugin.GetConfiguration(), plugin.GetSettingsStore(), plugin.GetCustomerSettings());
+        }
+
+        private void UserControl_GotFocus(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (settingsTree.SelectedItem == null && settingsTree.Items.Count > 0)
+            {
+                SetSelectedItem(ref settingsTree, settingsTree.Items[0]);
+            }
+        }
+
         private void TreeView_GotFocus(object sender, System.Windows.RoutedEventArgs e)
         {
             e.Handled = true;

@@ -28,7 +28,8 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Information
         public CBCUInformation(CBCUInformation other)
             : this(other.Description, other.WriteAccess, other.CurrentValue, other.Type)
         {
-            NewValue = other.NewValue;
+            // The plain copy of NewValue: the read worker's items belong to another thread.
+            NewValue = other.NewValueForWorker;
         }
 
         public string Description
