@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Async;
 using Support.AsyncInvocation;
+using Vallario.ServiceTool.Plugin.CBCU.Download;
+using Vallario.ServiceTool.Plugin.CBCU.Threading;
+using Vallario.ServiceTool.Plugin.ZR32A.Threading;
 using Xunit;
 using CbcuPlugin = Vallario.ServiceTool.Plugin.CBCU.CBCU;
 
@@ -22,6 +26,22 @@ namespace Tests.CBCU
 
             Assert.True(ended.Wait(5000));
             Assert.Equal("package.zip 62", Assert.Throws<FormatException>(() => outcome.Rethrow()).Message);
+        }
+
+        // A background parameter read hands its list to the callback as the AsyncResult's value;
+        // the end action runs after the callback.
+        [Fact]
+        public void WorkerResultReachesCallbackBeforeEndAction()
+        {
+            ManualResetEventSlim ended = new ManualResetEventSlim();
+            List<Parameter> read = new List<Parameter> { new Parameter { Name = "Speed limit" } };
+            List<Parameter> received = null;
+            CbcuPlugin.ParameterReadRunner reader = () => read;
+
+            new AsyncWorker<List<Parameter>>(reader, (AsyncResult<List<Parameter>> result) => received = result.Result(), () => ended.Set());
+
+            Assert.True(ended.Wait(5000));
+            Assert.Same(read, received);
         }
     }
 }

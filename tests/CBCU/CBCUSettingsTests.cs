@@ -5,6 +5,7 @@ using System.Linq;
 using SettingKeyComparers;
 using SettingsPersistence;
 using Vallario.ServiceTool.Interface;
+using Vallario.ServiceTool.Plugin;
 using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ServiceTool.Plugin.CBCU.Settings;
 using Xunit;
@@ -52,6 +53,44 @@ namespace Tests.CBCU
                 Assert.False(store.isFunctionalityEnabledForUser(Functionality.VINWrite, both));
                 Assert.True(store.isCustomerPluginAllowedForUser(63, serviceOnly));
                 Assert.False(store.isCustomerPluginAllowedForUser(62, both));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        // The settings tree (SettingsUI): ticking a functionality of a group writes that right and
+        // ticks the group's plug-in switch; unticking the switch takes the group's rights back. The
+        // dongle stand-in licenses nothing, so the functionality is shown disabled.
+        [Fact]
+        public void SettingsTreeWritesTheRightsOfItsGroup()
+        {
+            HostGroup service = new HostGroup("Service");
+            HostConfiguration configuration = new HostConfiguration();
+            configuration.Groups.Add(service);
+            List<int> functionalities = Enum.GetValues(typeof(Functionality)).Cast<int>().ToList();
+            var functionalityRights = new Dictionary<SettingKey, bool>(new SettingKeyComparer());
+            functionalities.ForEach(f => functionalityRights.Add(new SettingKey("Service", f), false));
+            string path = Path.Combine(Path.GetTempPath(), "CbcuSettings" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                EncryptedSettingsFile.SaveSettings(path, new Dictionary<SettingKey, bool>(new SettingKeyComparer()), functionalityRights, new Dictionary<string, bool> { { "Service", false } }, -1);
+                SettingsStore store = new SettingsStore(configuration, path, new List<int>(), functionalities);
+                HostUser user = new HostUser("svc", "S", "Vc", service);
+                Localizer.Initialize(new HostLocalizer());
+                SettingsViewModel plugin = SettingsViewModel.CreateSettingsList("CBCU", configuration, store, new CBCUCustomerSettings()).Single().Children.Single();
+                SettingsViewModel vinWrite = plugin.Children.Single(node => node.Name == "VINWrite");
+
+                vinWrite.IsChecked = true;
+                Assert.True(plugin.IsChecked);
+                Assert.True(store.isGroupAllowedToUsePlugin(service));
+                Assert.True(store.isFunctionalityEnabledForUser(Functionality.VINWrite, user));
+                Assert.False(vinWrite.Enabled);
+
+                plugin.IsChecked = false;
+                Assert.False(store.isFunctionalityEnabledForUser(Functionality.VINWrite, user));
+                Assert.False(store.isGroupAllowedToUsePlugin(service));
             }
             finally
             {
