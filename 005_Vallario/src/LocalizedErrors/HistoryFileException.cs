@@ -10,7 +10,7 @@ namespace LocalizedErrors
         {
             get
             {
-                return Vallario.ServiceTool.Plugin.ZR32A.Localizer.Find("", new object[1] { ReturnFalse() });
+                return Vallario.ServiceTool.Plugin.Localizer.Find("", new object[1] { ReturnFalse() });
             }
         }
 

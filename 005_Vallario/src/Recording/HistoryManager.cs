@@ -5,7 +5,7 @@ using Vallario.ServiceTool.Plugin.ZR32A;
 using Vallario.ServiceTool.Plugin.ZR32A.History;
 using Vallario.ZR32AFacade;
 using Vallario.ServiceTool.Interface;
-using Action = Vallario.ServiceTool.Plugin.ZR32A.History.Action;
+using Action = Vallario.ServiceTool.Plugin.CBCU.History.Action;
 
 namespace Recording
 {
@@ -16,6 +16,14 @@ namespace Recording
         private HistoryItem currentHistoryItem;
         private ActionItem currentActionItem;
         private EcuDevice device;
+
+        /// <summary>Records into the given folder the actions done on the plug-in's units.</summary>
+        internal HistoryManager(string historyFolder, EcuDevice device)
+        {
+            HistoryItemDirectoryName = historyFolder;
+            _ZR32ADevice = device;
+        }
+
         private string HistoryItemDirectoryName
         {
             get

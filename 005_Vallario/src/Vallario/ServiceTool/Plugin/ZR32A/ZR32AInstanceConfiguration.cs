@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.IO;
 using System.Reflection;
+using System.Xml.Linq;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A
 {
@@ -110,6 +111,31 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
 			writer.WriteElementString(ZR32AConfiguration.XmlTag.EnvData_File.ToString(), _envDataFilePath);
 
 			writer.WriteEndElement();
+		}
+
+		/// <summary>
+		/// Reads the Plugin element that Save writes, at the reader's position. Relative paths stay
+		/// as written; a missing element reads as empty, not null, which would resolve to the DLL.
+		/// </summary>
+		public static ZR32AInstanceConfiguration Load(XmlReader reader)
+		{
+			XElement plugin = XElement.Load(reader);
+			ZR32AInstanceConfiguration configuration = new ZR32AInstanceConfiguration();
+			configuration.Name = (string)plugin.Attribute(ZR32AConfiguration.XmlAttribute.Name.ToString());
+			configuration._settingsFile = ReadElement(plugin, ZR32AConfiguration.XmlTag.Settings_File);
+			configuration._spnTranslationFile = ReadElement(plugin, ZR32AConfiguration.XmlTag.SPN_Translation_File);
+			configuration._fmiTranslationFile = ReadElement(plugin, ZR32AConfiguration.XmlTag.FMI_Translation_File);
+			configuration._freezeFrameTranslationFile = ReadElement(plugin, ZR32AConfiguration.XmlTag.FreezeFrame_Translation_File);
+			configuration._historyFolder = ReadElement(plugin, ZR32AConfiguration.XmlTag.History_Folder);
+			configuration._softwarePackagesFolder = ReadElement(plugin, ZR32AConfiguration.XmlTag.Software_Packages_Folder);
+			configuration._historyReportsFolder = ReadElement(plugin, ZR32AConfiguration.XmlTag.History_Reports_Folder);
+			configuration._envDataFilePath = ReadElement(plugin, ZR32AConfiguration.XmlTag.EnvData_File);
+			return configuration;
+		}
+
+		private static string ReadElement(XElement plugin, ZR32AConfiguration.XmlTag tag)
+		{
+			return (string)plugin.Element(tag.ToString()) ?? string.Empty;
 		}
 	}
 }
