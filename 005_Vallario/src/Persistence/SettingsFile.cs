@@ -5,7 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Security.Cryptography;
 
-using Vallario.ServiceTool.Plugin.ZR32A.Settings;
+using Vallario.ServiceTool.Plugin.CBCU.Settings;
 
 namespace Persistence {
     internal class SettingsFile {
@@ -45,7 +45,7 @@ namespace Persistence {
                             WriteSettingEntries(writer, customerPlugins);
 
                             writer.WriteEndElement();
-                            writer.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                            writer.WriteStartElement(FunctionalitiesElementName);
 
                             WriteSettingEntries(writer, functionalities);
 
@@ -65,8 +65,8 @@ namespace Persistence {
         public static bool TryLoadSettings(string fileName, ref Dictionary<SettingKey, bool> customerPlugins, ref Dictionary<SettingKey, bool> functionalities, ref Dictionary<string, bool> allowed) {
             string elementName = default;
 
-            customerPlugins = new Dictionary<SettingKey, bool>(new App.SettingKeys.SettingKeyComparer());
-            functionalities = new Dictionary<SettingKey, bool>(new App.SettingKeys.SettingKeyComparer());
+            customerPlugins = new Dictionary<SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
+            functionalities = new Dictionary<SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
             allowed = new Dictionary<string, bool>();
 
             try {
@@ -94,7 +94,7 @@ namespace Persistence {
                                 else if (StringEquals(elementName, StringDecoder.DecodeBase64Unicode("QwB1AHMAdABvAG0AZQByAFAAbAB1AGcAaQBuAHMA"))) {
                                     ReadSettingEntries((XmlReader)ReadSubtreeOf(reader), ref customerPlugins);
                                 }
-                                else if (StringEquals(elementName, StringDecoder.DecodeBase64Unicode("CgBLADkAZQAiAG8A"))) {
+                                else if (StringEquals(elementName, FunctionalitiesElementName)) {
                                     ReadSettingEntries((XmlReader)ReadSubtreeOf(reader), ref functionalities);
                                 }
                             }
@@ -125,14 +125,14 @@ namespace Persistence {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void WriteSettingEntries(XmlWriter writer, Dictionary<SettingKey, bool> entries) {
             foreach (KeyValuePair<SettingKey, bool> entry in entries) {
-                writer.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartElement(SettingElementName);
                 writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode("ZwByAG8AdQBwAG4AYQBtAGUA"));
                 writer.WriteValue(entry.Key.GroupName);
                 writer.WriteEndAttribute();
                 writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode("aQB0AGUAbQBpAGQA"));
                 writer.WriteValue(entry.Key.Item);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartAttribute(AllowedAttributeName);
                 writer.WriteValue(entry.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -141,11 +141,11 @@ namespace Persistence {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void WriteAllowedEntries(System.Xml.XmlWriter writer, System.Collections.Generic.Dictionary<System.String, System.Boolean> entries) {
             foreach (System.Collections.Generic.KeyValuePair<System.String, System.Boolean> entry in entries) {
-                writer.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartElement(SettingElementName);
                 writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode("ZwByAG8AdQBwAG4AYQBtAGUA"));
                 writer.WriteValue(entry.Key);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartAttribute(AllowedAttributeName);
                 writer.WriteValue(entry.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -162,10 +162,10 @@ namespace Persistence {
                 if (GetNodeType(reader) != System.Xml.XmlNodeType.Element) {
                     continue;
                 }
-                if (!StringEquals(GetNodeName(reader), StringDecoder.DecodeBase64Unicode(""))) {
+                if (!StringEquals(GetNodeName(reader), SettingElementName)) {
                     continue;
                 }
-                if (!StringEquals(GetNodeName(reader), StringDecoder.DecodeBase64Unicode(""))) {
+                if (!StringEquals(GetNodeName(reader), SettingElementName)) {
                     continue;
                 }
                 groupName = string.Empty;
@@ -179,7 +179,7 @@ namespace Persistence {
                     if (StringEquals(attributeName, StringDecoder.DecodeBase64Unicode("ZwByAG8AdQBwAG4AYQBtAGUA"))) {
                         groupName = (string)GetNodeValue(reader);
                     }
-                    else if (StringEquals(attributeName, StringDecoder.DecodeBase64Unicode(""))) {
+                    else if (StringEquals(attributeName, AllowedAttributeName)) {
                         isAllowed = ParseBool(GetNodeValue(reader));
                     }
                 }
@@ -188,7 +188,7 @@ namespace Persistence {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void ReadSettingEntries(System.Xml.XmlReader reader,
-            ref System.Collections.Generic.Dictionary<Vallario.ServiceTool.Plugin.ZR32A.Settings.SettingKey, System.Boolean> entries) {
+            ref System.Collections.Generic.Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, System.Boolean> entries) {
             string groupName = default;
             int itemId = default;
             bool isAllowed = default;
@@ -198,7 +198,7 @@ namespace Persistence {
                 if (GetNodeType(reader) != System.Xml.XmlNodeType.Element) {
                     continue;
                 }
-                if (!StringEquals(GetNodeName(reader), StringDecoder.DecodeBase64Unicode("dABhAHIAZwBlAG4AIABuAGEAbQBlAA=="))) {
+                if (!StringEquals(GetNodeName(reader), SettingElementName)) {
                     continue;
                 }
                 groupName = string.Empty;
@@ -216,11 +216,11 @@ namespace Persistence {
                     else if (StringEquals(attributeName, StringDecoder.DecodeBase64Unicode("aQB0AGUAbQBpAGQA"))) {
                         itemId = ParseInt(GetNodeValue(reader));
                     }
-                    else if (StringEquals(attributeName, StringDecoder.DecodeBase64Unicode("ZQBuAGEAYgBsAGUAZAA"))) {
+                    else if (StringEquals(attributeName, AllowedAttributeName)) {
                         isAllowed = ParseBool(GetNodeValue(reader));
                     }
                 }
-                entries.Add(new Vallario.ServiceTool.Plugin.ZR32A.Settings.SettingKey(groupName, itemId), isAllowed);
+                entries.Add(new Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey(groupName, itemId), isAllowed);
             }
         }
 

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using KWP2000;
 using Vallario.ServiceTool.Interface;
 using Persistence;
 using Errors;
-using App.SettingKeys;
+using SettingKeyComparers;
+using Vallario.ServiceTool.Plugin.CBCU.Settings;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.Settings
 {
@@ -70,6 +70,16 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Settings
             {
                 MessageBox.Show(ex.LocalizedMessage, Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
+        }
+
+        /// <summary>
+        /// Reads the group flags and the rights back from the file. A file that cannot be read
+        /// throws.
+        /// </summary>
+        public void LoadSettingsStore()
+        {
+            SettingsFile.TryLoadSettings(this.filePath, ref customerPlugins, ref functionalities, ref zr32aAllowed);
+            this.SettingsChanged = false;
         }
 
         /// <summary>
