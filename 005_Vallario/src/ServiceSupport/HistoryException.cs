@@ -6,6 +6,11 @@ namespace ServiceSupport
     {
         private object message;
 
+        internal HistoryException(string message)
+        {
+            this.message = message;
+        }
+
         public override string Message
         {
             get

@@ -138,6 +138,9 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
                 case Action.ParametersRead:
                 case Action.ParametersWrite:
                     return new HistoryDataSet.ParameterReadDataTable();
+                case Action.DiagnosticsRead:
+                case Action.DiagnosticsClear:
+                    return new HistoryDataSet.DiagnosticsDataTable();
                 case Action.InformationRead:
                 case Action.InformationWrite:
                     return new HistoryDataSet.InformationWriteDataTable();

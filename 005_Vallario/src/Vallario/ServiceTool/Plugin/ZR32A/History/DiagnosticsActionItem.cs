@@ -5,6 +5,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
     using System.Windows.Controls;
     using global::System.Data;
     using global::Vallario.ServiceTool.Plugin.ZR32A.Diagnostics;
+    using DiagnosticsTranslator = global::Vallario.ServiceTool.Plugin.CBCU.Diagnostics.DiagnosticsTranslator;
+    using Action = global::Vallario.ServiceTool.Plugin.CBCU.History.Action;
     public class DiagnosticsActionItem : ActionItem
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,6 +38,13 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
 
         static DiagnosticsActionItem()
         {
+        }
+
+        internal DiagnosticsActionItem(Action action, string user, global::System.DateTime timestamp, string vin, string hsn, string softwareVersion, string[] data, DiagnosticsTranslator translator)
+            : base(action, user, timestamp, vin, hsn, softwareVersion)
+        {
+            this.rawData = data;
+            this.SetTranslator(translator);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

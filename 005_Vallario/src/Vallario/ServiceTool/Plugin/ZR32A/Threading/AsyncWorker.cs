@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Vallario.ServiceTool.Plugin.ZR32A.Download;
+using Vallario.ServiceTool.Plugin.CBCU.Download;
 using Vallario.ServiceTool.Plugin.ZR32A.Information;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.Threading
