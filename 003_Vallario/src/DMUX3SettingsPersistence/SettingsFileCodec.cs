@@ -6,7 +6,8 @@ using System.Collections.Generic;
 using Vallario.ServiceTool.Plugin.DMUX3.Settings;
 using ConfigFileErrors;
 using FileErrors;
-using SettingKeyComparison;
+using SettingKeyComparers;
+using SettingKey = Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey;
 
 namespace DMUX3SettingsPersistence
 {
@@ -47,7 +48,7 @@ namespace DMUX3SettingsPersistence
                         using (XmlTextWriter xmlWriter = new XmlTextWriter(cs2, System.Text.Encoding.Default))
                         {
                             xmlWriter.WriteStartDocument(true);
-                            xmlWriter.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                            xmlWriter.WriteStartElement(m_SettingsStore);
                             {
                                 xmlWriter.WriteStartElement(StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzAEEAbABsAG8AdwBlAGQA"));
                                 {
@@ -61,7 +62,7 @@ namespace DMUX3SettingsPersistence
                                 }
                                 xmlWriter.WriteEndElement();
 
-                                xmlWriter.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                                xmlWriter.WriteStartElement(m_FunctionalitiesNode);
                                 {
                                     AssembleXmlSettings(xmlWriter, settings);
                                 }
@@ -121,7 +122,7 @@ namespace DMUX3SettingsPersistence
                                     {
                                         GetSettings(xmlReader.ReadSubtree(), ref customerSpecificSettings);
                                     }
-                                    else if (currentElement == StringDecoder.DecodeBase64Unicode(""))
+                                    else if (currentElement == m_FunctionalitiesNode)
                                     {
                                         GetSettings(xmlReader.ReadSubtree(), ref settings);
                                     }
@@ -150,7 +151,7 @@ namespace DMUX3SettingsPersistence
         {
             foreach (var data in settingsStore)
             {
-                writer.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartElement(m_Setting);
                 writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode("ZwByAG8AdQBwAG4AYQBtAGUA"));
                 writer.WriteValue(data.Key.GroupName);
                 writer.WriteEndAttribute();
@@ -159,7 +160,7 @@ namespace DMUX3SettingsPersistence
                 writer.WriteValue(data.Key.Item);
                 writer.WriteEndAttribute();
                 
-                writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartAttribute(m_Alloed);
                 writer.WriteValue(data.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -170,12 +171,12 @@ namespace DMUX3SettingsPersistence
         {
             foreach (KeyValuePair<string, bool> data in functionalityServices)
             {
-                writer.WriteStartElement(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartElement(m_Setting);
                 writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode("ZwByAG8AdQBwAG4AYQBtAGUA"));
                 writer.WriteValue(data.Key);
                 writer.WriteEndAttribute();
                 
-                writer.WriteStartAttribute(StringDecoder.DecodeBase64Unicode(""));
+                writer.WriteStartAttribute(m_Alloed);
                 writer.WriteValue(data.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -191,8 +192,8 @@ namespace DMUX3SettingsPersistence
             while (xmlReader.Read())
             {
                 if (xmlReader.NodeType == XmlNodeType.Element
-                    && xmlReader.Name == StringDecoder.DecodeBase64Unicode("")
-                    && xmlReader.Name == StringDecoder.DecodeBase64Unicode(""))
+                    && xmlReader.Name == m_Setting
+                    && xmlReader.Name == m_Setting)
                 {
                     groupname = string.Empty;
                     allowed = false;
@@ -205,7 +206,7 @@ namespace DMUX3SettingsPersistence
                         {
                             groupname = xmlReader.Value;
                         }
-                        else if (currentAttribute == StringDecoder.DecodeBase64Unicode(""))
+                        else if (currentAttribute == m_Alloed)
                         {
                             allowed = bool.Parse(xmlReader.Value);
                         }
@@ -226,7 +227,7 @@ namespace DMUX3SettingsPersistence
             while (xmlReader.Read())
             {
                 if (xmlReader.NodeType == XmlNodeType.Element
-                    && xmlReader.Name == StringDecoder.DecodeBase64Unicode("GgBlAHQAdABpAG4AZwA="))
+                    && xmlReader.Name == m_Setting)
                 {
                     groupname = string.Empty;
                     index = -1;
@@ -244,7 +245,7 @@ namespace DMUX3SettingsPersistence
                         {
                             index = int.Parse(xmlReader.Value);
                         }
-                        else if (currentAttribute == StringDecoder.DecodeBase64Unicode(""))
+                        else if (currentAttribute == m_Alloed)
                         {
                             switchState = bool.Parse(xmlReader.Value);
                         }

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.DMUX3.Settings;
-using Vallario.ServiceTool.UserManagement;
 using System.Runtime.CompilerServices;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3
@@ -30,6 +29,19 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         [MethodImpl(MethodImplOptions.NoInlining)]
         static SettingsViewModel()
         {
+        }
+
+        /// <summary>
+        /// Sets the initial state without going through the IsChecked setter, so nothing is
+        /// written to the store. A leaf keeps its empty Children list.
+        /// </summary>
+        public SettingsViewModel(string name, bool isChecked)
+        {
+            Name = name;
+            m_IsChecked = isChecked;
+            Enabled = true;
+            CheckBoxVisibility = Visibility.Visible;
+            Children = new List<SettingsViewModel>();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Vallario.ServiceTool.Plugin.DMUX3.Settings;
+using SettingKey = Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey;
 using System.Runtime.CompilerServices;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3
@@ -10,6 +11,12 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
 
         static SettingsViewModelCustomerPlugin()
         {
+        }
+
+        public SettingsViewModelCustomerPlugin(string name, int itemId, string groupName, bool isChecked) : base(name, isChecked)
+        {
+            ItemId = itemId;
+            UserName = groupName;
         }
         public int ItemId { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_ItemId; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_ItemId = value; } }
 

@@ -5,8 +5,9 @@ using System.Linq;
 using Vallario.ServiceTool.Interface;
 using System.Windows;
 using DMUX3SettingsPersistence;
-using LocalizedErrors;
-using SettingKeyComparison;
+using Errors;
+using SettingKeyComparers;
+using SettingKey = Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3.Settings
 {
@@ -103,6 +104,22 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.Settings
                 MessageBox.Show(ex.LocalizedMessage, (string)Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
+        }
+
+        /// <summary>
+        /// Load the settings store.
+        /// </summary>
+        public void LoadSettingsStore()
+        {
+            try
+            {
+                SettingsFileCodec.LoadSettings(_filePath, ref _customerPluginSettings, ref _functionalities, ref _DMUX3Allowed);
+                SettingsChanged = false;
+            }
+            catch (LocalizedException ex)
+            {
+                MessageBox.Show(ex.LocalizedMessage, (string)Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         /// <summary>
