@@ -93,6 +93,16 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             return _configuration;
         }
 
+        internal ZR32ACustomerSettings GetCustomerSettings()
+        {
+            return _customerSettings;
+        }
+
+        internal SettingsStore GetSettingsStore()
+        {
+            return _settingsStore;
+        }
+
         /// <summary>The texts of SPN, FMI and freeze frames, read from the translation files when first asked for.</summary>
         internal DiagnosticsTranslator GetDiagnosticsTranslator()
         {
