@@ -10,20 +10,21 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
     using System.Threading;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Data;
     using System.Windows.Documents;
     using System.Windows.Input;
     using System.Windows.Media;
     using Vallario.ServiceTool.Interface;
     using Vallario.ServiceTool.Plugin.ZR32A;
     using Vallario.ServiceTool.Plugin.ZR32A.Diagnostics;
-    using Vallario.ServiceTool.Plugin.ZR32A.Download;
-    using Vallario.ServiceTool.Plugin.ZR32A.EditParameters;
+    using Vallario.ServiceTool.Plugin.CBCU.Download;
+    using Vallario.ServiceTool.Plugin.CBCU.EditParameters;
     using Vallario.ServiceTool.Plugin.ZR32A.History;
     using Vallario.ServiceTool.Plugin.ZR32A.Information;
     using Vallario.ServiceTool.Plugin.ZR32A.IO;
     using Vallario.ServiceTool.Plugin.ZR32A.Threading;
     using Vallario.ZR32AFacade;
-    using App.ProblemReporting;
+    using Reporting.Problems;
     using Async;
     using Recording;
     using ServiceSupport;
@@ -51,6 +52,31 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         private bool _ignoreSelectionChanges;
 
         #endregion
+
+        public ZR32ADisplay(EcuDevice plugin)
+        {
+            InitializeComponent();
+            _plugin = plugin;
+            _information = new List<ZR32AInformation>();
+            _packagesWatcher = new FileSystemWatcher();
+            _historyWatcher = new FileSystemWatcher();
+            _reportExtension = ".html";
+            _historyReportsFolder = plugin.GetInstanceConfiguration().HistoryReportsFolder;
+            _plugin.FocusFirstTabRequested += new EventHandler(Plugin_FirstTabFocusRequested);
+            PackagesList.SelectionChanged += new SelectionChangedEventHandler(packagesList_SelectionChanged);
+            ActionsList.SelectionChanged += new SelectionChangedEventHandler(actionList_SelectionChanged);
+            Resources.Add("SortableGridViewColumnHeader", SortHeaderTemplate(string.Empty));
+            Resources.Add(StringDecoder.DecodeBase64Unicode("QQBzAGMAZQBuAGQAaQBuAGcASABlAGEAZABlAHIA"), SortHeaderTemplate(" \u25B2"));
+            Resources.Add(StringDecoder.DecodeBase64Unicode("RABlAHMAYwBlAG4AZABpAG4AZwBIAGUAYQBkAGUAcgA="), SortHeaderTemplate(" \u25BC"));
+        }
+
+        /// <summary>The header of a sortable column, marked with the sort direction.</summary>
+        private static DataTemplate SortHeaderTemplate(string mark)
+        {
+            FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding { StringFormat = "{0}" + mark });
+            return new DataTemplate { VisualTree = text };
+        }
 
         /// <summary>
         /// Gets the EnvDataInfoManager
@@ -552,7 +578,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                     return;
                 }
 
-                if (_currentTab.Name.Equals(StringDecoder.DecodeBase64Unicode("")))
+                if (_currentTab == HistoryTab)
                 {
                     if (_ignoreSelectionChanges)
                     {
@@ -991,7 +1017,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             }
             if (ApplyButton.IsEnabled)
             {
-                confirmed = MessageBoxResult.OK == MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
+                confirmed &= MessageBoxResult.OK == MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (!confirmed)
                 {
                     ParametersTab.Focus();
@@ -1009,6 +1035,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         {
             ResetButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.DiagnosticRead });
             ReadParametersButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterReadLevel1, Functionality.ParameterReadLevel2, Functionality.ParameterReadLevel3, Functionality.ParameterReadLevel4, Functionality.ParameterReadLevel5 });
+            packagesList_SelectionChanged(PackagesList, null);
             IoMonitor.Device = _plugin;
         }
 

@@ -6,11 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.ComponentModel;
-using Vallario.ServiceTool.SamtecObject.OutputData.JAMA;
 using Vallario.ServiceTool.Interface;
 using System.Diagnostics;
-using Vallario.ServiceTool.SamtecObject.OutputData.JAMA.EnvDataElement;
-using Vallario.ServiceTool.SamtecObject.OutputData.JAMA.EnvDataElement.JAMADataElement;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics {
     /// <summary>
