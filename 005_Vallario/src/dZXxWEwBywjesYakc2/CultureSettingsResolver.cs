@@ -2,6 +2,11 @@ namespace dZXxWEwBywjesYakc2 {
     internal class CultureSettingsResolver {
         private object readers;
 
+        /// <summary>Resolves entries from the given settings files, keyed by name.</summary>
+        internal CultureSettingsResolver(System.Collections.Generic.Dictionary<string, XmlSettings.XmlSettingsReader> readers) {
+            this.readers = readers;
+        }
+
         private bool TryGetEntry(System.Collections.Generic.Dictionary<string, string> values, string key, out string value) {
             value = string.Empty;
             if (values.ContainsKey(key)) {
