@@ -4,8 +4,8 @@ using System.Threading;
 using Async;
 using Support.AsyncInvocation;
 using Vallario.ServiceTool.Plugin.CBCU.Download;
-using Vallario.ServiceTool.Plugin.CBCU.Threading;
 using Vallario.ServiceTool.Plugin.ZR32A.Threading;
+using ParameterReadWorker = Vallario.ServiceTool.Plugin.CBCU.Threading.AsyncWorker<System.Collections.Generic.List<Vallario.ServiceTool.Plugin.CBCU.Download.Parameter>>;
 using Xunit;
 using CbcuPlugin = Vallario.ServiceTool.Plugin.CBCU.CBCU;
 
@@ -38,7 +38,7 @@ namespace Tests.CBCU
             List<Parameter> received = null;
             CbcuPlugin.ParameterReadRunner reader = () => read;
 
-            new AsyncWorker<List<Parameter>>(reader, (AsyncResult<List<Parameter>> result) => received = result.Result(), () => ended.Set());
+            new ParameterReadWorker(reader, (AsyncResult<List<Parameter>> result) => received = result.Result(), () => ended.Set());
 
             Assert.True(ended.Wait(5000));
             Assert.Same(read, received);
