@@ -113,6 +113,16 @@ namespace Reporting.Problems
 			ShowMessageBox(message, caption, MessageBoxButton.OK, image);
 		}
 
+		/// <summary>
+		/// Shows the description of an error code, as ShowProblemDialog; the message is the caller's
+		/// own text of the failure.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void ShowProblemMessage(long code, string message)
+		{
+			ShowProblemDialog(code);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void ShowProblem(long code)
 		{
