@@ -2,10 +2,10 @@ using System;
 using System.Reflection;
 using System.IO;
 using System.Xml;
+using System.Xml.Linq;
 
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.SamtecObject;
-using KWP2000;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3
 {
@@ -180,6 +180,30 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
             writer.WriteElementString(DMUX3Configuration.XmlTag.History_Reports_Folder.ToString(), m_historyReportsFolder);
 
             writer.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Reads the Plugin element that Save writes, at the reader's position. An absent element
+        /// reads as empty; relative paths stay as written and the properties resolve them.
+        /// </summary>
+        public static DMUX3InstanceConfiguration Load(XmlReader reader)
+        {
+            XElement plugin = XElement.Load(reader);
+            DMUX3InstanceConfiguration configuration = new DMUX3InstanceConfiguration();
+            configuration.Name = (string)plugin.Attribute(DMUX3Configuration.XmlAttribute.Name.ToString());
+            configuration.m_settingsFile = ReadElement(plugin, DMUX3Configuration.XmlTag.Settings_File);
+            configuration.m_spnTranslationFile = ReadElement(plugin, DMUX3Configuration.XmlTag.SPN_Translation_File);
+            configuration.m_fmiTranslationFile = ReadElement(plugin, DMUX3Configuration.XmlTag.FMI_Translation_File);
+            configuration.m_freezeFrameTranslationFile = ReadElement(plugin, DMUX3Configuration.XmlTag.FreezeFrame_Translation_File);
+            configuration.m_historyFolder = ReadElement(plugin, DMUX3Configuration.XmlTag.History_Folder);
+            configuration.m_softwarePackagesFolder = ReadElement(plugin, DMUX3Configuration.XmlTag.Software_Packages_Folder);
+            configuration.m_historyReportsFolder = ReadElement(plugin, DMUX3Configuration.XmlTag.History_Reports_Folder);
+            return configuration;
+        }
+
+        private static string ReadElement(XElement plugin, DMUX3Configuration.XmlTag tag)
+        {
+            return (string)plugin.Element(tag.ToString()) ?? string.Empty;
         }
 
         #endregion
