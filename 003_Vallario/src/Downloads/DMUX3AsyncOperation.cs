@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
+using ExceptionCarrier = Async;
 
 namespace Downloads
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using Vallario.ServiceTool.Plugin;
 using Vallario.ServiceTool.Plugin.DMUX3;
 using Vallario.ServiceTool.Plugin.DMUX3.Download;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
-using XmlConfigReader;
+using XmlSectionReader = XmlSettings.XmlSettingsReader;
 
 namespace Lookup
 {
@@ -25,11 +25,11 @@ namespace Lookup
 			{
 				XmlSectionReader reader = readers[name];
 				string culture = Thread.CurrentThread.CurrentUICulture.Name;
-				if (reader.GetSections().ContainsKey(culture) && TryGetValue(reader.GetSections()[culture], key, out value))
+				if (reader.Sections.ContainsKey(culture) && TryGetValue(reader.Sections[culture], key, out value))
 				{
 					return true;
 				}
-				if (TryGetValue(reader.GetValues(), key, out value))
+				if (TryGetValue(reader.Values, key, out value))
 				{
 					return true;
 				}

@@ -4,7 +4,6 @@ using System.Windows.Input;
 
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.SamtecObject;
-using KWP2000;
 using SAMDIAXLib;
 using Microsoft.Win32;
 
@@ -21,6 +20,17 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         #endregion Fields
 
         #region Constructors
+
+        public DMUX3Settings(DMUX3 plugin)
+        {
+            InitializeComponent();
+            itemTree.ItemsSource = SettingsViewModel.CreateSettingsList(plugin.Name, plugin.GetConfiguration(), plugin.GetSettingsStore(), plugin.GetCustomerSettings());
+        }
+
+        private void UserControl_GotFocus(object sender, RoutedEventArgs e)
+        {
+            e.Handled = true;
+        }
 
         private void Grid_GotFocus(object sender, RoutedEventArgs e)
         {

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Vallario.ServiceTool.Plugin.DMUX3.Download;
 using TextBox = System.Windows.Controls.TextBox;
+using NewValue = Vallario.ServiceTool.Plugin.CBCU.EditParameters.NewValue;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
 {
@@ -228,7 +229,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
       Close();
     }
 
-    public string Value => _value2.Value;
+    public string Value => (string)_value2.Value;
 
     private ValidationResult ValidationFail()
     {

@@ -19,6 +19,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 
         public HistoryItem(string pluginName, DMUX3 theDMUX3) : this(pluginName, string.Empty, string.Empty, string.Empty, theDMUX3) { }
 
+        public HistoryItem(string pluginName, string vin, string hsn, string historyFolder, DMUX3 theDMUX3)
+        {
+            PluginName = pluginName;
+            VIN = vin;
+            HSN = hsn;
+            m_historyFolder = historyFolder;
+            m_theDMUX3 = theDMUX3;
+        }
+
         public string PluginName { get; private set; }
         public string VIN { get; set; }
         public string HSN { get; set; }

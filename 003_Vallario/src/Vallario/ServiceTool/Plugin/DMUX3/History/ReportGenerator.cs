@@ -5,7 +5,6 @@ using System.Net;
 using System.Reflection;
 using System.Windows;
 using Vallario.ServiceTool.Interface;
-using Vallario.ServiceTool.Plugin.DMUX3.Diagnostics;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3.History
 {
@@ -27,6 +26,12 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
     private static string otherPropertyUnitTemplate;
     private static string entryDividerTemplate;
     private static string pageBreakTemplate;
+
+    public ReportGenerator(ActionItem actionItem, DMUX3 plugin)
+    {
+      this.actionItem = actionItem;
+      this.plugin = plugin;
+    }
 
     static ReportGenerator()
     {
@@ -62,17 +67,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
         if (withHeader)
         {
           entry = entryDividerTemplate + entry;
-          if (actionItem is DiagnosticsActionItem)
-          {
-            if (rowIndex >= 2 && (rowIndex - 2) % 3 == 0)
-            {
-              entry = pageBreakTemplate + entry;
-            }
-          }
-          else
-          {
-            withHeader = false;
-          }
+          withHeader = false;
           entry = ReplaceEntryKeys(entry);
         }
         entry = ReplaceEntryValues(entry, rowIndex);
@@ -88,29 +83,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
       var result = entry;
       var properties = string.Empty;
       var columns = actionItem.Data.Columns;
-      if (actionItem is DiagnosticsActionItem)
+      for (var columnIndex = 0; columnIndex < columns.Count; columnIndex++)
       {
-        var diagnosticsActionItem = actionItem as DiagnosticsActionItem;
-        DiagnosticItem item = diagnosticsActionItem.DiagnosticItems[rowIndex];
-        properties = properties + BuildOtherProperty(columns[0].Caption, item.StatusTranslation.ToString(), string.Empty);
-        properties = properties + BuildOtherProperty(columns[1].Caption, item.Priority.ToString(), string.Empty);
-        properties = properties + BuildOtherProperty(columns[2].Caption, item.Spn.ToString(), item.SpnTranslation.ToString());
-        properties = properties + BuildOtherProperty(columns[3].Caption, item.Fmi.ToString(), item.FmiTranslation.ToString());
-        properties = properties + BuildOtherProperty(columns[4].Caption, item.Occ.ToString(), string.Empty);
-        properties = properties + BuildOtherProperty(columns[5].Caption, item.Timestamp.ToString(), string.Empty);
-        properties = properties + BuildOtherProperty(columns[6].Caption, item.AdditionalInformation.Mileage.ToString(), string.Empty);
-        properties = properties + BuildOtherProperty(columns[7].Caption, item.AdditionalInformation.FreezeFrame1Translation.ToString(), item.AdditionalInformation.FreezeFrame1Description.ToString());
-        properties = properties + BuildOtherProperty(columns[8].Caption, item.AdditionalInformation.FreezeFrame2Translation.ToString(), item.AdditionalInformation.FreezeFrame2Description.ToString());
-        properties = properties + BuildOtherProperty(columns[9].Caption, item.AdditionalInformation.FreezeFrame3Translation.ToString(), item.AdditionalInformation.FreezeFrame3Description.ToString());
-        properties = properties + BuildOtherProperty(columns[10].Caption, item.AdditionalInformation.FreezeFrame4Translation.ToString(), item.AdditionalInformation.FreezeFrame4Description.ToString());
-        properties = properties + BuildOtherProperty(columns[11].Caption, item.AdditionalInformation.FreezeFrame5Translation.ToString(), item.AdditionalInformation.FreezeFrame5Description.ToString());
-      }
-      else
-      {
-        for (var columnIndex = 0; columnIndex < columns.Count; columnIndex++)
-        {
-          properties = properties + BuildOtherProperty(columns[columnIndex].Caption, actionItem.Data.Rows[rowIndex][columnIndex].ToString(), string.Empty);
-        }
+        properties = properties + BuildOtherProperty(columns[columnIndex].Caption, actionItem.Data.Rows[rowIndex][columnIndex].ToString(), string.Empty);
       }
       result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAUwAlAD4A"), properties);
       return result;
@@ -139,23 +114,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
     private string ReplaceEntryValues(string entry, int rowIndex)
     {
       var result = entry;
-      if (actionItem is DiagnosticsActionItem)
+      for (var columnIndex = 0; columnIndex < actionItem.Data.Columns.Count; columnIndex++)
       {
-        var diagnosticsActionItem = actionItem as DiagnosticsActionItem;
-        DiagnosticItem item = diagnosticsActionItem.DiagnosticItems[rowIndex];
-        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAwACUAPgA="), WebUtility.HtmlEncode(item.StatusTranslation.ToString()));
-        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAxACUAPgA="), WebUtility.HtmlEncode(item.Priority.ToString()));
-        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAyACUAPgA="), WebUtility.HtmlEncode(item.Spn.ToString()));
-        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAzACUAPgA="), WebUtility.HtmlEncode(item.Fmi.ToString()));
-        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA0ACUAPgA="), WebUtility.HtmlEncode(item.Occ.ToString()));
-        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA1ACUAPgA="), WebUtility.HtmlEncode(item.Timestamp.ToString()));
-      }
-      else
-      {
-        for (var columnIndex = 0; columnIndex < actionItem.Data.Columns.Count; columnIndex++)
-        {
-          result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA=") + columnIndex + StringDecoder.DecodeBase64Unicode("JQA+AA=="), WebUtility.HtmlEncode(actionItem.Data.Rows[rowIndex][columnIndex].ToString()));
-        }
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA=") + columnIndex + StringDecoder.DecodeBase64Unicode("JQA+AA=="), WebUtility.HtmlEncode(actionItem.Data.Rows[rowIndex][columnIndex].ToString()));
       }
       return result;
     }

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Text;
+using Vallario.ZR32AFacade;
+
+namespace Vallario.ServiceTool.Plugin.DMUX3.History
+{
+    /// <summary>
+    /// One recorded action of a history file: who did what when on which unit (its serial number
+    /// and the PLC, ECU and flash software numbers and versions), and the action's values as the
+    /// rows of its table. Save gives one line of the file; Load reads such a line back.
+    /// </summary>
+    public abstract class ActionItem
+    {
+        protected ActionItem(Action action, string user, DateTime timestamp, string dmux3SerialNumber, string plcSoftwareNr, string plcSoftwareVersionNr, string ecuSoftwareNr, string ecuSoftwareVersionNr, string fldSoftwareNr, string fldSoftwareVersionNr)
+        {
+            Action = action;
+            User = user;
+            Timestamp = timestamp;
+            DMUX3SerialNumber = dmux3SerialNumber;
+            PlcSoftwareNr = plcSoftwareNr;
+            PlcSoftwareVersionNr = plcSoftwareVersionNr;
+            EcuSoftwareNr = ecuSoftwareNr;
+            EcuSoftwareVersionNr = ecuSoftwareVersionNr;
+            FldSoftwareNr = fldSoftwareNr;
+            FldSoftwareVersionNr = fldSoftwareVersionNr;
+        }
+
+        public Action Action { get; private set; }
+        public string User { get; private set; }
+        /// <summary>The time of the action (UTC).</summary>
+        public DateTime Timestamp { get; private set; }
+        public string DMUX3SerialNumber { get; private set; }
+        public string PlcSoftwareNr { get; private set; }
+        public string PlcSoftwareVersionNr { get; private set; }
+        public string EcuSoftwareNr { get; private set; }
+        public string EcuSoftwareVersionNr { get; private set; }
+        public string FldSoftwareNr { get; private set; }
+        public string FldSoftwareVersionNr { get; private set; }
+
+        public abstract DataTable Data { get; }
+
+        public abstract void AddRow(params string[] data);
+
+        public static ActionItem Create(Action action, string user, DateTime timestamp, string dmux3SerialNumber, string plcSoftwareNr, string plcSoftwareVersionNr, string ecuSoftwareNr, string ecuSoftwareVersionNr, string fldSoftwareNr, string fldSoftwareVersionNr, string[] data)
+        {
+            if (action == Action.SoftwareDownload)
+                return new SoftwareDownloadActionItem(action, user, timestamp, dmux3SerialNumber, plcSoftwareNr, plcSoftwareVersionNr, ecuSoftwareNr, ecuSoftwareVersionNr, fldSoftwareNr, fldSoftwareVersionNr, data);
+            return new InformationReadActionItem(action, user, timestamp, dmux3SerialNumber, plcSoftwareNr, plcSoftwareVersionNr, ecuSoftwareNr, ecuSoftwareVersionNr, fldSoftwareNr, fldSoftwareVersionNr, data);
+        }
+
+        public static ActionItem Load(string line, DMUX3 theDMUX3)
+        {
+            List<string> f = SplitLine(line);
+            return Create((Action)Enum.Parse(typeof(Action), f[0]), f[1], DateTime.Parse(f[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
+                f[3], f[4], f[5], f[6], f[7], f[8], f[9], f.GetRange(10, f.Count - 10).ToArray());
+        }
+
+        /// <summary>Stamps the action with the unit it was done on.</summary>
+        public void AddDMUX3Info(EcuInfoCallResult ecuInfo)
+        {
+            DMUX3SerialNumber = ecuInfo.ECUSN;
+            PlcSoftwareNr = ecuInfo.SspLcsNumber;
+            PlcSoftwareVersionNr = ecuInfo.SspLcsVersionNumber;
+            EcuSoftwareNr = ecuInfo.SSECUSN;
+            EcuSoftwareVersionNr = ecuInfo.SSECUSVN;
+            FldSoftwareNr = ecuInfo.FlashSerialNumber;
+            FldSoftwareVersionNr = ecuInfo.FlashVersionNumber;
+        }
+
+        /// <summary>The properties, then the table's values row by row, escaped and separated.</summary>
+        public string Save()
+        {
+            List<string> fields = new List<string> { Action.ToString(), User, Timestamp.ToString("o", CultureInfo.InvariantCulture), DMUX3SerialNumber, PlcSoftwareNr, PlcSoftwareVersionNr, EcuSoftwareNr, EcuSoftwareVersionNr, FldSoftwareNr, FldSoftwareVersionNr };
+            foreach (DataRow row in Data.Rows)
+            {
+                foreach (object value in row.ItemArray)
+                    fields.Add(value.ToString());
+            }
+
+            StringBuilder line = new StringBuilder();
+            for (int i = 0; i < fields.Count; i++)
+            {
+                line.Append(i == 0 ? string.Empty : HistoryItem.CsvSeparator);
+                line.Append(fields[i].Replace(HistoryItem.CsvEscape, HistoryItem.CsvEscape + HistoryItem.CsvEscape).Replace(HistoryItem.CsvSeparator, HistoryItem.CsvEscape + HistoryItem.CsvSeparator));
+            }
+            return line.ToString();
+        }
+
+        /// <summary>Splits a saved line at the separators that are not escaped (both are one character), and unescapes the fields.</summary>
+        private static List<string> SplitLine(string line)
+        {
+            List<string> fields = new List<string>();
+            StringBuilder field = new StringBuilder();
+            for (int i = 0; i < line.Length; i++)
+            {
+                if (line[i] == HistoryItem.CsvEscape[0] && i + 1 < line.Length)
+                {
+                    field.Append(line[++i]);
+                }
+                else if (line[i] == HistoryItem.CsvSeparator[0])
+                {
+                    fields.Add(field.ToString());
+                    field.Clear();
+                }
+                else
+                {
+                    field.Append(line[i]);
+                }
+            }
+            fields.Add(field.ToString());
+            return fields;
+        }
+    }
+}
