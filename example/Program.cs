@@ -9,6 +9,7 @@ using AxSAMDIAXLib;
 using EcuSimulation;
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.CBCU;
+using Vallario.ServiceTool.Plugin.DMUX3;
 using Vallario.ServiceTool.SamtecObject;
 
 static class Program
@@ -31,6 +32,8 @@ static class Program
 
         IPlugin cbcu = new CBCU(configuration, localizer, formSamtec, CBCUInstanceConfiguration.Load(Open("CBCU.xml")));
         Show(tabs, cbcu);
+        IPlugin dmux3 = new DMUX3(configuration, localizer, DMUX3InstanceConfiguration.Load(Open("DMUX3.xml")), formSamtec);
+        Show(tabs, dmux3);
 
         application.Run(window);
     }
