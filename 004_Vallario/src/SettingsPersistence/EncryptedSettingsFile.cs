@@ -4,10 +4,10 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
-using iyxhgcM6ajxEd3PxMT;
-using LocalizedErrors;
+using FileException = yBO19ZvaS5teFoUDqJ.FileException;
+using SettingsWriteException = LocalizedExceptions.SettingsSaveException;
 
-namespace SettingsPersistence
+namespace DMUX32SettingsPersistence
 {
     internal class EncryptedSettingsFile
     {
@@ -20,7 +20,7 @@ namespace SettingsPersistence
         private const string ItemIdAttribute = "itemid";
         private const string AllowedAttribute = "allowed";
 
-        public static void SaveSettings(string fileName, Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> customerPlugins, Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> functionalities, Dictionary<string, bool> allowedGroups)
+        public static void SaveSettings(string fileName, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> customerPlugins, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, Dictionary<string, bool> allowedGroups)
         {
             try
             {
@@ -55,12 +55,12 @@ namespace SettingsPersistence
             }
         }
 
-        public static bool LoadSettings(string fileName, ref Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> customerPlugins, ref Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> functionalities, ref Dictionary<string, bool> allowedGroups)
+        public static bool LoadSettings(string fileName, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> customerPlugins, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, ref Dictionary<string, bool> allowedGroups)
         {
             string elementName = null;
             bool loaded = false;
-            customerPlugins = new Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool>((IEqualityComparer<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey>)new KeyComparers.SettingKeyComparer());
-            functionalities = new Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool>((IEqualityComparer<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey>)new KeyComparers.SettingKeyComparer());
+            customerPlugins = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>((IEqualityComparer<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey>)new SettingKeyComparers.SettingKeyComparer());
+            functionalities = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>((IEqualityComparer<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey>)new SettingKeyComparers.SettingKeyComparer());
             allowedGroups = new Dictionary<string, bool>();
             try
             {
@@ -109,9 +109,9 @@ namespace SettingsPersistence
             return loaded;
         }
 
-        private static void WriteKeyedSettings(XmlWriter writer, Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> settings)
+        private static void WriteKeyedSettings(XmlWriter writer, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings)
         {
-            foreach (KeyValuePair<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> setting in settings)
+            foreach (KeyValuePair<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> setting in settings)
             {
                 writer.WriteStartElement("Setting");
                 writer.WriteStartAttribute("groupname");
@@ -175,7 +175,7 @@ namespace SettingsPersistence
             }
         }
 
-        private static void ReadKeyedSettings(XmlReader reader, ref Dictionary<Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey, bool> settings)
+        private static void ReadKeyedSettings(XmlReader reader, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings)
         {
             string groupName = null;
             int itemId = 0;
@@ -210,7 +210,7 @@ namespace SettingsPersistence
                         allowed = ParseBool(GetNodeValue(reader));
                     }
                 }
-                settings.Add(new Vallario.ServiceTool.Plugin.DMUX32.Settings.SettingKey(groupName, itemId), allowed);
+                settings.Add(new Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey(groupName, itemId), allowed);
             }
         }
 

@@ -10,11 +10,16 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Vallario.DMUX32Facade;
+using Vallario.ZR32AFacade;
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.DMUX32.History;
 using Vallario.ServiceTool.Plugin.DMUX32.Information;
-using Vallario.ServiceTool.Plugin.DMUX32.Threading;
+using Vallario.ServiceTool.Plugin.ZR32A.Threading;
 using Microsoft.Win32;
+using Async;
+using Reporting.Problems;
+using Functionality = Vallario.ServiceTool.Plugin.DMUX3.Functionality;
+using ServiceException = PluginErrors.MessageException;
 
 namespace Vallario.ServiceTool.Plugin.DMUX32
 {
@@ -33,6 +38,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         public DMUX32Display()
         {
             InitializeComponent();
+        }
+
+        public DMUX32Display(DMUX32 plugin)
+            : this()
+        {
+            m_plugin = plugin;
+            m_reportExtension = ".html";
+            m_historyReportsFolder = plugin.GetInstanceConfiguration().HistoryReportsFolder;
+            plugin.FocusFirstTabRequested += FocusSummaryTab;
         }
 
         private class CustomItem<T>
@@ -66,7 +80,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         private void readButton_Click(object sender, RoutedEventArgs e)
         {
-            if (MessageBox.Show(Localizer.Find(StringDecoder.w("")), Localizer.Find(StringDecoder.w("")), MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
+            if (MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
             {
                 return;
             }
@@ -76,7 +90,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             m_plugin.ReadInformationAsync(m_informations, IdentificationsReadDone);
         }
 
-        private void IdentificationsReadDone(Callbacks.AsyncResultBase result)
+        private void IdentificationsReadDone(DeferredException result)
         {
             var hasWritable = false;
 
@@ -88,7 +102,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                     sortDescriptions.Add(sortDescription);
                 }
 
-                result.ao();
+                result.Rethrow();
 
                 var temp = new List<DMUX32Information>();
 
@@ -119,7 +133,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             }
             catch (FacadeException ex)
             {
-                ErrorLogger.Os2deFC7q(ex.ErrorCode, ex.Message);
+                ProblemReporter.ShowProblemDialog(ex.ErrorCode);
                 ResetInformation();
             }
             catch (ServiceException ex)
@@ -173,7 +187,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
             m_selectedTab = (TabItem)MainTabs.SelectedItem;
 
-            if (m_selectedTab != null && m_selectedTab.Name.Equals(StringDecoder.w("")) && !_initialized)
+            if (m_selectedTab != null && m_selectedTab == HistoryTab && !_initialized)
             {
                 LoadHistoryGroups();
                 e.Handled = true;
@@ -196,7 +210,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                     string identifier = null;
                     string group = null;
 
-                    HistoryRecords.HistoryManager.ParseFileName(Path.GetFileName(file), out deviceName, out identifier, out group);
+                    Recording.HistoryManager.ParseFileName(Path.GetFileName(file), out deviceName, out identifier, out group);
 
                     if (deviceName == m_plugin.Name)
                     {
@@ -224,17 +238,17 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             _initialized = true;
         }
 
-        private void FlashFinished(Callbacks.AsyncResultBase result)
+        private void FlashFinished(DeferredException result)
         {
             var success = true;
 
             try
             {
-                result.ao();
+                result.Rethrow();
             }
             catch (FacadeException ex)
             {
-                ErrorLogger.Os2deFC7q(ex.ErrorCode, ex.Message);
+                ProblemReporter.ShowProblemDialog(ex.ErrorCode);
                 ResetInformation();
                 success = false;
             }
@@ -260,7 +274,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         private void installButton_Click(object sender, RoutedEventArgs e)
         {
-            if (MessageBox.Show(Localizer.Find(StringDecoder.w("")), Localizer.Find(StringDecoder.w("")), MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
+            if (MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) != MessageBoxResult.OK)
             {
                 return;
             }
@@ -300,22 +314,22 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
             if (Directory.Exists(folder))
             {
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.w("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA==")))
+                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA==")))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.w("")))
+                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("")))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.w("")))
+                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("")))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.w("")))
+                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("")))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
@@ -420,9 +434,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             SaveFileDialog saveFileDialog = new SaveFileDialog
                                             {
                                                 InitialDirectory = m_historyReportsFolder, 
-                                                Title = Localizer.Find(StringDecoder.w("UwBlAGwAZQBjAHQASABpAHMAdABvAHIAeQBTAGEAdgBlAEYAbwBsAGQAZQByAA==")), 
+                                                Title = Localizer.Find(StringDecoder.DecodeBase64Unicode("UwBlAGwAZQBjAHQASABpAHMAdABvAHIAeQBTAGEAdgBlAEYAbwBsAGQAZQByAA==")), 
                                                 DefaultExt = m_reportExtension, 
-                                                Filter = StringDecoder.w("") + m_reportExtension + StringDecoder.w("KQB8ACoA") + m_reportExtension, 
+                                                Filter = StringDecoder.DecodeBase64Unicode("") + m_reportExtension + StringDecoder.DecodeBase64Unicode("KQB8ACoA") + m_reportExtension, 
                                                 RestoreDirectory = true
                                             };
 
@@ -440,7 +454,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                     File.WriteAllText(fileName, report, Encoding.UTF8);
 
                     SetHistoryReportsFolder(Path.GetDirectoryName(saveFileDialog.FileName));
-                    MessageBox.Show(Localizer.Find(StringDecoder.w("SABpAHMAdABvAHIAeQBSAGUAcABvAHIAdABTAGEAdgBlAGQA")), Localizer.Find(StringDecoder.w("SABpAHMAdABvAHIAeQBSAGUAcABvAHIAdAA=")), MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("SABpAHMAdABvAHIAeQBSAGUAcABvAHIAdABTAGEAdgBlAGQA")), Localizer.Find(StringDecoder.DecodeBase64Unicode("SABpAHMAdABvAHIAeQBSAGUAcABvAHIAdAA=")), MessageBoxButton.OK, MessageBoxImage.Information);
                 }
                 catch (Exception exception)
                 {
@@ -531,11 +545,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         {
             string note = null;
 
-            var dialog = new NotesDialog(Localizer.Find(StringDecoder.w("SABpAHMAdABvAHIAeQBOAG8AdABlAHMA")), (Window)m_plugin.GetConfiguration().MainWindow);
+            var dialog = new NotesDialog(Localizer.Find(StringDecoder.DecodeBase64Unicode("SABpAHMAdABvAHIAeQBOAG8AdABlAHMA")), (Window)m_plugin.GetConfiguration().MainWindow);
 
             if (dialog.ShowDialog() == true)
             {
-                note = dialog.GetText().Replace(StringDecoder.w("DQAKAA=="), StringDecoder.w("PABiAHIAIAAvAD4ADQAKAA=="));
+                note = dialog.GetText().Replace(StringDecoder.DecodeBase64Unicode("DQAKAA=="), StringDecoder.DecodeBase64Unicode("PABiAHIAIAAvAD4ADQAKAA=="));
             }
 
             return note;
@@ -554,7 +568,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         private void ShowError(string message)
         {
-            MessageBox.Show(message, Localizer.Find(StringDecoder.w("RQByAHIAbwByAA==")), MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(message, Localizer.Find(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByAA==")), MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         private void HistoryActionsDone(AsyncResult<List<ActionItem>> result)

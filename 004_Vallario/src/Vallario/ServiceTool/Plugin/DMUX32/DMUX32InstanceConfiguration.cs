@@ -2,6 +2,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
     using System;
     using System.IO;
     using System.Xml;
+    using System.Xml.Linq;
     using System.Reflection;
     
     /// <summary>
@@ -164,6 +165,24 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
             writer.WriteElementString(DMUX32Configuration.XmlTag.Software_Packages_Folder.ToString(), this.m_SoftwarePackagesFolder);
             writer.WriteElementString(DMUX32Configuration.XmlTag.History_Reports_Folder.ToString(), this.m_HistoryReportsFolder);
             writer.WriteEndElement();
+        }
+        
+        /// <summary>
+        /// Reads the Plugin element that Save writes, at the reader's position. Relative paths
+        /// stay as written; the properties resolve them.
+        /// </summary>
+        public static DMUX32InstanceConfiguration Load(XmlReader reader) {
+            XElement plugin = XElement.Load(reader);
+            DMUX32InstanceConfiguration configuration = new DMUX32InstanceConfiguration();
+            configuration.Name = (string)plugin.Attribute(DMUX32Configuration.XmlAttribute.Name.ToString());
+            configuration._SettingsFile = (string)plugin.Element(DMUX32Configuration.XmlTag.Settings_File.ToString());
+            configuration.m_SpnTranslationFile = (string)plugin.Element(DMUX32Configuration.XmlTag.SPN_Translation_File.ToString());
+            configuration.m_FmiTranslationFile = (string)plugin.Element(DMUX32Configuration.XmlTag.FMI_Translation_File.ToString());
+            configuration.m_FreezeFrameTranslationFile = (string)plugin.Element(DMUX32Configuration.XmlTag.FreezeFrame_Translation_File.ToString());
+            configuration.m_HistoryFolder = (string)plugin.Element(DMUX32Configuration.XmlTag.History_Folder.ToString());
+            configuration.m_SoftwarePackagesFolder = (string)plugin.Element(DMUX32Configuration.XmlTag.Software_Packages_Folder.ToString());
+            configuration.m_HistoryReportsFolder = (string)plugin.Element(DMUX32Configuration.XmlTag.History_Reports_Folder.ToString());
+            return configuration;
         }
     }
 }

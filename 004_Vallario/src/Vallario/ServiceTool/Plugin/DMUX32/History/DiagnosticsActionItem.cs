@@ -4,6 +4,8 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using Vallario.ServiceTool.Plugin.DMUX32.Diagnostics;
+using Action = Vallario.ServiceTool.Plugin.DMUX3.History.Action;
+using DiagnosticsTranslator = Vallario.ServiceTool.Plugin.CBCU.Diagnostics.DiagnosticsTranslator;
 
 namespace Vallario.ServiceTool.Plugin.DMUX32.History
 {
@@ -18,6 +20,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 		private object diagnosticsControl;
 
 		private DiagnosticsTranslator diagnosticsTranslator;
+
+		public DiagnosticsActionItem(Action action, string user, DateTime timestamp, string dmux32SerialNumber, string plcSoftwareNr, string plcSoftwareVersionNr, string ecuSoftwareNr, string ecuSoftwareVersionNr, string fldSoftwareNr, string fldSoftwareVersionNr, DiagnosticsTranslator translator, params string[] data)
+			: base(action, user, timestamp, dmux32SerialNumber, plcSoftwareNr, plcSoftwareVersionNr, ecuSoftwareNr, ecuSoftwareVersionNr, fldSoftwareNr, fldSoftwareVersionNr)
+		{
+			Translator = translator;
+			this.data = data;
+		}
 
 		public List<DiagnosticItem> DiagnosticItems
 		{
@@ -103,7 +112,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 			int columnCount = Data.Columns.Count;
 			if (data.Length != columnCount)
 			{
-				throw new ApplicationException(string.Concat(StringDecoder.w("RABpAGEAZwBuAG8AcwB0AGkAYwBzACAAZABhAHQAYQAgAG0AdQBzAHQAIABjAG8AbgBzAGkAcwB0ACAAbwBmACAA"), columnCount, StringDecoder.w("")));
+				throw new ApplicationException(string.Concat(StringDecoder.DecodeBase64Unicode("RABpAGEAZwBuAG8AcwB0AGkAYwBzACAAZABhAHQAYQAgAG0AdQBzAHQAIABjAG8AbgBzAGkAcwB0ACAAbwBmACAA"), columnCount, StringDecoder.DecodeBase64Unicode("")));
 			}
 			(Data as HistoryDataSet.DiagnosticsDataTable).AddDiagnosticsRow(data[0], data[1], data[2], data[3], data[4], data[5], data[6], data[7], data[8], data[9], data[10], data[11]);
 		}

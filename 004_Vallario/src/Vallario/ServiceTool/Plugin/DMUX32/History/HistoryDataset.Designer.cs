@@ -341,7 +341,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBTAHQAYQB0AHUAcwAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBTAHQAYQB0AHUAcwAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -364,7 +364,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBQAHIAaQBvAHIAaQB0AHkAJwAgAGkAbgAgAHQAYQBiAGwAZQAgACcARABpAGEAZwBuAG8AcwB0AGkAYwBzACcAIABpAHMAIABEAEIATgB1AGwAbAAuAA=="), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBQAHIAaQBvAHIAaQB0AHkAJwAgAGkAbgAgAHQAYQBiAGwAZQAgACcARABpAGEAZwBuAG8AcwB0AGkAYwBzACcAIABpAHMAIABEAEIATgB1AGwAbAAuAA=="), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -387,7 +387,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBTAHAAbgAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBTAHAAbgAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -410,7 +410,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAG0AaQAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAG0AaQAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -433,7 +433,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBPAGMAYwB1AHIAcgBlAG4AYwBlACcAIABpAG4AIAB0AGEAYgBsAGUAIAAnAEQAaQBhAGcAbgBvAHMAdABpAGMAcwAnACAAaQBzACAARABCAE4AdQBsAGwALgA="), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBPAGMAYwB1AHIAcgBlAG4AYwBlACcAIABpAG4AIAB0AGEAYgBsAGUAIAAnAEQAaQBhAGcAbgBvAHMAdABpAGMAcwAnACAAaQBzACAARABCAE4AdQBsAGwALgA="), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -456,7 +456,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBUAGkAbQBlAHMAdABhAG0AcAAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBUAGkAbQBlAHMAdABhAG0AcAAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -479,7 +479,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBNAGkAbABlAGEAZwBlACcAIABpAG4AIAB0AGEAYgBsAGUAIAAnAEQAaQBhAGcAbgBvAHMAdABpAGMAcwAnACAAaQBzACAARABCAE4AdQBsAGwALgA="), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBNAGkAbABlAGEAZwBlACcAIABpAG4AIAB0AGEAYgBsAGUAIAAnAEQAaQBhAGcAbgBvAHMAdABpAGMAcwAnACAAaQBzACAARABCAE4AdQBsAGwALgA="), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -502,7 +502,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUAMQAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUAMQAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -525,7 +525,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUAMgAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUAMgAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -548,7 +548,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUAMwAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUAMwAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -571,7 +571,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUANAAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUANAAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]
@@ -594,7 +594,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 					}
 					catch (InvalidCastException innerException)
 					{
-						throw new StrongTypingException(StringDecoder.w("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUANQAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
+						throw new StrongTypingException(StringDecoder.DecodeBase64Unicode("VABoAGUAIAB2AGEAbAB1AGUAIABmAG8AcgAgAGMAbwBsAHUAbQBuACAAJwBGAHIAZQBlAHoAZQBGAHIAYQBtAGUANQAnACAAaQBuACAAdABhAGIAbABlACAAJwBEAGkAYQBnAG4AbwBzAHQAaQBjAHMAJwAgAGkAcwAgAEQAQgBOAHUAbABsAC4A"), innerException);
 					}
 				}
 				[DebuggerNonUserCode]

@@ -19,8 +19,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 		private const int nrMillisecondsBetweenSaveAttempts = 200;
 
 		// Static members
-		public static readonly string CsvSeparator = StringDecoder.w("LAA=");
-		public static readonly string CsvEscape = StringDecoder.w("XAA=");
+		public static readonly string CsvSeparator = StringDecoder.DecodeBase64Unicode("LAA=");
+		public static readonly string CsvEscape = StringDecoder.DecodeBase64Unicode("XAA=");
 
 		// Constructors
 		/// <summary>
@@ -29,12 +29,23 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 		/// <param name="pluginName">Name of the plugin that is being monitored.</param>
 		public HistoryItem(string pluginName, DMUX32 theDMUX32)
 			: this(pluginName, string.Empty, string.Empty, string.Empty, theDMUX32) { }
+
+		/// <summary>
+		/// The history of one unit: its file in folder is named by pluginName, vin and hsn.
+		/// </summary>
+		public HistoryItem(string pluginName, string vin, string hsn, string folder, DMUX32 theDMUX32) {
+			PluginName = pluginName;
+			VIN = vin;
+			HSN = hsn;
+			Folder = folder;
+			TheDMUX32 = theDMUX32;
+		}
 		//-------------------------------------------------------------------------------
 
 		// Private "Properties"
 		private string HistoryFileName {
 			get {
-				return string.Format(StringDecoder.w("ewAwAH0ALQBIAGkAcwB0AG8AcgB5AC4AewAxAH0ALgB7ADIAfQAuAGMAcwB2AA=="), PluginName, VIN.TrimStart(), HSN);
+				return string.Format(StringDecoder.DecodeBase64Unicode("ewAwAH0ALQBIAGkAcwB0AG8AcgB5AC4AewAxAH0ALgB7ADIAfQAuAGMAcwB2AA=="), PluginName, VIN.TrimStart(), HSN);
 			}
 		}
 
@@ -129,7 +140,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 			string objVin = null;
 			string objHsn = null;
 
-			HistoryRecords.HistoryManager.ParseFileName(filename, out objPluginName, out objVin, out objHsn);
+			Recording.HistoryManager.ParseFileName(filename, out objPluginName, out objVin, out objHsn);
 			HistoryItem item = new HistoryItem(objPluginName, objVin, objHsn, Path.GetDirectoryName(filename), theDMUX32);
 			return item;
 		}

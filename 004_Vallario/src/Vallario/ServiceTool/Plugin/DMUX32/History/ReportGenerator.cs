@@ -26,19 +26,25 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     private static string entryDividerTemplate;
     private static string sectionBreakTemplate;
 
+    public ReportGenerator(ActionItem actionItem, DMUX32 plugin)
+    {
+      this.actionItem = actionItem;
+      this.plugin = plugin;
+    }
+
     static ReportGenerator()
     {
-      ReportGenerator.CsvSeparator = StringDecoder.w("LAA=");
-      ReportGenerator.resourcePath = StringDecoder.w("");
-      ReportGenerator.styleContent = ReportGenerator.LoadResource(StringDecoder.w(""));
-      ReportGenerator.actionTemplate = ReportGenerator.LoadResource(StringDecoder.w("QQBjAHQAaQBvAG4AVABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
-      ReportGenerator.actionPropertyTemplate = ReportGenerator.LoadResource(StringDecoder.w("QQBjAHQAaQBvAG4AUAByAG8AcABlAHIAdAB5AFQAZQBtAHAAbABhAHQAZQAuAHQAeAB0AA=="));
-      ReportGenerator.noteTemplate = ReportGenerator.LoadResource(StringDecoder.w(""));
-      ReportGenerator.otherPropertyKeyTemplate = ReportGenerator.LoadResource(StringDecoder.w(""));
-      ReportGenerator.otherPropertyValueTemplate = ReportGenerator.LoadResource(StringDecoder.w(""));
-      ReportGenerator.otherPropertyExtraTemplate = ReportGenerator.LoadResource(StringDecoder.w(""));
-      ReportGenerator.entryDividerTemplate = ReportGenerator.LoadResource(StringDecoder.w("RQBuAHQAcgB5AEQAaQB2AGkAZABlAHIAVABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
-      ReportGenerator.sectionBreakTemplate = ReportGenerator.LoadResource(StringDecoder.w(""));
+      ReportGenerator.CsvSeparator = StringDecoder.DecodeBase64Unicode("LAA=");
+      ReportGenerator.resourcePath = StringDecoder.DecodeBase64Unicode("");
+      ReportGenerator.styleContent = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode(""));
+      ReportGenerator.actionTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode("QQBjAHQAaQBvAG4AVABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
+      ReportGenerator.actionPropertyTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode("QQBjAHQAaQBvAG4AUAByAG8AcABlAHIAdAB5AFQAZQBtAHAAbABhAHQAZQAuAHQAeAB0AA=="));
+      ReportGenerator.noteTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode(""));
+      ReportGenerator.otherPropertyKeyTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode(""));
+      ReportGenerator.otherPropertyValueTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode(""));
+      ReportGenerator.otherPropertyExtraTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode(""));
+      ReportGenerator.entryDividerTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode("RQBuAHQAcgB5AEQAaQB2AGkAZABlAHIAVABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
+      ReportGenerator.sectionBreakTemplate = ReportGenerator.LoadResource(StringDecoder.DecodeBase64Unicode(""));
     }
 
     private static string LoadResource(string name)
@@ -54,7 +60,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       DataTable table = (DataTable) this.actionItem.Data;
       for (int index = 0; index < table.Rows.Count; ++index)
       {
-        string entry = ReportGenerator.LoadResource(this.actionItem.Action.ToString() + StringDecoder.w("VABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
+        string entry = ReportGenerator.LoadResource(this.actionItem.Action.ToString() + StringDecoder.DecodeBase64Unicode("VABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
         if (withHeader)
         {
           entry = ReportGenerator.entryDividerTemplate + entry;
@@ -71,7 +77,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
         entry = this.ReplaceOtherProperties(entry, index);
         entries = entries + entry;
       }
-      return result.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8ARQBOAFQAUgBJAEUAUwAlAD4A"), entries);
+      return result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8ARQBOAFQAUgBJAEUAUwAlAD4A"), entries);
     }
 
     private string ReplaceOtherProperties(string entry, int row)
@@ -102,16 +108,16 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
         for (int column = 0; column < table.Columns.Count; ++column)
           properties = properties + this.BuildOtherProperty(table.Columns[column].Caption, table.Rows[row][column].ToString(), string.Empty);
       }
-      result = result.Replace(StringDecoder.w("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAUwAlAD4A"), properties);
+      result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAUwAlAD4A"), properties);
       return result;
     }
 
     private string BuildOtherProperty(string key, string value, string extra)
     {
       string result = string.Empty;
-      result = result + ReportGenerator.otherPropertyKeyTemplate.Replace(StringDecoder.w("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAXwBLAEUAWQAlAD4A"), WebUtility.HtmlEncode(key));
-      result = result + ReportGenerator.otherPropertyValueTemplate.Replace(StringDecoder.w("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAXwBWAEEATABVAEUAJQA+AA=="), WebUtility.HtmlEncode(value));
-      result = result + ReportGenerator.otherPropertyExtraTemplate.Replace(StringDecoder.w("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAXwBVAE4ASQBUACUAPgA="), WebUtility.HtmlEncode(extra));
+      result = result + ReportGenerator.otherPropertyKeyTemplate.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAXwBLAEUAWQAlAD4A"), WebUtility.HtmlEncode(key));
+      result = result + ReportGenerator.otherPropertyValueTemplate.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAXwBWAEEATABVAEUAJQA+AA=="), WebUtility.HtmlEncode(value));
+      result = result + ReportGenerator.otherPropertyExtraTemplate.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE8AVABIAEUAUgBfAFAAUgBPAFAAXwBVAE4ASQBUACUAPgA="), WebUtility.HtmlEncode(extra));
       return result;
     }
 
@@ -120,7 +126,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       string result = entry;
       DataTable table = (DataTable) this.actionItem.Data;
       for (int column = 0; column < table.Columns.Count; ++column)
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBLAEUAWQBfAA==") + column + StringDecoder.w("JQA+AA=="), WebUtility.HtmlEncode(table.Columns[column].Caption));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBLAEUAWQBfAA==") + column + StringDecoder.DecodeBase64Unicode("JQA+AA=="), WebUtility.HtmlEncode(table.Columns[column].Caption));
       return result;
     }
 
@@ -132,17 +138,17 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       {
         DiagnosticsActionItem diagnosticsActionItem = this.actionItem as DiagnosticsActionItem;
         DiagnosticItem diagnosticItem = diagnosticsActionItem.DiagnosticItems[row];
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAwACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.StatusTranslation.ToString()));
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAxACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Priority.ToString()));
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAyACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Spn.ToString()));
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAzACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Fmi.ToString()));
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA0ACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Occ.ToString()));
-        result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA1ACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Timestamp.ToString()));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAwACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.StatusTranslation.ToString()));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAxACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Priority.ToString()));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAyACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Spn.ToString()));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwAzACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Fmi.ToString()));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA0ACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Occ.ToString()));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA1ACUAPgA="), WebUtility.HtmlEncode(diagnosticItem.Timestamp.ToString()));
       }
       else
       {
         for (int column = 0; column < table.Columns.Count; ++column)
-          result = result.Replace(StringDecoder.w("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA=") + column + StringDecoder.w("JQA+AA=="), WebUtility.HtmlEncode(table.Rows[row][column].ToString()));
+          result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBWAEEATABVAEUAXwA=") + column + StringDecoder.DecodeBase64Unicode("JQA+AA=="), WebUtility.HtmlEncode(table.Rows[row][column].ToString()));
       }
       return result;
     }
@@ -151,9 +157,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     {
       string result = html;
       string noteHtml = ReportGenerator.noteTemplate;
-      noteHtml = noteHtml.Replace(StringDecoder.w("PAAlAE4ATwBUAEUAXwBOAEEATQBFACUAPgA="), StringDecoder.w("TgBvAHQAZQA="));
-      noteHtml = noteHtml.Replace(StringDecoder.w("PAAlAE4ATwBUAEUAXwBWAEEATABVAEUAJQA+AA=="), WebUtility.HtmlEncode(this.note));
-      result = result.Replace(StringDecoder.w("PAAlAE4ATwBUAEUAJQA+AA=="), noteHtml);
+      noteHtml = noteHtml.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE4ATwBUAEUAXwBOAEEATQBFACUAPgA="), StringDecoder.DecodeBase64Unicode("TgBvAHQAZQA="));
+      noteHtml = noteHtml.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE4ATwBUAEUAXwBWAEEATABVAEUAJQA+AA=="), WebUtility.HtmlEncode(this.note));
+      result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAE4ATwBUAEUAJQA+AA=="), noteHtml);
       return result;
     }
 
@@ -164,19 +170,19 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       foreach (KeyValuePair<string, string> keyValuePair in this.GetPropertyValues(typeof (ActionItem), this.actionItem))
       {
         property = ReportGenerator.actionPropertyTemplate;
-        property = property.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), keyValuePair.Key);
-        property = property.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(keyValuePair.Value));
-        result = result.Replace(StringDecoder.w("PAAlAFAAUgBPAFAAXwA=") + keyValuePair.Key + StringDecoder.w("JQA+AA=="), property);
-        result = result.Replace(StringDecoder.w("PAAlAFAAUgBPAFAAVgBBAEwAXwA=") + keyValuePair.Key + StringDecoder.w("JQA+AA=="), WebUtility.HtmlEncode(keyValuePair.Value));
+        property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), keyValuePair.Key);
+        property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(keyValuePair.Value));
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAFAAUgBPAFAAXwA=") + keyValuePair.Key + StringDecoder.DecodeBase64Unicode("JQA+AA=="), property);
+        result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAFAAUgBPAFAAVgBBAEwAXwA=") + keyValuePair.Key + StringDecoder.DecodeBase64Unicode("JQA+AA=="), WebUtility.HtmlEncode(keyValuePair.Value));
       }
       property = ReportGenerator.actionPropertyTemplate;
-      property = property.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), StringDecoder.w(""));
-      property = property.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetFullName((string) this.actionItem.User)));
-      result = result.Replace(StringDecoder.w("PAAlAEYAVQBMAEwATgBBAE0ARQAlAD4A"), property);
+      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), StringDecoder.DecodeBase64Unicode(""));
+      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetFullName((string) this.actionItem.User)));
+      result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYAVQBMAEwATgBBAE0ARQAlAD4A"), property);
       property = ReportGenerator.actionPropertyTemplate;
-      property = property.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), StringDecoder.w("RwByAG8AdQBwACAARABlAHMAYwByAGkAcAB0AGkAbwBuAA=="));
-      property = property.Replace(StringDecoder.w("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetGroupDescriptions((string) this.actionItem.User)));
-      result = result.Replace(StringDecoder.w("PAAlAEcAUgBPAFUAUABEAEUAUwBDAFIAJQA+AA=="), property);
+      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), StringDecoder.DecodeBase64Unicode("RwByAG8AdQBwACAARABlAHMAYwByAGkAcAB0AGkAbwBuAA=="));
+      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetGroupDescriptions((string) this.actionItem.User)));
+      result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEcAUgBPAFUAUABEAEUAUwBDAFIAJQA+AA=="), property);
       return result;
     }
 
@@ -193,7 +199,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
             if (str == string.Empty)
               str = group.Description;
             else
-              str = str + StringDecoder.w("LAAgAA==") + group.Description;
+              str = str + StringDecoder.DecodeBase64Unicode("LAAgAA==") + group.Description;
           }
         }
       }
@@ -207,7 +213,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       foreach (IUser user in configuration.Users)
       {
         if (user.UserName == userName)
-          str = user.FirstName + StringDecoder.w("IAA=") + user.LastName;
+          str = user.FirstName + StringDecoder.DecodeBase64Unicode("IAA=") + user.LastName;
       }
       return str;
     }
@@ -225,11 +231,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       this.note = note;
       string b = ReportGenerator.actionTemplate;
       if (forcePrint)
-        b = b.Replace(StringDecoder.w("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), StringDecoder.w(""));
+        b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), StringDecoder.DecodeBase64Unicode(""));
       else
-        b = b.Replace(StringDecoder.w("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), "");
-      b = b.Replace(StringDecoder.w("PAAlAFMAVABZAEwARQBfAEMAUwBTACUAPgA="), ReportGenerator.styleContent);
-      b = b.Replace(StringDecoder.w("PAAlAEwAUwBUAF8AVABJAFQATABFACUAPgA="), StringDecoder.w("TABvAGcAZQBuAGEAIABTAGUAcgB2AGkAYwBlACAAVABvAG8AbAA="));
+        b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), "");
+      b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAFMAVABZAEwARQBfAEMAUwBTACUAPgA="), ReportGenerator.styleContent);
+      b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEwAUwBUAF8AVABJAFQATABFACUAPgA="), StringDecoder.DecodeBase64Unicode("TABvAGcAZQBuAGEAIABTAGUAcgB2AGkAYwBlACAAVABvAG8AbAA="));
       b = this.InsertNote(b);
       b = this.InsertActionProperties(b);
       b = this.InsertActionEntries(b);

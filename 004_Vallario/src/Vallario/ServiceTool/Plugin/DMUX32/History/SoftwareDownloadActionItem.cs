@@ -1,6 +1,7 @@
 using System;
 using Vallario.ServiceTool.Plugin.DMUX32.History.HistoryDataSetTableAdapters;
 using System.Data;
+using Action = Vallario.ServiceTool.Plugin.DMUX3.History.Action;
 
 namespace Vallario.ServiceTool.Plugin.DMUX32.History
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Vallario.ServiceTool.Plugin.DMUX32.Download;
+using Vallario.ServiceTool.Plugin.DMUX3.Download;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Vallario.ServiceTool.Plugin.DMUX32.Information
@@ -22,6 +22,24 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Information
         {
             NewValueProperty = DependencyProperty.Register("NewValue", typeof(string), typeof(DMUX32Information),
                 new FrameworkPropertyMetadata());
+        }
+
+        public DMUX32Information(string description, Access writeAccess, string currentValue, ParameterTypeEnum type)
+        {
+            Description = description;
+            WriteAccess = writeAccess;
+            CurrentValue = currentValue;
+            Type = type;
+        }
+
+        /// <summary>
+        /// A copy owned by the calling thread; the new value is taken from NewValueForWorker, since
+        /// a DependencyObject's property can only be read on the thread that made it.
+        /// </summary>
+        public DMUX32Information(DMUX32Information other)
+            : this(other.Description, other.WriteAccess, other.CurrentValue, other.Type)
+        {
+            NewValue = other.NewValueForWorker;
         }
 
         #region Data

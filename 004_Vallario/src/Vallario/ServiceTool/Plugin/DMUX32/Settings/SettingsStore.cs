@@ -4,6 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Functionality = Vallario.ServiceTool.Plugin.DMUX3.Functionality;
+using KeyComparers = SettingKeyComparers;
+using LocalizedException = Support.Exceptions.LocalizableException;
+using SettingKey = Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey;
 
 namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
 {
@@ -54,7 +58,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
         {
             try
             {
-                SettingsPersistence.EncryptedSettingsFile.SaveSettings(filePath, customerPluginSettings, functionalitySettings, groupSettings);
+                DMUX32SettingsPersistence.EncryptedSettingsFile.SaveSettings(filePath, customerPluginSettings, functionalitySettings, groupSettings);
                 SettingsChanged = false;
             }
             catch (LocalizedException ex)
@@ -63,6 +67,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
                 // state remains visible.
                 MessageBox.Show(ex.LocalizedMessage, Localizer.Find("ERROR"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
+        }
+
+        /// <summary>Reads the stored rights back; a file that cannot be read throws.</summary>
+        public void LoadSettingsStore()
+        {
+            DMUX32SettingsPersistence.EncryptedSettingsFile.LoadSettings(filePath, ref customerPluginSettings, ref functionalitySettings, ref groupSettings);
+            SettingsChanged = false;
         }
 
         public Dictionary<int, bool> getFunctionality(IGroup theGroup)
