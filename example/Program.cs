@@ -10,6 +10,7 @@ using EcuSimulation;
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ServiceTool.Plugin.DMUX3;
+using Vallario.ServiceTool.Plugin.DMUX32;
 using Vallario.ServiceTool.SamtecObject;
 
 static class Program
@@ -34,6 +35,8 @@ static class Program
         Show(tabs, cbcu);
         IPlugin dmux3 = new DMUX3(configuration, localizer, DMUX3InstanceConfiguration.Load(Open("DMUX3.xml")), formSamtec);
         Show(tabs, dmux3);
+        IPlugin dmux32 = new DMUX32(configuration, localizer, DMUX32InstanceConfiguration.Load(Open("DMUX32.xml")), formSamtec);
+        Show(tabs, dmux32);
 
         application.Run(window);
     }
