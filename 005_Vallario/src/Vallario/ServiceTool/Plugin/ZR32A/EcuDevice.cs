@@ -257,7 +257,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             foreach (DTCData dtc in dtcs)
             {
                 string spn = dtc.SuspectParameterNumber.ToString(CultureInfo.InvariantCulture);
-                DiagnosticItem item = new DiagnosticItem(spn, dtc.FailureModeIdentifier.ToString(CultureInfo.InvariantCulture), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new AdditionalInfoItem(string.Empty, spn, translator), translator);
+                DiagnosticItem item = new DiagnosticItem(spn, dtc.FailureModeIdentifier.ToString(CultureInfo.InvariantCulture), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new AdditionalInfoItem(string.Empty, spn, translator), translator, dtc.EnvDataList);
                 history.AddRow(item.ToHistoryRow());
                 items.Add(item);
             }

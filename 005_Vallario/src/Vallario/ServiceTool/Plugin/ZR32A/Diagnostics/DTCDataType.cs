@@ -1,7 +1,8 @@
 namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
 {
     /// <summary>
-    /// Layout of the DTC records in a diagnostic upload buffer; the value is the record length.
+    /// Layout of the DTC records in a diagnostic upload buffer; the value (its low byte) is
+    /// the length of the DTC record.
     /// </summary>
     public enum DTCDataType
     {
@@ -9,6 +10,11 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
         /// SPN and FMI packed into three bytes as in a J1939 DTC: SPN bits 0-15 in the first two
         /// bytes, then SPN bits 16-18 in the top three bits and the FMI in the low five bits.
         /// </summary>
-        Compressed = 3
+        Compressed = 3,
+
+        /// <summary>
+        /// A compressed DTC record followed by its environment data (EnvData.Parse).
+        /// </summary>
+        CompressedWithEnvData = 0x103
     }
 }

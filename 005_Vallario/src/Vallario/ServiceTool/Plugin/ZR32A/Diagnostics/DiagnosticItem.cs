@@ -1,5 +1,6 @@
 namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
 {
+    using System.Collections.Generic;
     using Vallario.ServiceTool.Plugin.CBCU.Diagnostics;
 
     /// <summary>One DTC as shown and recorded: SPN and FMI with their texts, and what else is known of it.</summary>
@@ -9,7 +10,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
 
         private readonly AdditionalInfoItem additionalInformation;
 
-        public DiagnosticItem(string spn, string fmi, string status, string priority, string occurrence, string timestamp, string description, AdditionalInfoItem additionalInformation, DiagnosticsTranslator translator)
+        public DiagnosticItem(string spn, string fmi, string status, string priority, string occurrence, string timestamp, string description, AdditionalInfoItem additionalInformation, DiagnosticsTranslator translator, IEnumerable<EnvData> envDataList = null)
         {
             Spn = spn;
             Fmi = fmi;
@@ -19,6 +20,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
             Timestamp = timestamp;
             Description = description.Length > 0 || translator == null ? description : translator.TranslateSpn(spn) + " " + translator.TranslateFmi(fmi);
             this.additionalInformation = additionalInformation;
+            EnvDataList = envDataList;
         }
 
         public string Spn { get; private set; }
@@ -40,6 +42,9 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
         {
             get { return Spn.Length == 0 ? string.Empty : Spn + "-" + Fmi; }
         }
+
+        /// <summary>The environment data uploaded with the DTC; null when there is none (e.g. read from the history).</summary>
+        public IEnumerable<EnvData> EnvDataList { get; private set; }
 
         public bool ShowAdditionalInformation { get; set; }
 

@@ -1,11 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Xml;
 using System.Xml.Serialization;
 using Vallario.ServiceTool.Interface;
-using Vallario.ServiceTool.Resources;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
 {
@@ -17,6 +17,63 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
         public EnvDataGraphItem(double x, double y, double value)
             : this(new Point(x, y), value)
         {
+        }
+    }
+
+    /// <summary>
+    /// One signal of a DTC's environment data: its code, the meta file's info on it
+    /// (EnvDataInfoManager.SetInfoTo) and its raw samples, one every DataInfo.SampleTime ms.
+    /// </summary>
+    public class EnvData
+    {
+        public EnvData(int code, int[] samples)
+        {
+            Code = code;
+            Samples = samples;
+        }
+
+        public int Code { get; private set; }
+
+        public EnvDataInfo DataInfo { get; set; }
+
+        public int[] Samples { get; private set; }
+
+        /// <summary>
+        /// The samples in the unit of DataInfo. Its Coefficients a..f give raw = (a·x² + b·x + c) / (d·x² + e·x + f)
+        /// as an A2L rational function; with a = d = 0 this is x = (f·raw - c) / (b - e·raw). Without coefficients
+        /// the raw samples.
+        /// </summary>
+        public double[] Values
+        {
+            get
+            {
+                double[] k = DataInfo == null ? null : DataInfo.Coefficients;
+                return Samples.Select(raw => k == null ? raw : (k[5] * raw - k[2]) / (k[1] - k[4] * raw)).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Reads the environment data that follows a DTC record: a count byte, then per signal its
+        /// code, its number of samples and the samples (two bytes each, least significant first when
+        /// littleEndian). Returns the length read.
+        /// </summary>
+        internal static int Parse(bool littleEndian, byte[] data, int offset, List<EnvData> envDataList)
+        {
+            int position = offset + 1;
+            for (int count = data[offset]; count > 0; count--)
+            {
+                int code = data[position];
+                int[] samples = new int[data[position + 1]];
+                position += 2;
+                for (int i = 0; i < samples.Length; i++, position += 2)
+                {
+                    samples[i] = littleEndian ? data[position] | data[position + 1] << 8 : data[position] << 8 | data[position + 1];
+                }
+
+                envDataList.Add(new EnvData(code, samples));
+            }
+
+            return position - offset;
         }
     }
 
