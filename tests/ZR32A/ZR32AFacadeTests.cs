@@ -66,10 +66,10 @@ namespace Tests.ZR32A
             return Enumerable.Range(0, length).Select(i => (byte)(i * step + 1)).ToArray();
         }
 
-        // A compressed DTC record: SPN bits 0-15, then SPN bits 16-18 above the 5-bit FMI.
+        // A compressed DTC record: SPN bits 0-15, then SPN bits 16-18 above the 5-bit FMI; then no env data.
         private static byte[] Dtc(int spn, int fmi)
         {
-            return new[] { (byte)spn, (byte)(spn >> 8), (byte)(((spn >> 16) << 5) | fmi) };
+            return new[] { (byte)spn, (byte)(spn >> 8), (byte)(((spn >> 16) << 5) | fmi), (byte)0 };
         }
 
         private bool Sent(params byte[] request)

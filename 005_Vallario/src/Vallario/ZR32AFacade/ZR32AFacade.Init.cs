@@ -14,7 +14,7 @@ namespace Vallario.ZR32AFacade
       _ecuInfoCallResult = new EcuInfoCallResult();
 
       // The DTC upload buffer (the code holds no address): 512 compressed records, after the platform area.
-      _DiagnosticUploadBufferInfos = new[] { new DiagnosticUploadBufferInfo(0x8F0000, 0x600, DTCDataType.Compressed) };
+      _DiagnosticUploadBufferInfos = new[] { new DiagnosticUploadBufferInfo(0x8F0000, 0x600, DTCDataType.CompressedWithEnvData) };
 
       // Selectors of routine 0xFC: customer number, PLC start/stop and the two EEPROM transfers
       // (checksum, finish) as on the CBCU; the clear takes the next one.
