@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.IO
@@ -12,6 +13,18 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
    public class IOSignalData
    {
       #region Initializers -----------------------------------------------------
+
+      public IOSignalData()
+      {
+      }
+
+      public IOSignalData(IOSignal signal)
+      {
+         SignalMeta = signal.SignalMeta;
+         IsInGraph = signal.IsInGraph;
+         IsInDashboard = signal.IsInDashboard;
+         Samples = signal.Samples.ToArray();
+      }
 
       #endregion Initializers --------------------------------------------------
 

@@ -9,6 +9,13 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
         {
         }
 
+        /// <summary>Stage 0 = started, 1 = sampled, 2 = finished; an exception makes it an error.</summary>
+        public IOSignalSampleProviderEventArgs(int stage, Exception exception)
+        {
+            IsFinished = stage == 2;
+            Exception = exception;
+        }
+
         public bool IsFinished
         {
             get;

@@ -266,16 +266,16 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO.A2L
         }
         private void Parse(string a2lText, List<IOA2LCompuMethod> compuMethods, List<IOA2LRecordLayout> recordLayouts)
         {
-            Match @match = Regex.Match(a2lText, IsCharacteristic ? StringDecoder.DecodeBase64Unicode("") : StringDecoder.DecodeBase64Unicode(""), RegexOptions.Singleline);
+            Match @match = Regex.Match(a2lText, IsCharacteristic ? REGEX_CHARACTERISTIC : REGEX_MEASUREMENT, RegexOptions.Singleline);
             if (@match.Success)
             {
                 Name = @match.Groups[StringDecoder.DecodeBase64Unicode("bgBhAG0AZQA=")].Value;
-                Remarks = @match.Groups[StringDecoder.DecodeBase64Unicode("")].Value;
-                ValueType = (IsCharacteristic ? GetRecordLayoutValue(@match.Groups[StringDecoder.DecodeBase64Unicode("")].Value, recordLayouts) : @match.Groups[StringDecoder.DecodeBase64Unicode("")].Value);
+                Remarks = @match.Groups[IsCharacteristic ? "remarks" : "longId"].Value;
+                ValueType = (IsCharacteristic ? GetRecordLayoutValue(@match.Groups["dataType"].Value, recordLayouts) : @match.Groups["valueType"].Value);
                 Address = @match.Groups[StringDecoder.DecodeBase64Unicode("YQBkAGQAcgBlAHMAcwA=")].Value;
                 ArraySize = @match.Groups[StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AFMAaQB6AGUA")].Value;
-                MinValue = @match.Groups[StringDecoder.DecodeBase64Unicode("")].Value;
-                MaxValue = @match.Groups[StringDecoder.DecodeBase64Unicode("")].Value;
+                MinValue = @match.Groups["minValue"].Value;
+                MaxValue = @match.Groups["maxValue"].Value;
                 Conversion = @match.Groups[StringDecoder.DecodeBase64Unicode("YwBvAG4AdgBlAHIAcwBpAG8AbgA=")].Value;
                 IsQWordConversion = (Conversion == StringDecoder.DecodeBase64Unicode("UQBXAE8AUgBEAA=="));
                 IsBooleanConversion = (Conversion == StringDecoder.DecodeBase64Unicode("SQBTAF8AQgBPAE8ATABFAEEATgBfAFQAUgBVAEUA"));
