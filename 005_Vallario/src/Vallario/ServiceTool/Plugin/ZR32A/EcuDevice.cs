@@ -446,6 +446,18 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
 
         #region IO monitor
 
+        /// <summary>The IO monitor is there for a ZR32A that the dongle licenses.</summary>
+        internal bool IsIoMonitoringEnabled()
+        {
+            return _customerSettings.IsZR32APresentOnKey;
+        }
+
+        /// <summary>The logged-in user may monitor if one of the user's groups may use the plug-in.</summary>
+        internal bool IsIoMonitoringAllowed()
+        {
+            return _configuration.LoggedInUser.Groups.Any(group => _settingsStore.isGroupAllowedToUsePlugin(group));
+        }
+
         internal void BeginReadMemory2()
         {
             _facade.BeginReadMemory();
