@@ -16,9 +16,6 @@ using Facade = Vallario.ZR32AFacade.ZR32AFacade;
 
 namespace Tests.ZR32A
 {
-    // The facade keeps its customer access in a static field, set by each Initialize: these tests
-    // run in the facade tests' collection (xunit's name for a class without one), not beside them.
-    [Collection("Test collection for Tests.ZR32A.ZR32AFacadeTests")]
     public class IOMonitorTests : IDisposable
     {
         // Laid out line by line as IOA2LParam's patterns read a CHARACTERISTIC and a MEASUREMENT.
