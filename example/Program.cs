@@ -11,6 +11,7 @@ using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ServiceTool.Plugin.DMUX3;
 using Vallario.ServiceTool.Plugin.DMUX32;
+using Vallario.ServiceTool.Plugin.ZR32A;
 using Vallario.ServiceTool.SamtecObject;
 
 static class Program
@@ -37,6 +38,8 @@ static class Program
         Show(tabs, dmux3);
         IPlugin dmux32 = new DMUX32(configuration, localizer, DMUX32InstanceConfiguration.Load(Open("DMUX32.xml")), formSamtec);
         Show(tabs, dmux32);
+        IPlugin zr32a = new EcuDevice(configuration, localizer, formSamtec, ZR32AInstanceConfiguration.Load(Open("ZR32A.xml")));
+        Show(tabs, zr32a);
 
         application.Run(window);
     }

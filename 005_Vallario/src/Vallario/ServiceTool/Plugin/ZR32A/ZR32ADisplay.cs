@@ -329,6 +329,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                             writer.Write(reader.ReadToEnd());
                         }
                     }
+                    _envDataFile = null;
                     MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("TABvAGEAZABFAG4AdgBEAGEAdABhAE0AZQB0AGEAUwB1AGMAYwBlAHMAcwA=")));
                 }
             }

@@ -63,6 +63,11 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
         /// <summary>The action with its values (whole rows, one after the other).</summary>
         public static ActionItem Create(Action action, string user, DateTime timestamp, string vin, string hsn, string softwareVersion, EcuDevice device, string[] data)
         {
+            if (action == Action.DiagnosticsRead || action == Action.DiagnosticsClear)
+            {
+                return CreateDiagnostics(action, user, timestamp, vin, hsn, softwareVersion, device, data);
+            }
+
             ActionItem item = new ActionItem(action, user, timestamp, vin, hsn, softwareVersion);
             for (int i = 0; i + item.Data.Columns.Count <= data.Length; i += item.Data.Columns.Count)
             {
@@ -70,6 +75,13 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
             }
 
             return item;
+        }
+
+        // Apart from Create, so that other actions load without the diagnostics view and the device (WPF-bound).
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static ActionItem CreateDiagnostics(Action action, string user, DateTime timestamp, string vin, string hsn, string softwareVersion, EcuDevice device, string[] data)
+        {
+            return new DiagnosticsActionItem(action, user, timestamp, vin, hsn, softwareVersion, data, device == null ? null : device.GetDiagnosticsTranslator());
         }
 
         public static ActionItem Load(string line, EcuDevice device)
