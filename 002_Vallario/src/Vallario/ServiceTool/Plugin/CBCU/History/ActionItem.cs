@@ -84,7 +84,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
 
         public static ActionItem Load(string line, CBCU plugin)
         {
-            List<string> fields = SplitLine(line);
+            List<string> fields = HistoryLine.Split(line, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
             return Create((Action)Enum.Parse(typeof(Action), fields[0]), fields[1], DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
                 fields[3], fields[4], fields[5], fields[6], fields[7], plugin, fields.GetRange(8, fields.Count - 8).ToArray());
         }
@@ -100,14 +100,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
                 }
             }
 
-            StringBuilder line = new StringBuilder();
-            for (int i = 0; i < fields.Count; i++)
-            {
-                line.Append(i == 0 ? string.Empty : HistoryItem.CsvSeparator);
-                line.Append((fields[i] ?? string.Empty).Replace(HistoryItem.CsvEscape, HistoryItem.CsvEscape + HistoryItem.CsvEscape).Replace(HistoryItem.CsvSeparator, HistoryItem.CsvEscape + HistoryItem.CsvSeparator));
-            }
-
-            return line.ToString();
+            return HistoryLine.Join(fields, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
         }
 
         /// <summary>Adds the values as rows of the table; a call may carry several rows' values.</summary>
@@ -154,30 +147,5 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
             }
         }
 
-        /// <summary>Splits a saved line at the separators that are not escaped (both are one character), and unescapes the fields.</summary>
-        private static List<string> SplitLine(string line)
-        {
-            List<string> fields = new List<string>();
-            StringBuilder field = new StringBuilder();
-            for (int i = 0; i < line.Length; i++)
-            {
-                if (line[i] == HistoryItem.CsvEscape[0] && i + 1 < line.Length)
-                {
-                    field.Append(line[++i]);
-                }
-                else if (line[i] == HistoryItem.CsvSeparator[0])
-                {
-                    fields.Add(field.ToString());
-                    field.Clear();
-                }
-                else
-                {
-                    field.Append(line[i]);
-                }
-            }
-
-            fields.Add(field.ToString());
-            return fields;
-        }
     }
 }

@@ -53,7 +53,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 
         public static ActionItem Load(string line, DMUX3 theDMUX3)
         {
-            List<string> f = SplitLine(line);
+            List<string> f = HistoryLine.Split(line, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
             return Create((Action)Enum.Parse(typeof(Action), f[0]), f[1], DateTime.Parse(f[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
                 f[3], f[4], f[5], f[6], f[7], f[8], f[9], f.GetRange(10, f.Count - 10).ToArray());
         }
@@ -80,38 +80,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
                     fields.Add(value.ToString());
             }
 
-            StringBuilder line = new StringBuilder();
-            for (int i = 0; i < fields.Count; i++)
-            {
-                line.Append(i == 0 ? string.Empty : HistoryItem.CsvSeparator);
-                line.Append(fields[i].Replace(HistoryItem.CsvEscape, HistoryItem.CsvEscape + HistoryItem.CsvEscape).Replace(HistoryItem.CsvSeparator, HistoryItem.CsvEscape + HistoryItem.CsvSeparator));
-            }
-            return line.ToString();
+            return HistoryLine.Join(fields, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
         }
 
-        /// <summary>Splits a saved line at the separators that are not escaped (both are one character), and unescapes the fields.</summary>
-        private static List<string> SplitLine(string line)
-        {
-            List<string> fields = new List<string>();
-            StringBuilder field = new StringBuilder();
-            for (int i = 0; i < line.Length; i++)
-            {
-                if (line[i] == HistoryItem.CsvEscape[0] && i + 1 < line.Length)
-                {
-                    field.Append(line[++i]);
-                }
-                else if (line[i] == HistoryItem.CsvSeparator[0])
-                {
-                    fields.Add(field.ToString());
-                    field.Clear();
-                }
-                else
-                {
-                    field.Append(line[i]);
-                }
-            }
-            fields.Add(field.ToString());
-            return fields;
-        }
     }
 }

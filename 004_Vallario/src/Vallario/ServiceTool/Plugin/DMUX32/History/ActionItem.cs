@@ -71,7 +71,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
         /// </summary>
         public static ActionItem Load(string line, DMUX32 plugin)
         {
-            List<string> fields = SplitLine(line);
+            List<string> fields = HistoryLine.Split(line, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
             return new SoftwareDownloadActionItem((Action)Enum.Parse(typeof(Action), fields[0]), fields[1], DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
                 fields[3], fields[4], fields[5], fields[6], fields[7], fields[8], fields[9], fields.Skip(10).ToArray());
         }
@@ -84,7 +84,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
                 fields.AddRange(row.ItemArray.Select(value => value.ToString()));
             }
 
-            return string.Join(HistoryItem.CsvSeparator, fields.Select(field => (field ?? string.Empty).Replace(HistoryItem.CsvEscape, HistoryItem.CsvEscape + HistoryItem.CsvEscape).Replace(HistoryItem.CsvSeparator, HistoryItem.CsvEscape + HistoryItem.CsvSeparator)));
+            return HistoryLine.Join(fields, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
         }
 
         public override string ToString()
@@ -92,30 +92,5 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
             return Timestamp.ToLocalTime() + " " + Localizer.Find(Action.ToString());
         }
 
-        /// <summary>Splits a saved line at the separators that are not escaped (both are one character) and unescapes the fields.</summary>
-        private static List<string> SplitLine(string line)
-        {
-            List<string> fields = new List<string>();
-            StringBuilder field = new StringBuilder();
-            for (int i = 0; i < line.Length; i++)
-            {
-                if (line[i] == HistoryItem.CsvEscape[0] && i + 1 < line.Length)
-                {
-                    field.Append(line[++i]);
-                }
-                else if (line[i] == HistoryItem.CsvSeparator[0])
-                {
-                    fields.Add(field.ToString());
-                    field.Clear();
-                }
-                else
-                {
-                    field.Append(line[i]);
-                }
-            }
-
-            fields.Add(field.ToString());
-            return fields;
-        }
     }
 }

@@ -86,27 +86,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
 
         public static ActionItem Load(string line, EcuDevice device)
         {
-            List<string> fields = new List<string>();
-            StringBuilder field = new StringBuilder();
-            for (int i = 0; i < line.Length; i++)
-            {
-                string character = line.Substring(i, 1);
-                if (character == HistoryItem.CsvEscape && i + 1 < line.Length)
-                {
-                    field.Append(line[++i]);
-                }
-                else if (character == HistoryItem.CsvSeparator)
-                {
-                    fields.Add(field.ToString());
-                    field.Clear();
-                }
-                else
-                {
-                    field.Append(character);
-                }
-            }
-
-            fields.Add(field.ToString());
+            List<string> fields = HistoryLine.Split(line, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
             return Create((Action)Enum.Parse(typeof(Action), fields[0]), fields[1], DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
                 fields[3], fields[4], fields[5], device, fields.GetRange(6, fields.Count - 6).ToArray());
         }
@@ -119,9 +99,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
                 fields.AddRange(row.ItemArray.Select(value => value.ToString()));
             }
 
-            return string.Join(HistoryItem.CsvSeparator, fields.Select(value => (value ?? string.Empty)
-                .Replace(HistoryItem.CsvEscape, HistoryItem.CsvEscape + HistoryItem.CsvEscape)
-                .Replace(HistoryItem.CsvSeparator, HistoryItem.CsvEscape + HistoryItem.CsvSeparator)));
+            return HistoryLine.Join(fields, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
         }
 
         /// <summary>Adds one row of values.</summary>
