@@ -207,11 +207,11 @@ namespace Tests.KWP2000
             try
             {
                 byte[] data = Enumerable.Range(0, 1000).Select(i => (byte)(i * 7)).ToArray();
-                File.WriteAllBytes(Path.Combine(folder, "PROG.BIN"), data);
-                File.WriteAllBytes(Path.Combine(folder, "G.BIN"), new byte[] { 1 });
+                File.WriteAllBytes(Path.Combine(folder, "BLOCK.BIN"), data);
+                File.WriteAllBytes(Path.Combine(folder, "K.BIN"), new byte[] { 1 });
                 device.Files.PCFolder = folder;
-                Assert.False(device.Files.Import("missing", 3, "Src=\"" + folder + "\\OTHER.BIN\""));
-                Assert.True(device.Files.Import("prog", 3, "Src=\"" + folder + "\\prog.bin\", Fmt=bin"));
+                Assert.False(device.Files.Import("missing", 3, "[" + folder + "\\OTHER.BIN]"));
+                Assert.True(device.Files.Import("prog", 3, "[" + folder + "\\block.bin]"));
 
                 var transmission = (SamFileTransmission)device.Files["prog"].FileTransmission;
                 var modes = new List<int>();
