@@ -19,6 +19,17 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
     public SortableListView() : base()
     {
       AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(GridViewColumnHeaderClickedHandler));
+      Resources.Add("SortableGridViewColumnHeader", SortHeaderTemplate(string.Empty));
+      Resources.Add(StringDecoder.DecodeBase64Unicode("QQBzAGMAZQBuAGQAaQBuAGcASABlAGEAZABlAHIA"), SortHeaderTemplate(" \u25B2"));
+      Resources.Add(StringDecoder.DecodeBase64Unicode("RABlAHMAYwBlAG4AZABpAG4AZwBIAGUAYQBkAGUAcgA="), SortHeaderTemplate(" \u25BC"));
+    }
+
+    /// <summary>The header of a sortable column, marked with the sort direction.</summary>
+    private static DataTemplate SortHeaderTemplate(string mark)
+    {
+      FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
+      text.SetBinding(TextBlock.TextProperty, new Binding { StringFormat = "{0}" + mark });
+      return new DataTemplate { VisualTree = text };
     }
 
 

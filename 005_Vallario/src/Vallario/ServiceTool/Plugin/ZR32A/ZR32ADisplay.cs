@@ -65,17 +65,6 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             _plugin.FocusFirstTabRequested += new EventHandler(Plugin_FirstTabFocusRequested);
             PackagesList.SelectionChanged += new SelectionChangedEventHandler(packagesList_SelectionChanged);
             ActionsList.SelectionChanged += new SelectionChangedEventHandler(actionList_SelectionChanged);
-            Resources.Add("SortableGridViewColumnHeader", SortHeaderTemplate(string.Empty));
-            Resources.Add(StringDecoder.DecodeBase64Unicode("QQBzAGMAZQBuAGQAaQBuAGcASABlAGEAZABlAHIA"), SortHeaderTemplate(" \u25B2"));
-            Resources.Add(StringDecoder.DecodeBase64Unicode("RABlAHMAYwBlAG4AZABpAG4AZwBIAGUAYQBkAGUAcgA="), SortHeaderTemplate(" \u25BC"));
-        }
-
-        /// <summary>The header of a sortable column, marked with the sort direction.</summary>
-        private static DataTemplate SortHeaderTemplate(string mark)
-        {
-            FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
-            text.SetBinding(TextBlock.TextProperty, new Binding { StringFormat = "{0}" + mark });
-            return new DataTemplate { VisualTree = text };
         }
 
         /// <summary>
