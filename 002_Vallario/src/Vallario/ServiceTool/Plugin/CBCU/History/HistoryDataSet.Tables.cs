@@ -141,10 +141,6 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
             public DataColumn Old_ValueColumn { get { return this.old_ValueColumn; } }
             public DataColumn New_ValueColumn { get { return this.new_ValueColumn; } }
 
-            public InformationWriteRow AddInformationWriteRow(string Description, string Old_Value, string New_Value) {
-                return (InformationWriteRow)AddValues(this, Description, Old_Value, New_Value);
-            }
-
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
                 return new InformationWriteRow(builder);
             }
