@@ -114,13 +114,18 @@ namespace Reporting.Problems
 		}
 
 		/// <summary>
-		/// Shows the description of an error code, as ShowProblemDialog; the message is the caller's
-		/// own text of the failure.
+		/// Shows the description of an error code, as ShowProblemDialog; a code without a
+		/// description shows the caller's own text of the failure instead.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void ShowProblemMessage(long code, string message)
 		{
-			ShowProblemDialog(code);
+			if (IsDifferent(GetProblemText(FindProblem(code)), string.Empty))
+			{
+				ShowProblemDialog(code);
+				return;
+			}
+			ShowMessageBox(message, FindText(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByAA==")), MessageBoxButton.OK, MessageBoxImage.Hand);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
