@@ -44,5 +44,34 @@ namespace Tests.ZR32A
                 Directory.Delete(folder, true);
             }
         }
+
+        // A unit whose history file exists is recorded into it, even after another unit was
+        // recorded by the same manager.
+        [Fact]
+        public void SecondUnitKeepsTheActionsAlreadyInItsFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                HostUser user = new HostUser("tech", "T", "Ech");
+                System.Action<HistoryManager, string> record = (manager, hsn) =>
+                {
+                    manager.StartAction("ZR32A", Action.InformationRead, user);
+                    manager.EndAction(new EcuInfoCallResult { VIN = "V", ECUSN = hsn, SSPLCSVN = "1" });
+                };
+                record(new HistoryManager(folder, null), "B");
+                HistoryManager session = new HistoryManager(folder, null);
+                record(session, "A");
+                record(session, "B");
+
+                HistoryItem unitB = Directory.GetFiles(folder).Select(file => HistoryItem.Load(file, null)).Single(item => item.HSN == "B");
+                Assert.Equal(2, unitB.Actions.Count);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

@@ -12,6 +12,7 @@ namespace Recording
     internal class HistoryManager
     {
         private object historyItems;
+        private string historyItemsHsn;
         private string historyItemDirectoryName;
         private HistoryItem currentHistoryItem;
         private ActionItem currentActionItem;
@@ -74,9 +75,10 @@ namespace Recording
 
         public List<HistoryItem> GetItems()
         {
-            if (historyItems == null)
+            if (historyItems == null || historyItemsHsn != _CurrentHistoryItem.HSN)
             {
                 historyItems = _GetHistoryItemsFromDisk();
+                historyItemsHsn = _CurrentHistoryItem.HSN;
             }
             return (List<HistoryItem>)historyItems;
         }
