@@ -477,6 +477,14 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
 
         #region Events
 
+        private void OnCommunicationStarted(StartCommunicationEventsArgs e)
+        {
+            if (CommunicationStarted != null)
+            {
+                CommunicationStarted(this, e);
+            }
+        }
+
         private void OnCommunicationStopped(EventArgs e)
         {
             if (CommunicationStopped != null)
@@ -510,6 +518,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             {
                 this.owner = owner;
                 owner._historyManager.StartAction(owner.Name, action, owner._configuration.LoggedInUser);
+                owner._messageQueueContext.RaiseEvent(owner.OnCommunicationStarted, new StartCommunicationEventsArgs());
             }
 
             public void AddRow(params string[] row)

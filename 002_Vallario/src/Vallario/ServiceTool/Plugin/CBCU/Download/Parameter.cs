@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 
 namespace Vallario.ServiceTool.Plugin.CBCU.Download
@@ -8,7 +9,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Download
     /// An EEPROM parameter of the ASAM description: where it is, its type and access level, the
     /// value read from the unit and the value to write.
     /// </summary>
-    public class Parameter
+    public class Parameter : INotifyPropertyChanged
     {
         private string newValue;
 
@@ -66,8 +67,17 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Download
         public string NewValue
         {
             get { return newValue; }
-            set { newValue = value; NewValueForWorker = value; }
+            set
+            {
+                newValue = value;
+                NewValueForWorker = value;
+                if (PropertyChanged != null)
+                    PropertyChanged(this, new PropertyChangedEventArgs("NewValue"));
+            }
         }
+
+        /// <summary>Tells the parameter lists that an edited value changed.</summary>
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public string NewValueForWorker { get; set; }
 
