@@ -75,6 +75,22 @@ namespace Tests.ZR32A
   /end IF_DATA
 /end MEASUREMENT
 /begin MEASUREMENT
+  Pressure
+  ""Oil pressure""
+  FLOAT32_IEEE
+  0 0
+  DIRECT
+  1
+  NO_COMPU_METHOD
+  0
+  10
+  /begin IF_DATA ASAP1B_ADDRESS
+    /begin KP_BLOB
+      0xC040 INTERN 4
+    /end KP_BLOB
+  /end IF_DATA
+/end MEASUREMENT
+/begin MEASUREMENT
   Temperatures
   ""Cylinder temperatures""
   UBYTE
@@ -121,12 +137,12 @@ namespace Tests.ZR32A
         {
             List<IOSignalMeta> metas = Parse();
 
-            Assert.Equal(new[] { "Level", "Speed", "Torque" }, metas.Select(meta => meta.Name));
-            Assert.Equal(new[] { "Tank level", "Engine speed", "Engine torque" }, metas.Select(meta => meta.Remarks));
-            Assert.Equal(new uint[] { 0xC020, 0xC000, 0xC010 }, metas.Select(meta => meta.Address));
-            Assert.Equal(new[] { "UBYTE", "UWORD", "SWORD" }, metas.Select(meta => meta.DataType.ToString()));
-            Assert.Equal(new[] { "%", "rpm", "" }, metas.Select(meta => meta.Unit));
-            Assert.Equal(new[] { 1, 1, 0 }, metas.Select(meta => meta.FractionalDigits));
+            Assert.Equal(new[] { "Level", "Speed", "Torque", "Pressure" }, metas.Select(meta => meta.Name));
+            Assert.Equal(new[] { "Tank level", "Engine speed", "Engine torque", "Oil pressure" }, metas.Select(meta => meta.Remarks));
+            Assert.Equal(new uint[] { 0xC020, 0xC000, 0xC010, 0xC040 }, metas.Select(meta => meta.Address));
+            Assert.Equal(new[] { "UBYTE", "UWORD", "SWORD", "FLOAT" }, metas.Select(meta => meta.DataType.ToString()));
+            Assert.Equal(new[] { "%", "rpm", "", "" }, metas.Select(meta => meta.Unit));
+            Assert.Equal(new[] { 1, 1, 0, 0 }, metas.Select(meta => meta.FractionalDigits));
             Assert.Equal(new double[] { 0, 4, 0, 0, 0, 1 }, metas[1].Coefficients);
             Assert.Equal(new double[] { 0, 1, 0, 0, 0, 1 }, metas[2].Coefficients);
             Assert.Equal(new double[] { 0, 40000 }, new[] { metas[1].RawMinValue, metas[1].RawMaxValue });
@@ -147,6 +163,7 @@ namespace Tests.ZR32A
             ecu.WriteMemory(0xC000, new byte[] { 0x12, 0x34 });
             ecu.WriteMemory(0xC010, new byte[] { 0xFF, 0x38 });
             ecu.WriteMemory(0xC020, new byte[] { 0x41 });
+            ecu.WriteMemory(0xC040, new byte[] { 0x40, 0x2C, 0x00, 0x00 });
             ecu.Records[0x90] = new byte[17];
             ecu.Records[0x8C] = new byte[61];
             ecu.Records[0x8B] = new byte[9];
@@ -163,7 +180,7 @@ namespace Tests.ZR32A
                 infos[i].SetValue(values[i], true);
             }
 
-            Assert.Equal(new[] { 32.5, 1165, -200 }, signals.Select(signal => signal.Samples.Single().Value));
+            Assert.Equal(new[] { 32.5, 1165, -200, 2.6875 }, signals.Select(signal => signal.Samples.Single().Value));
             Assert.Contains(ecu.Requests, request => request.SequenceEqual(new byte[] { 0x23, 0x00, 0xC0, 0x00, 0x02 }));
         }
 

@@ -5,6 +5,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
     using Async;
     using CustomerPlugins;
     using Recording;
+    using Reporting.Problems;
     using ServiceSupport;
     using SynchronizationExtensions;
     using System;
@@ -281,9 +282,20 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                     _configuration.unzipFile(asamFile, _configuration.TempFolder);
                     parameters = new A2lParser(_configuration.TempFolder, false).GetParameters();
                 }
+                catch (Exception)
+                {
+                    ProblemReporter.ShowReport(ProblemReporter.ReportKind.AsamFileError);
+                    parameters = new List<Parameter>();
+                }
                 finally
                 {
-                    _configuration.removeUnzippedFiles(asamFile, _configuration.TempFolder);
+                    try
+                    {
+                        _configuration.removeUnzippedFiles(asamFile, _configuration.TempFolder);
+                    }
+                    catch
+                    {
+                    }
                     File.Delete(asamFile);
                 }
 

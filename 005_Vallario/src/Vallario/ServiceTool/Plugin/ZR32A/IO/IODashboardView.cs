@@ -53,7 +53,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             bar.SetValue(HeightProperty, 20.0);
             bar.SetBinding(ProgressBar.MinimumProperty, new Binding("MinValue"));
             bar.SetBinding(ProgressBar.MaximumProperty, new Binding("MaxValue"));
-            bar.SetBinding(ProgressBar.ValueProperty, new Binding("Value"));
+            bar.SetBinding(ProgressBar.ValueProperty, new Binding("Value") { Mode = BindingMode.OneWay });
             FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
             text.SetBinding(TextBlock.TextProperty, new Binding("Text"));
             panel.AppendChild(name);

@@ -2,7 +2,10 @@ using System;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 {
-    /// <summary>The data types of an A2L file, under their A2L names (IOA2LParam parses them by name).</summary>
+    /// <summary>
+    /// The data types of an A2L file, under the names IOA2LParam parses: a characteristic's whole,
+    /// a measurement's up to its first digit (FLOAT32_IEEE reads as FLOAT).
+    /// </summary>
     public enum IOSignalMetaDataType
     {
         UBYTE,
@@ -11,7 +14,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
         SWORD,
         ULONG,
         SLONG,
-        FLOAT32_IEEE
+        FLOAT32_IEEE,
+        FLOAT
     }
 
     /// <summary>
