@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Vallario.ServiceTool.Plugin.DMUX32.Download;
+using Vallario.ServiceTool.Plugin.DMUX3.Download;
 namespace Parsing
 {
     internal class ParameterParser
@@ -10,7 +10,7 @@ namespace Parsing
         private void ParseLine(string b)
         {
             Parameter parameter = new Parameter();
-            Regex regex = new Regex(StringDecoder.w(""));
+            Regex regex = new Regex(StringDecoder.DecodeBase64Unicode(""));
             int nameCount = 0;
             bool parsed = false;
 
@@ -44,9 +44,9 @@ namespace Parsing
                             try
                             {
                                 parameter.Identifier = match.Groups["name"].Value;
-                                parameter.ParameterType = this.parameterTypes[match.Groups[StringDecoder.w("dAB5AHAAZQA=")].Value];
+                                parameter.ParameterType = this.parameterTypes[match.Groups[StringDecoder.DecodeBase64Unicode("dAB5AHAAZQA=")].Value];
                                 parameter.AccessLevel = this.accessLevels[match.Groups[""].Value];
-                                parameter.IsArray = match.Groups[StringDecoder.w("YQByAHIAYQB5AA==")].Success;
+                                parameter.IsArray = match.Groups[StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AA==")].Success;
                                 parsed = true;
                                 continue;
                             }
@@ -59,7 +59,7 @@ namespace Parsing
                         {
                             parameter.Address = Convert.ToUInt32(value, 16);
                         }
-                        else if (groupName == StringDecoder.w("YQByAHIAYQB5AHMAaQB6AGUA") || groupName == StringDecoder.w("YgBsAG8AYwBrAHMAaQB6AGUA"))
+                        else if (groupName == StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AHMAaQB6AGUA") || groupName == StringDecoder.DecodeBase64Unicode("YgBsAG8AYwBrAHMAaQB6AGUA"))
                         {
                             parameter.ArraySize = Convert.ToInt32(value);
                         }

@@ -239,8 +239,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         }
 
         /// <summary>
-        /// Unpacks the package into the temporary folder and downloads it; the package kind is its
-        /// file extension. The download is recorded in the unit's history.
+        /// Unpacks the package into the emptied temporary folder and downloads it; the package kind is
+        /// its file extension. The download is recorded in the unit's history; the unpacked files are
+        /// removed whether it succeeds or fails.
         /// </summary>
         private void DownloadSoftware(string packageFile)
         {
@@ -249,6 +250,14 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             facade.FacadeEvent += OnFacadeEvent;
             try
             {
+                if (Directory.Exists(folder))
+                {
+                    foreach (string file in Directory.GetFiles(folder))
+                    {
+                        File.Delete(file);
+                    }
+                }
+
                 try
                 {
                     _Configuration.unzipFile(packageFile, folder);
@@ -260,10 +269,17 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
                 facade.DownloadProgram(folder, Path.GetExtension(packageFile).TrimStart('.'));
                 historyRecorder.RecordSoftwareDownload(Name, _Configuration.LoggedInUser, facade.GetEcuInfo(), packageFile);
-                _Configuration.removeUnzippedFiles(packageFile, folder);
             }
             finally
             {
+                try
+                {
+                    _Configuration.removeUnzippedFiles(packageFile, folder);
+                }
+                catch
+                {
+                }
+
                 facade.FacadeEvent -= OnFacadeEvent;
                 RaiseOnContext(OnCommunicationStopped, EventArgs.Empty);
             }

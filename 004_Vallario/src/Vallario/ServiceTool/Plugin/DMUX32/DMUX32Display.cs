@@ -319,17 +319,17 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("")))
+                foreach (var fileName in Directory.GetFiles(folder, Path.ChangeExtension(StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA=="), StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIAQwBfAEEA"))))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("")))
+                foreach (var fileName in Directory.GetFiles(folder, Path.ChangeExtension(StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA=="), StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIATQBfAEEA"))))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
-                foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("")))
+                foreach (var fileName in Directory.GetFiles(folder, Path.ChangeExtension(StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA=="), StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzADIATQBfAEEA"))))
                 {
                     temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
