@@ -11,8 +11,6 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Download
     /// </summary>
     public class Parameter : INotifyPropertyChanged
     {
-        private string newValue;
-
         public Parameter()
         {
         }
@@ -30,7 +28,6 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Download
             CanBeRead = other.CanBeRead;
             CanBeWritten = other.CanBeWritten;
             CurrentValue = other.CurrentValue;
-            newValue = other.newValue;
             NewValueForWorker = other.NewValueForWorker;
         }
 
@@ -66,10 +63,9 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Download
 
         public string NewValue
         {
-            get { return newValue; }
+            get { return NewValueForWorker; }
             set
             {
-                newValue = value;
                 NewValueForWorker = value;
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("NewValue"));

@@ -32,6 +32,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
         public string User { get; private set; }
         /// <summary>The time of the action (UTC).</summary>
         public DateTime Timestamp { get; private set; }
+        /// <summary>The time of the action as the history list shows it (local time).</summary>
+        public DateTime LocalTimestamp { get { return Timestamp.ToLocalTime(); } }
         public string DMUX3SerialNumber { get; private set; }
         public string PlcSoftwareNr { get; private set; }
         public string PlcSoftwareVersionNr { get; private set; }
