@@ -46,7 +46,7 @@ namespace Tests.ZR32A
         }
 
         // A unit whose history file exists is recorded into it, even after another unit was
-        // recorded by the same manager.
+        // recorded by the same manager; a manager with no action open lists and saves every file.
         [Fact]
         public void SecondUnitKeepsTheActionsAlreadyInItsFile()
         {
@@ -67,6 +67,11 @@ namespace Tests.ZR32A
 
                 HistoryItem unitB = Directory.GetFiles(folder).Select(file => HistoryItem.Load(file, null)).Single(item => item.HSN == "B");
                 Assert.Equal(2, unitB.Actions.Count);
+
+                HistoryManager idle = new HistoryManager(folder, null);
+                Assert.Equal(new[] { "A", "B" }, idle.GetItems().Select(item => item.HSN).OrderBy(hsn => hsn));
+                idle.SaveHistoryItems();
+                Assert.Equal(2, Directory.GetFiles(folder).Length);
             }
             finally
             {

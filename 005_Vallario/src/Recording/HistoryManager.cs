@@ -75,10 +75,10 @@ namespace Recording
 
         public List<HistoryItem> GetItems()
         {
-            if (historyItems == null || historyItemsHsn != _CurrentHistoryItem.HSN)
+            if (historyItems == null || _CurrentHistoryItem != null && historyItemsHsn != _CurrentHistoryItem.HSN)
             {
                 historyItems = _GetHistoryItemsFromDisk();
-                historyItemsHsn = _CurrentHistoryItem.HSN;
+                historyItemsHsn = _CurrentHistoryItem?.HSN;
             }
             return (List<HistoryItem>)historyItems;
         }
@@ -95,7 +95,7 @@ namespace Recording
                     string text3 = null;
                     string text4 = null;
                     ParseFileName(text, out text3, out text2, out text4);
-                    if (text4 == _CurrentHistoryItem.HSN)
+                    if (_CurrentHistoryItem == null || text4 == _CurrentHistoryItem.HSN)
                     {
                         list.Add(HistoryItem.Load(text, _ZR32ADevice));
                     }
