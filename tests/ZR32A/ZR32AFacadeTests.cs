@@ -277,5 +277,20 @@ namespace Tests.ZR32A
             Assert.Equal(0x02070100, Assert.Throws<FacadeException>(() => facade.DownloadProgram(folder)).ErrorCode);
             Assert.DoesNotContain(ecu.Requests, r => r[0] == 0x34);
         }
+
+        // The interface reports the EEPROM file's transfer as stopped (Progress lMode 4): the
+        // download fails there and the ECU is not reset as if the image were complete.
+        [Fact]
+        public void StoppedTransferFailsTheDownload()
+        {
+            AxSamDiaX device = new AxSamDiaX(ecu);
+            device.Progress += (sender, e) => e.lMode = 4;
+            Facade stopped = new Facade(new FormSamtec(device));
+            stopped.Initialize(customers, new DeviceSelectionDummy());
+            File.WriteAllBytes(folder + StringDecoder.DecodeBase64Unicode("XABLAFMAMwAyAF8ARQBFAFAAUgBPAE0AXwBGAEkATABFAC4ATQBIAFgA"), Data(100, 13));
+
+            Assert.Throws<FacadeException>(() => stopped.DownloadProgram(folder));
+            Assert.DoesNotContain(ecu.Requests, r => r[0] == 0x11);
+        }
     }
 }

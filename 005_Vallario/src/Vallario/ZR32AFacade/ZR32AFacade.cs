@@ -367,13 +367,13 @@ namespace Vallario.ZR32AFacade
             }
             while (!_transmissionAborted && !_transmissionFinished && !_transmissionError);
 
-            if (_transmissionError)
+            _samtecForm.AxSamDiax.Progress -= new _DSamDiaXEvents_ProgressEventHandler(OnSamProgress);
+            _samtecForm.AxSamDiax.StatusMessage -= new _DSamDiaXEvents_StatusMessageEventHandler(OnSamStatusMessage);
+
+            if (_transmissionError || _transmissionAborted)
             {
               this.ThrowFacadeError(0x02070500u, "UnknownErrorResponse " + _KWP2000Protocol.GetLastInterfaceErrorMessage() + ".");
             }
-
-            _samtecForm.AxSamDiax.Progress -= new _DSamDiaXEvents_ProgressEventHandler(OnSamProgress);
-            _samtecForm.AxSamDiax.StatusMessage -= new _DSamDiaXEvents_StatusMessageEventHandler(OnSamStatusMessage);
 
             response = _KWP2000Protocol.RequestTransferExit(null);
             this.CheckResponse(response, 0x77, 0x02070600u);
@@ -452,13 +452,13 @@ namespace Vallario.ZR32AFacade
           }
           while (!_transmissionAborted && !_transmissionFinished && !_transmissionError);
 
-          if (_transmissionError)
+          _samtecForm.AxSamDiax.Progress -= new _DSamDiaXEvents_ProgressEventHandler(OnSamProgress);
+          _samtecForm.AxSamDiax.StatusMessage -= new _DSamDiaXEvents_StatusMessageEventHandler(OnSamStatusMessage);
+
+          if (_transmissionError || _transmissionAborted)
           {
             this.ThrowFacadeError(0x02070A00u, "UnknownErrorResponse " + _KWP2000Protocol.GetLastInterfaceErrorMessage() + ".");
           }
-
-          _samtecForm.AxSamDiax.Progress -= new _DSamDiaXEvents_ProgressEventHandler(OnSamProgress);
-          _samtecForm.AxSamDiax.StatusMessage -= new _DSamDiaXEvents_StatusMessageEventHandler(OnSamStatusMessage);
         }
 
         response = _KWP2000Protocol.StartRoutineByLocalIdentifier(RoutineLocalIdentifier, new byte[] { _checksumRoutine });
@@ -1072,12 +1072,12 @@ namespace Vallario.ZR32AFacade
     {
       if ((e.lMode & 2) == 2)
       {
-        _transmissionAborted = true;
+        _transmissionFinished = true;
       }
 
       if ((e.lMode & 4) == 4)
       {
-        _transmissionFinished = true;
+        _transmissionAborted = true;
       }
     }
 
