@@ -1033,7 +1033,7 @@ namespace Vallario.ZR32AFacade
       {
         if ((b.Length != 3) || (b[0] != 0) || (b[1] != 0) || (b[2] != 0))
         {
-          this.ThrowFacadeError(p | b[2]);
+          this.ThrowFacadeError(p | (b.Length > 2 ? b[2] : 0u));
         }
         ThrowFacadeError(p, "UnknownErrorResponse " + this._KWP2000Protocol.GetLastInterfaceErrorMessage() + ".");
       }
