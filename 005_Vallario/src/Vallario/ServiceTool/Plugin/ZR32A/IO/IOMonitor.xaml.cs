@@ -69,7 +69,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
         public IEnumerable<IOSignal> SelectedSignals
         {
-            get { return this.signalList.SelectedItems as IEnumerable<IOSignal>; }
+            get { return this.signalList.SelectedItems.Cast<IOSignal>(); }
         }
 
         public EcuDevice Device
@@ -208,7 +208,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                 {
                     var serializer = new XmlSerializer(typeof(IOSignalStorage));
                     var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
-                    using (var fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Open))
+                    using (var fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     using (var reader = XmlReader.Create(fs, readerSettings))
                     {
                         var storage = serializer.Deserialize(reader) as IOSignalStorage;
