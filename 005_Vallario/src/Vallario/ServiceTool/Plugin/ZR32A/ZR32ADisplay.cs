@@ -979,6 +979,10 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         {
             ParametersList.MouseDoubleClick -= new MouseButtonEventHandler(MouseDoubleClick_OpenDialog);
             InformationList.MouseDoubleClick -= new MouseButtonEventHandler(InformationList_MouseDoubleClick);
+            _packagesWatcher.Dispose();
+            _historyWatcher.Dispose();
+            _packagesWatcher = new FileSystemWatcher();
+            _historyWatcher = new FileSystemWatcher();
         }
 
         internal void ResetControlStates()
