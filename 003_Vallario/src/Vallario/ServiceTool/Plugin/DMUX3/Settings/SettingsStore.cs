@@ -441,8 +441,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.Settings
             foreach (IGroup grp in _theConfiguration.Groups)
             {
                 // A configured group not yet in the settings gets every functionality and plugin
-                // set to false and is denied DMUX3. _DMUX3Allowed.Add throws if that name is
-                // already stored there.
+                // set to false and is denied DMUX3, unless it is already stored there (as a group
+                // checked by isGroupAllowedToUsePlugin before it was configured).
                 if (!existingGroups.Contains(grp.Name))
                 {
                     // It's a new group missing from the settings.
@@ -457,7 +457,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.Settings
                     {
                         _customerPluginSettings.Add(new SettingKey(grp.Name, plugin), false);
                     }
-                    _DMUX3Allowed.Add(grp.Name, false);
+                    if (!_DMUX3Allowed.ContainsKey(grp.Name))
+                        _DMUX3Allowed.Add(grp.Name, false);
                 }
             }
 
