@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using AxSAMDIAXLib;
 using EcuSimulation;
@@ -18,6 +19,7 @@ namespace Tests.DMUX3
         private const string EcuSerial = "HSN-000000000000000000000000-042";
 
         private readonly SimulatedEcu ecu;
+        private readonly AxSamDiaX device;
         private readonly Facade facade;
         private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
@@ -29,7 +31,8 @@ namespace Tests.DMUX3
                 .Concat(Ascii("SSECU-SN-002")).Concat(new byte[] { 4, 5, 6 })
                 .Concat(Ascii("SSPLC-SN-003")).Concat(new byte[] { 7, 8, 9 }).ToArray();
             ecu.Records[0x95] = Enumerable.Range(0, 22).Select(i => (byte)(0x10 + i)).ToArray();
-            facade = new Facade(new FormSamtec(new AxSamDiaX(ecu)));
+            device = new AxSamDiaX(ecu);
+            facade = new Facade(new FormSamtec(device));
             facade.Initialize(null, new DeviceZero());
             Directory.CreateDirectory(folder);
         }
@@ -125,6 +128,20 @@ namespace Tests.DMUX3
             Assert.Equal(new byte[] { 1, 3, 4, 1, 5 }, events.Where((e, i) => i == 0 || e.PartId != events[i - 1].PartId).Select(e => e.PartId));
             Assert.Equal(100, events.Last().TotalPercentage);
             Assert.Equal(EcuSerial, facade.GetEcuInfo().ECUSN);
+        }
+
+        // The interface loses the ECU once the program's download is open: the write error is
+        // reported, and the facade leaves no handler on the interface to count a later transfer twice.
+        [Fact]
+        public void WriteErrorLeavesNoHandlerOnTheInterface()
+        {
+            File.WriteAllBytes(BasisFile(), Data(10, 1));
+            File.WriteAllBytes(folder + StringDecoder.DecodeBase64Unicode("XABQAFIATwBHAC4AVgBSAFMA"), Data(10, 2));
+            facade.FacadeEvent += (sender, e) => { if (e.PartId == 4 && ecu.Requests.Last()[0] == 0x34) device.Device = 7; };
+
+            Assert.Equal(0x01070B00, Assert.Throws<FacadeException>(() => facade.DownloadProgram(folder)).ErrorCode);
+            foreach (string handler in new[] { "Progress", "StatusMessage" })
+                Assert.Null(typeof(AxSamDiaX).GetField(handler, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device));
         }
 
         [Fact]

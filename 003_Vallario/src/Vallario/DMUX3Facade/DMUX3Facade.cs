@@ -152,10 +152,10 @@ namespace Vallario.DMUX3Facade
                     break;
             }
             while (!m_bErrorWriting);
-            if (m_bErrorWriting)
-                CloseAndThrow(0x01070600, GetInterfaceErrorText());
             SamDiaXControl.Progress -= new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnProgress);
             SamDiaXControl.StatusMessage -= new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnStatusMessage);
+            if (m_bErrorWriting)
+                CloseAndThrow(0x01070600, GetInterfaceErrorText());
             ResponseResult = m_Protocol.RequestTransferExit(null);
             CheckResponse(ResponseResult, 0x77, 0x01070700);
             progressId = 4;
@@ -202,10 +202,10 @@ namespace Vallario.DMUX3Facade
                     break;
             }
             while (!m_bErrorWriting);
-            if (m_bErrorWriting)
-                CloseAndThrow(0x01070B00, GetInterfaceErrorText());
             SamDiaXControl.Progress -= new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnProgress);
             SamDiaXControl.StatusMessage -= new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnStatusMessage);
+            if (m_bErrorWriting)
+                CloseAndThrow(0x01070B00, GetInterfaceErrorText());
             ResponseResult = m_Protocol.RequestTransferExit(null);
             CheckResponse(ResponseResult, 0x77, 0x01070A00);
             progressId = 4;
@@ -264,10 +264,10 @@ namespace Vallario.DMUX3Facade
                         break;
                 }
                 while (!m_bErrorWriting);
-                if (m_bErrorWriting)
-                    CloseAndThrow(0x01070B00, GetInterfaceErrorText());
                 SamDiaXControl.Progress -= new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnProgress);
                 SamDiaXControl.StatusMessage -= new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnStatusMessage);
+                if (m_bErrorWriting)
+                    CloseAndThrow(0x01070B00, GetInterfaceErrorText());
                 ResponseResult = m_Protocol.RequestTransferExit(null);
                 CheckResponse(ResponseResult, 0x77, 0x01070E00);
                 String p2Max = (String)GetParameter(StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")).Value;
