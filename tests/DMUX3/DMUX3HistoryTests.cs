@@ -22,8 +22,8 @@ namespace Tests.DMUX3
         }
 
         // An information read and a download on one unit go into that unit's file (named by
-        // plug-in and serial number) and load back with the unit's numbers and their rows; a value
-        // holding the separator and the escape survives.
+        // plug-in and serial number) and load back with the unit's numbers, their rows and the
+        // file's time; a value holding the separator and the escape survives.
         [Fact]
         public void RecordedActionsAreSavedAndLoadedBack()
         {
@@ -47,6 +47,7 @@ namespace Tests.DMUX3
                 Assert.Equal(new[] { "DMUX3", "", "HSN-042" }, new[] { plugin, vin, hsn });
 
                 HistoryItem item = HistoryItem.Load(file, null);
+                Assert.Equal(File.GetLastWriteTimeUtc(file), item.LastModifiedTime);
                 Assert.Equal(new[] { Action.InformationRead, Action.SoftwareDownload }, item.Actions.Select(a => a.Action).ToArray());
                 ActionItem read = item.Actions[0];
                 Assert.Equal("tech", read.User);

@@ -46,11 +46,12 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
         {
             get
             {
-                if (fileName == string.Empty)
+                string path = Path.Combine(historyFolder, fileName);
+                if (!File.Exists(path))
                 {
                     return DateTime.MinValue;
                 }
-                return File.GetLastWriteTimeUtc(fileName);
+                return File.GetLastWriteTimeUtc(path);
             }
         }
 
@@ -84,6 +85,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 								{
 										try
 										{
+												l.Clear();
 												using (StreamReader streamReader = new StreamReader((Stream) new FileStream(str, FileMode.Open,
 														FileAccess.Read)))
 												{
