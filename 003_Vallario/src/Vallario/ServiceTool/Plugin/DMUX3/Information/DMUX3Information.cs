@@ -8,7 +8,7 @@ using Vallario.ServiceTool.Plugin.DMUX3.Download;
 
 namespace Vallario.ServiceTool.Plugin.DMUX3.Information {
     public class DMUX3Information : DependencyObject {
-        public static readonly DependencyProperty NewValueProperty = DependencyProperty.Register("NewValue", typeof(string), typeof(DMUX3Information), new FrameworkPropertyMetadata());
+        public static readonly DependencyProperty NewValueProperty = DependencyProperty.Register("NewValue", typeof(string), typeof(DMUX3Information), new FrameworkPropertyMetadata((d, e) => ((DMUX3Information) d).NewValueForWorker = (string) e.NewValue));
 
         public string Description { get; set; }
         public string CurrentValue { get; set; }
