@@ -265,7 +265,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
           {
             localBoolValue = Convert.ToInt32(value);
           }
-          catch (FormatException)
+          catch (Exception)
           {
             return ValidationFail();
           }
