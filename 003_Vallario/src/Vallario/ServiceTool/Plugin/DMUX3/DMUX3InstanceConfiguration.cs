@@ -135,7 +135,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
 
         private string ResolvePath(string fileName)
         {
-            if (fileName != string.Empty)
+            if (!string.IsNullOrEmpty(fileName))
             {
                 if (!Path.IsPathRooted(fileName))
                 {

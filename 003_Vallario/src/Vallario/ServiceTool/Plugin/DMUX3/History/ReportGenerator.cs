@@ -50,8 +50,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 
     private static string LoadResourceText(string fileName)
     {
-      var reader = new StreamReader(Application.GetResourceStream(new Uri(resourceBaseUri + fileName)).Stream);
-      return reader.ReadToEnd();
+      using (var reader = new StreamReader(Application.GetResourceStream(new Uri(resourceBaseUri + fileName)).Stream))
+        return reader.ReadToEnd();
     }
 
     private string GenerateEntries(string html)
