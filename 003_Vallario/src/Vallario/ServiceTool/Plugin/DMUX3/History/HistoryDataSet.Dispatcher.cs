@@ -46,12 +46,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
         {
             get
             {
-                string path = Path.Combine(historyFolder, fileName);
-                if (!File.Exists(path))
+                if (fileName == string.Empty)
                 {
                     return DateTime.MinValue;
                 }
-                return File.GetLastWriteTimeUtc(path);
+                return File.GetLastWriteTimeUtc(Path.Combine(historyFolder, fileName));
             }
         }
 
