@@ -50,7 +50,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
                 {
                     return DateTime.MinValue;
                 }
-                return File.GetLastWriteTimeUtc(fileName);
+                return File.GetLastWriteTimeUtc(Path.Combine(historyFolder, fileName));
             }
         }
 
@@ -84,6 +84,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 								{
 										try
 										{
+												l.Clear();
 												using (StreamReader streamReader = new StreamReader((Stream) new FileStream(str, FileMode.Open,
 														FileAccess.Read)))
 												{
