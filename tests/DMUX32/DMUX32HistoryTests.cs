@@ -49,5 +49,22 @@ namespace Tests.DMUX32
             Assert.Equal(new object[] { oddPackage }, first.Data.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
             Assert.Equal("/packages/second.pkg", item.Actions[1].Data.Rows[0]["File"]);
         }
+
+        // A unit's item loaded from its file tells the file's time and, merged into a new item of
+        // the same unit, hands over the actions it holds there.
+        [Fact]
+        public void LoadedItemTellsItsFileTimeAndMergesItsActions()
+        {
+            EcuInfoCallResult unit = new EcuInfoCallResult { ECUSN = "SN1" };
+            new HistoryRecorder(folder, null).RecordSoftwareDownload("DMUX32", new HostUser("jdoe", "John", "Doe"), unit, "/packages/one.pkg");
+            string file = Directory.GetFiles(folder).Single();
+
+            HistoryItem loaded = HistoryItem.Load(file, null);
+            Assert.Equal(File.GetLastWriteTimeUtc(file), loaded.LastModifiedTime);
+
+            HistoryItem merged = new HistoryItem("DMUX32", "", "SN2", folder, null);
+            merged.CopyHistoryItemData(loaded, folder);
+            Assert.Equal("/packages/one.pkg", merged.Actions.Single().Data.Rows[0]["File"]);
+        }
     }
 }

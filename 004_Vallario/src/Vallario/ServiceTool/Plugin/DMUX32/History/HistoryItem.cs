@@ -96,7 +96,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 				if (HistoryFileName == string.Empty) {
 					return DateTime.MinValue;
 				}
-				return File.GetLastWriteTimeUtc(HistoryFileName);
+				return File.GetLastWriteTimeUtc(Path.Combine(Folder, HistoryFileName));
 			}
 		}
 		//-------------------------------------------------------------------------------
@@ -188,7 +188,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 			}
 
 			// Concatenate list with actions
-			Actions.AddRange(item.actions);
+			Actions.AddRange(item.Actions);
 		}
 		//-------------------------------------------------------------------------------
 	}
