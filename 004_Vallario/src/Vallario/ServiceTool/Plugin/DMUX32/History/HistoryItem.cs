@@ -121,6 +121,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 						loaded = true;
 					} catch (Exception ex) {
 						exception = ex;
+						loadedActions.Clear();
 						Thread.Sleep(nrMillisecondsBetweenSaveAttempts);
 						continue;
 					}
