@@ -155,5 +155,17 @@ namespace Tests.DMUX32
             Assert.Equal(code, Assert.Throws<FacadeException>(() => facade.DownloadProgram(folder, "")).ErrorCode);
             Assert.Empty(ecu.Requests);
         }
+
+        // The interface reports the first transmission stopped instead of done: the download fails
+        // with that step's code and goes no further.
+        [Fact]
+        public void DownloadProgramFailsWhenTheTransmissionIsStopped()
+        {
+            WritePackage();
+            device.Progress += (sender, e) => e.lMode = 4;
+
+            Assert.Equal(0x01070600, Assert.Throws<FacadeException>(() => facade.DownloadProgram(folder, "")).ErrorCode);
+            Assert.DoesNotContain(ecu.Requests, r => r[0] == 0x11);
+        }
     }
 }

@@ -206,7 +206,7 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
-            if (errorMessageReceived)
+            if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
@@ -250,7 +250,7 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
-            if (errorMessageReceived)
+            if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
@@ -325,7 +325,7 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
-            if (errorMessageReceived)
+            if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
