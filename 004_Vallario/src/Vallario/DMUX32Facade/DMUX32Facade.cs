@@ -206,13 +206,13 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
+            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
+            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
+
             if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
-
-            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
-            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
             SetResponse(transmission, StringDecoder.DecodeBase64Unicode("NwAxACAARgBEAA=="));
@@ -250,13 +250,13 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
+            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
+            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
+
             if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
-
-            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
-            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             status = 3;
             step = 4;
@@ -325,13 +325,13 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
+            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
+            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
+
             if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
-
-            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
-            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             status = 4;
             step = 4;
