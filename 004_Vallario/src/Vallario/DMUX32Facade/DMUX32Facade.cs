@@ -195,7 +195,7 @@ namespace Vallario.DMUX32Facade
                     progress = (byte)((offset + position - startPosition) * 100L / totalSize);
                     if (progress > lastProgress + 2)
                     {
-                        progress = lastProgress;
+                        progress = (byte)(lastProgress + 2);
                     }
 
                     OnFacadeEvent(new FacadeEventArgs(status, step, progress));
@@ -225,6 +225,7 @@ namespace Vallario.DMUX32Facade
             AddStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             offset = firstFileSize;
+            startPosition = GetBlockPosition(transmission, 0);
             transmissionFinished = false;
             transmissionAborted = false;
             errorMessageReceived = false;
@@ -239,7 +240,7 @@ namespace Vallario.DMUX32Facade
                     progress = (byte)((offset + position - startPosition) * 100L / totalSize);
                     if (progress > lastProgress + 2)
                     {
-                        progress = lastProgress;
+                        progress = (byte)(lastProgress + 2);
                     }
 
                     OnFacadeEvent(new FacadeEventArgs(status, step, progress));
@@ -276,6 +277,7 @@ namespace Vallario.DMUX32Facade
             SetSilent(transmission, false);
 
             offset = firstFileSize + secondFileSize;
+            startPosition = GetBlockPosition(transmission, 0);
 
             request = new byte[7];
             request[0] = 34;
@@ -314,7 +316,7 @@ namespace Vallario.DMUX32Facade
                     progress = (byte)((offset + position - startPosition) * 100L / totalSize);
                     if (progress > lastProgress + 2)
                     {
-                        progress = lastProgress;
+                        progress = (byte)(lastProgress + 2);
                     }
 
                     OnFacadeEvent(new FacadeEventArgs(status, step, progress));
