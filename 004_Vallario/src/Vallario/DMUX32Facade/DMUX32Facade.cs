@@ -374,7 +374,7 @@ namespace Vallario.DMUX32Facade
                 CheckResponse(response, 123, 17240064u);
 
                 response = WriteDataByLocalId(logProtocol, 31, new byte[] { 23 });
-                CheckResponse(response, 123, 1077520u);
+                CheckResponse(response, 123, 17240320u);
 
                 for (byte index = 1; index <= 12; index++)
                 {
