@@ -836,7 +836,7 @@ namespace Vallario.DMUX32Facade
 
         internal static byte[] ResetEcu(object b, byte[] e) { return ((Vallario.KWP2000.KWP2000Protocol)b).EcuReset(e); }
 
-        internal static object OpenTextFile(object b) { return System.IO.File.OpenText((string)b); }
+        internal static object OpenTextFile(object b) { return new System.IO.StringReader(System.IO.File.ReadAllText((string)b)); }
 
         internal static byte[] WriteDataByLocalId(object b, byte e, byte[] p) { return ((Vallario.KWP2000.KWP2000Protocol)b).WriteDataByLocalID(e, p); }
 
