@@ -165,8 +165,6 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         private void Tab_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            MainTabs.SelectedItem = e.Source as TabItem;
-
             if (e.Source is TabItem && (TabItem)e.Source != ToolsTab)
             {
                 MainTabs.SelectedItem = e.Source as TabItem;
