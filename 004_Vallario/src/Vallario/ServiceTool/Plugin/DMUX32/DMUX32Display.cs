@@ -76,6 +76,16 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         private void DisplayView_Unloaded(object sender, RoutedEventArgs e)
         {
             InformationListView.MouseDoubleClick -= InformationListView_MouseDoubleClick;
+            m_downloadWatcher.EnableRaisingEvents = false;
+            m_downloadWatcher.Changed -= m_downloadWatcher_Changed;
+            m_downloadWatcher.Created -= m_downloadWatcher_Changed;
+            m_downloadWatcher.Deleted -= m_downloadWatcher_Changed;
+            m_downloadWatcher.Renamed -= m_downloadWatcher_Renamed;
+            m_historyWatcher.EnableRaisingEvents = false;
+            m_historyWatcher.Changed -= m_historyWatcher_Changed;
+            m_historyWatcher.Created -= m_historyWatcher_Changed;
+            m_historyWatcher.Deleted -= m_historyWatcher_Changed;
+            m_historyWatcher.Renamed -= m_historyWatcher_Changed;
         }
 
         private void readButton_Click(object sender, RoutedEventArgs e)
