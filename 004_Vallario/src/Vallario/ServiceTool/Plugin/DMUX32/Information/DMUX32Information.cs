@@ -21,7 +21,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Information
         static DMUX32Information()
         {
             NewValueProperty = DependencyProperty.Register("NewValue", typeof(string), typeof(DMUX32Information),
-                new FrameworkPropertyMetadata());
+                new FrameworkPropertyMetadata((d, e) => ((DMUX32Information)d).NewValueForWorker = (string)e.NewValue));
         }
 
         public DMUX32Information(string description, Access writeAccess, string currentValue, ParameterTypeEnum type)
@@ -136,7 +136,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Information
         }
 
         /// <summary>
-        /// Gets the new value as it was last set through NewValue, for use by the worker.
+        /// Gets the new value as it was last set through NewValue or a binding, for use by the worker.
         /// </summary>
         public string NewValueForWorker
         {
