@@ -49,7 +49,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 
     private static string LoadResource(string name)
     {
-      return new StreamReader(Application.GetResourceStream(new Uri(ReportGenerator.resourcePath + name)).Stream).ReadToEnd();
+      using (StreamReader reader = new StreamReader(Application.GetResourceStream(new Uri(ReportGenerator.resourcePath + name)).Stream))
+        return reader.ReadToEnd();
     }
 
     private string InsertActionEntries(string html)
