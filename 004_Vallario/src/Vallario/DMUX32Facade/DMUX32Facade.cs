@@ -195,7 +195,7 @@ namespace Vallario.DMUX32Facade
                     progress = (byte)((offset + position - startPosition) * 100L / totalSize);
                     if (progress > lastProgress + 2)
                     {
-                        progress = lastProgress;
+                        progress = (byte)(lastProgress + 2);
                     }
 
                     OnFacadeEvent(new FacadeEventArgs(status, step, progress));
@@ -206,13 +206,13 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
-            if (errorMessageReceived)
+            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
+            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
+
+            if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
-
-            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
-            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
             SetResponse(transmission, StringDecoder.DecodeBase64Unicode("NwAxACAARgBEAA=="));
@@ -225,6 +225,7 @@ namespace Vallario.DMUX32Facade
             AddStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             offset = firstFileSize;
+            startPosition = GetBlockPosition(transmission, 0);
             transmissionFinished = false;
             transmissionAborted = false;
             errorMessageReceived = false;
@@ -239,7 +240,7 @@ namespace Vallario.DMUX32Facade
                     progress = (byte)((offset + position - startPosition) * 100L / totalSize);
                     if (progress > lastProgress + 2)
                     {
-                        progress = lastProgress;
+                        progress = (byte)(lastProgress + 2);
                     }
 
                     OnFacadeEvent(new FacadeEventArgs(status, step, progress));
@@ -250,13 +251,13 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
-            if (errorMessageReceived)
+            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
+            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
+
+            if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
-
-            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
-            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             status = 3;
             step = 4;
@@ -276,6 +277,7 @@ namespace Vallario.DMUX32Facade
             SetSilent(transmission, false);
 
             offset = firstFileSize + secondFileSize;
+            startPosition = GetBlockPosition(transmission, 0);
 
             request = new byte[7];
             request[0] = 34;
@@ -314,7 +316,7 @@ namespace Vallario.DMUX32Facade
                     progress = (byte)((offset + position - startPosition) * 100L / totalSize);
                     if (progress > lastProgress + 2)
                     {
-                        progress = lastProgress;
+                        progress = (byte)(lastProgress + 2);
                     }
 
                     OnFacadeEvent(new FacadeEventArgs(status, step, progress));
@@ -325,13 +327,13 @@ namespace Vallario.DMUX32Facade
             }
             while (!transmissionFinished && !transmissionAborted && !errorMessageReceived);
 
-            if (errorMessageReceived)
+            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
+            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
+
+            if (errorMessageReceived || transmissionAborted)
             {
                 ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
             }
-
-            RemoveProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
-            RemoveStatusMessageHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_StatusMessageEventHandler(OnAxSamDiaxStatusMessage));
 
             status = 4;
             step = 4;
@@ -372,7 +374,7 @@ namespace Vallario.DMUX32Facade
                 CheckResponse(response, 123, 17240064u);
 
                 response = WriteDataByLocalId(logProtocol, 31, new byte[] { 23 });
-                CheckResponse(response, 123, 1077520u);
+                CheckResponse(response, 123, 17240320u);
 
                 for (byte index = 1; index <= 12; index++)
                 {
@@ -834,7 +836,7 @@ namespace Vallario.DMUX32Facade
 
         internal static byte[] ResetEcu(object b, byte[] e) { return ((Vallario.KWP2000.KWP2000Protocol)b).EcuReset(e); }
 
-        internal static object OpenTextFile(object b) { return System.IO.File.OpenText((string)b); }
+        internal static object OpenTextFile(object b) { return new System.IO.StringReader(System.IO.File.ReadAllText((string)b)); }
 
         internal static byte[] WriteDataByLocalId(object b, byte e, byte[] p) { return ((Vallario.KWP2000.KWP2000Protocol)b).WriteDataByLocalID(e, p); }
 

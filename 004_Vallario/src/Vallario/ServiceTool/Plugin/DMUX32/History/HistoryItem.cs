@@ -96,7 +96,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 				if (HistoryFileName == string.Empty) {
 					return DateTime.MinValue;
 				}
-				return File.GetLastWriteTimeUtc(HistoryFileName);
+				return File.GetLastWriteTimeUtc(Path.Combine(Folder, HistoryFileName));
 			}
 		}
 		//-------------------------------------------------------------------------------
@@ -121,6 +121,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 						loaded = true;
 					} catch (Exception ex) {
 						exception = ex;
+						loadedActions.Clear();
 						Thread.Sleep(nrMillisecondsBetweenSaveAttempts);
 						continue;
 					}
@@ -188,7 +189,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 			}
 
 			// Concatenate list with actions
-			Actions.AddRange(item.actions);
+			Actions.AddRange(item.Actions);
 		}
 		//-------------------------------------------------------------------------------
 	}
