@@ -83,6 +83,21 @@ namespace Tests.CBCU
             Assert.Equal(new[] { HistoryAction.DiagnosticsRead, HistoryAction.InformationRead }, HistoryItem.Load(secondFile, null).Actions.Select(a => a.Action).ToArray());
         }
 
+        // An item loaded from its file gives that file's write time and, merged into another
+        // item, the actions stored in its file.
+        [Fact]
+        public void LoadedItemGivesItsFileTimeAndActions()
+        {
+            Record(new HistoryManager(folder, null), HistoryAction.DiagnosticsRead, "SN1", "05", "1", "100", "3", "2", "", "", "", "", "", "", "");
+            Record(new HistoryManager(folder, null), HistoryAction.ParametersRead, "SN2", "Speed limit", "80", "SPD_LIM");
+            string first = Directory.GetFiles(folder).Single(file => file.EndsWith("SN1.csv", StringComparison.Ordinal));
+            HistoryItem second = HistoryItem.Load(Directory.GetFiles(folder).Single(file => file.EndsWith("SN2.csv", StringComparison.Ordinal)), null);
+
+            Assert.Equal(File.GetLastWriteTimeUtc(first), HistoryItem.Load(first, null).LastModifiedTime);
+            second.CopyHistoryItemData(HistoryItem.Load(first, null), folder);
+            Assert.Equal(new[] { HistoryAction.ParametersRead, HistoryAction.DiagnosticsRead }, second.Actions.Select(a => a.Action).ToArray());
+        }
+
         // The report shows the action's properties (HTML-encoded), its values with their column
         // names, and the note as given; printing is asked for only when forced.
         [Fact]

@@ -50,7 +50,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
         { 
             get 
             {
-                return FileName == string.Empty ? DateTime.MinValue : File.GetLastWriteTimeUtc(FileName);
+                return FileName == string.Empty ? DateTime.MinValue : File.GetLastWriteTimeUtc(Path.Combine(Folder, FileName));
             } 
         }
 
@@ -210,7 +210,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
                 File.Delete(Path.Combine(historyFolder, fileName));
             }
 
-            Actions.AddRange((IEnumerable<ActionItem>)item.cachedActions);
+            Actions.AddRange((IEnumerable<ActionItem>)item.Actions);
         }
     }
 }
