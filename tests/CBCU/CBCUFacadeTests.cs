@@ -137,6 +137,19 @@ namespace Tests.CBCU
             Assert.False(isCBCU3);
         }
 
+        // A refused session ends the upload with the file closed, so it can be opened again.
+        [Fact]
+        public void RefusedAsamUploadReleasesItsFile()
+        {
+            ecu.CustomerCode = 63;
+            string file = Path.Combine(folder, "asam.zip");
+
+            bool isCBCU3;
+            Assert.Throws<FacadeException>(() => facade.ReadASAM(file, out isCBCU3));
+
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
+
         [Fact]
         public void ReadEepromValues()
         {

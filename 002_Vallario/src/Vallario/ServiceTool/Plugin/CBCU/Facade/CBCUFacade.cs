@@ -1118,48 +1118,54 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             fs = new FileStream(fullPath, FileMode.Create);
             writer = new BinaryWriter(fs);
 
-            StartSecuredSession(0x86, 0x05, 0x05);
-
-            // Request Upload
-            Request = new byte[7];
-            Request[0] = (byte)((uiStartAddress & 0x00FF0000U) >> 16);
-            Request[1] = (byte)((uiStartAddress & 0x0000FF00U) >> 8);
-            Request[2] = (byte)(uiStartAddress & 0x000000FFU);
-            Request[3] = 0x00;
-            Request[4] = (byte)((uiTransferSize & 0x00FF0000U) >> 16);
-            Request[5] = (byte)((uiTransferSize & 0x0000FF00U) >> 8);
-            Request[6] = (byte)(uiTransferSize & 0x000000FFU);
-
-            pByte = RequestUpload2(protokoll, Request);
-            CheckResponse(pByte, 0x75, 0x00080100U);
-            dataLength = pByte[1];
-
-            // First block holds the total length
-            pByte = TransferData2(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
-            CheckResponse(pByte, 0x76, 0x00080200U);
-
-            for (index = 0; index < 4; index++)
+            try
             {
-                // The total length is little-endian in bytes 3 to 6 of the first reply. Example:
-                // 00 00 01 00 gives 0x00010000.
-                uiTransLeng += (uint)pByte[3 + index] << (int)(index * 8);
-            }
+                StartSecuredSession(0x86, 0x05, 0x05);
 
-            // File writing
-            WriteBytes(writer, pByte, 7, dataLength - 6);
+                // Request Upload
+                Request = new byte[7];
+                Request[0] = (byte)((uiStartAddress & 0x00FF0000U) >> 16);
+                Request[1] = (byte)((uiStartAddress & 0x0000FF00U) >> 8);
+                Request[2] = (byte)(uiStartAddress & 0x000000FFU);
+                Request[3] = 0x00;
+                Request[4] = (byte)((uiTransferSize & 0x00FF0000U) >> 16);
+                Request[5] = (byte)((uiTransferSize & 0x0000FF00U) >> 8);
+                Request[6] = (byte)(uiTransferSize & 0x000000FFU);
 
-            // Blocks are fetched until the file reaches the announced length. The last block may
-            // overshoot, so the stream is cut to the exact length below.
-            for (uiBlockCounter = 1; GetStreamLength(GetBaseStream(writer)) < (long)uiTransLeng; uiBlockCounter++)
-            {
+                pByte = RequestUpload2(protokoll, Request);
+                CheckResponse(pByte, 0x75, 0x00080100U);
+                dataLength = pByte[1];
+
+                // First block holds the total length
                 pByte = TransferData2(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
-                CheckResponse(pByte, 0x76, 0x00080300U);
+                CheckResponse(pByte, 0x76, 0x00080200U);
 
-                WriteBytes(writer, pByte, 3, dataLength - 2);
+                for (index = 0; index < 4; index++)
+                {
+                    // The total length is little-endian in bytes 3 to 6 of the first reply. Example:
+                    // 00 00 01 00 gives 0x00010000.
+                    uiTransLeng += (uint)pByte[3 + index] << (int)(index * 8);
+                }
+
+                // File writing
+                WriteBytes(writer, pByte, 7, dataLength - 6);
+
+                // Blocks are fetched until the file reaches the announced length. The last block may
+                // overshoot, so the stream is cut to the exact length below.
+                for (uiBlockCounter = 1; GetStreamLength(GetBaseStream(writer)) < (long)uiTransLeng; uiBlockCounter++)
+                {
+                    pByte = TransferData2(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
+                    CheckResponse(pByte, 0x76, 0x00080300U);
+
+                    WriteBytes(writer, pByte, 3, dataLength - 2);
+                }
+
+                SetStreamLength(GetBaseStream(writer), uiTransLeng);
             }
-
-            SetStreamLength(GetBaseStream(writer), uiTransLeng);
-            CloseWriter(writer);
+            finally
+            {
+                CloseWriter(writer);
+            }
 
             // Request Transfer exit
             pByte = RequestTransferExit2(protokoll, null);
