@@ -373,7 +373,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Settings
                         CustomerPluginSettings.Add(new SettingKey(group.Name, customerPlugin), false);
                     }
 
-                    CBCUPerGroupSettings.Add(group.Name, false);
+                    // The plug-in check may have saved the group in this table already.
+                    if (!CBCUPerGroupSettings.ContainsKey(group.Name))
+                    {
+                        CBCUPerGroupSettings.Add(group.Name, false);
+                    }
                 }
             }
 
