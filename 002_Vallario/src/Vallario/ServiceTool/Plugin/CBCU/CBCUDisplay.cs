@@ -1125,7 +1125,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     parametersTab.Focus();
             }
 
-            if (writeInformationButton.IsEnabled)
+            if (result && writeInformationButton.IsEnabled)
             {
                 result = MessageBoxResult.OK == MessageBox.Show(
                     Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")),
