@@ -227,7 +227,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
           {
             flag = Convert.ToInt32(value);
           }
-          catch (FormatException)
+          catch (Exception)
           {
             return this.ValidFail();
           }
