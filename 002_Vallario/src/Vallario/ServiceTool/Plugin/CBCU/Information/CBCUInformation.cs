@@ -6,7 +6,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Information
     public class CBCUInformation : DependencyObject
     {
         public static readonly DependencyProperty NewValueProperty = DependencyProperty.Register("NewValue",
-            typeof(string), typeof(CBCUInformation), new FrameworkPropertyMetadata()
+            typeof(string), typeof(CBCUInformation), new FrameworkPropertyMetadata(null, (d, e) => ((CBCUInformation)d).NewValueForWorker = (string)e.NewValue)
             );
 
         private string strDescription;
