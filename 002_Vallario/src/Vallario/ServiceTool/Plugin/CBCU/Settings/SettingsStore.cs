@@ -35,6 +35,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Settings
                 if (altCustomerCode != value)
                 {
                     altCustomerCode = value;
+                    SettingsChanged = true;
                     SaveSettingsStore();
                 }
             }
