@@ -1185,8 +1185,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
                     historyObject.AddDetails(new string[] { filePath });
                     this.CurrentFacade.FacadeEvent += this.CBCU_FacadeEvent;
-                    this.CurrentFacade.DownloadProgram(folder, programmingtimeInS);
-                    this.CurrentFacade.FacadeEvent -= this.CBCU_FacadeEvent;
+                    try
+                    {
+                        this.CurrentFacade.DownloadProgram(folder, programmingtimeInS);
+                    }
+                    finally
+                    {
+                        this.CurrentFacade.FacadeEvent -= this.CBCU_FacadeEvent;
+                    }
 
                     try
                     {

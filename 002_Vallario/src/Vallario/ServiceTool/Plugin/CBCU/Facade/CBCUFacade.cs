@@ -357,13 +357,13 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                         PauseThread(100);
                     } while (!transmissionCompleted && !transmissionStopped && !transmissionError);
 
+                    RemoveProgressHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnTransmissionProgress));
+                    RemoveStatusMessageHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnTransmissionStatusMessage));
+
                     if (transmissionError)
                     {
                         ThrowFacadeException(0x00070700U);
                     }
-
-                    RemoveProgressHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnTransmissionProgress));
-                    RemoveStatusMessageHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnTransmissionStatusMessage));
 
                     // Request Transfer exit
                     pByte = RequestTransferExit2(protokoll, null);
@@ -445,13 +445,13 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                     PauseThread(100);
                 } while (!transmissionCompleted && !transmissionStopped && !transmissionError);
 
+                RemoveProgressHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnTransmissionProgress));
+                RemoveStatusMessageHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnTransmissionStatusMessage));
+
                 if (transmissionError)
                 {
                     ThrowFacadeException(0x00070C00U);
                 }
-
-                RemoveProgressHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnTransmissionProgress));
-                RemoveStatusMessageHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler(OnTransmissionStatusMessage));
             }
 
             #endregion

@@ -169,16 +169,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade.Operations
                        (((currentPossibleResend < 4) && (IsCBCU3 == true)) || (currentPossibleResend < 1)) &&
                        !isResendByNegotiationContinueRequest);
 
-                // Returning here leaves both handlers attached to the control, so they keep
-                // changing this object's flags.
+                axSamDiaX.Progress -= samDiaXProgressEventHandler;
+                axSamDiaX.StatusMessage -= statusMessageEventHandler;
+
                 if (isResendByNegotiationContinueRequest)
                 {
                     ProcessError(0x70700);
                     return false;
                 }
-
-                axSamDiaX.Progress -= samDiaXProgressEventHandler;
-                axSamDiaX.StatusMessage -= statusMessageEventHandler;
 
                 if (!EndBlockTransmission())
                 {
