@@ -1095,6 +1095,18 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         {
             parameterList.MouseDoubleClick -= OnParameterListMouseDoubleClick;
             informationList.MouseDoubleClick -= OnInformationListMouseDoubleClick;
+
+            // The next load adds the watchers' handlers again and turns the watchers back on.
+            m_PackagesWatcher.EnableRaisingEvents = false;
+            m_PackagesWatcher.Changed -= OnPackagesFolderChanged;
+            m_PackagesWatcher.Created -= OnPackagesFolderChanged;
+            m_PackagesWatcher.Deleted -= OnPackagesFolderChanged;
+            m_PackagesWatcher.Renamed -= OnPackagesFolderRenamed;
+            m_HistoryWatcher.EnableRaisingEvents = false;
+            m_HistoryWatcher.Changed -= OnHistoryFolderChanged;
+            m_HistoryWatcher.Created -= OnHistoryFolderChanged;
+            m_HistoryWatcher.Deleted -= OnHistoryFolderChanged;
+            m_HistoryWatcher.Renamed -= OnHistoryFolderRenamed;
         }
 
         internal void ResetControlStates()
