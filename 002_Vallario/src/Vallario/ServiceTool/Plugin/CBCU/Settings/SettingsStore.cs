@@ -35,6 +35,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Settings
                 if (altCustomerCode != value)
                 {
                     altCustomerCode = value;
+                    SettingsChanged = true;
                     SaveSettingsStore();
                 }
             }
@@ -373,7 +374,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Settings
                         CustomerPluginSettings.Add(new SettingKey(group.Name, customerPlugin), false);
                     }
 
-                    CBCUPerGroupSettings.Add(group.Name, false);
+                    // The plug-in check may have saved the group in this table already.
+                    if (!CBCUPerGroupSettings.ContainsKey(group.Name))
+                    {
+                        CBCUPerGroupSettings.Add(group.Name, false);
+                    }
                 }
             }
 
