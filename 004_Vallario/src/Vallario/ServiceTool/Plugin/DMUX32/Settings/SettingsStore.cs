@@ -337,7 +337,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
                         customerPluginSettings.Add(new SettingKey(group.Name, plugin), false);
                     }
 
-                    groupSettings.Add(group.Name, false);
+                    if (!groupSettings.ContainsKey(group.Name))
+                        groupSettings.Add(group.Name, false);
                 }
             }
 

@@ -386,7 +386,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Settings
                     {
                         this.customerPlugins.Add(new SettingKey(group.Name, plugin), false);
                     }
-                    this.zr32aAllowed.Add(group.Name, false);
+                    if (!this.zr32aAllowed.ContainsKey(group.Name))
+                        this.zr32aAllowed.Add(group.Name, false);
                 }
             }
             foreach (string name in groups)
