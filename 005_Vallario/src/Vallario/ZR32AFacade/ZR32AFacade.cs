@@ -497,43 +497,49 @@ namespace Vallario.ZR32AFacade
       FileStream fileStream = new FileStream(fullPath, FileMode.Create);
       BinaryWriter bw = new BinaryWriter(fileStream);
 
-      this.OpenSession(134, 5, 5);
-
-      request = new byte[7];
-      request[0] = (byte)((startAddress & 0xFF0000) >> 16);
-      request[1] = (byte)((startAddress & 0xFF00) >> 8);
-      request[2] = (byte)(startAddress & 0xFF);
-      request[3] = 0;
-      request[4] = (byte)((length & 0xFF0000) >> 16);
-      request[5] = (byte)((length & 0xFF00) >> 8);
-      request[6] = (byte)(length & 0xFF);
-
-      result = _KWP2000Protocol.RequestUpload(request);
-      this.CheckResponse(result, 0x75, 0x02080100u);
-      blockLength = result[1];
-
-      result = _KWP2000Protocol.TransferData(new byte[] { (byte)sequence, 0 });
-      this.CheckResponse(result, 0x76, 0x02080200u);
-
-      // get the size of the uploaded data
-      for (uint index = 0; index < 4; index++)
+      try
       {
-        totalSize += (uint)result[3 + index] << (int)(index * 8);
-      }
+        this.OpenSession(134, 5, 5);
 
-      bw.Write(result, 7, blockLength - 6);
-      sequence = 1;
+        request = new byte[7];
+        request[0] = (byte)((startAddress & 0xFF0000) >> 16);
+        request[1] = (byte)((startAddress & 0xFF00) >> 8);
+        request[2] = (byte)(startAddress & 0xFF);
+        request[3] = 0;
+        request[4] = (byte)((length & 0xFF0000) >> 16);
+        request[5] = (byte)((length & 0xFF00) >> 8);
+        request[6] = (byte)(length & 0xFF);
 
-      while (bw.BaseStream.Length < totalSize)
-      {
+        result = _KWP2000Protocol.RequestUpload(request);
+        this.CheckResponse(result, 0x75, 0x02080100u);
+        blockLength = result[1];
+
         result = _KWP2000Protocol.TransferData(new byte[] { (byte)sequence, 0 });
-        this.CheckResponse(result, 0x76, 0x02080300u);
-        bw.Write(result, 3, blockLength - 2);
-        sequence++;
-      }
+        this.CheckResponse(result, 0x76, 0x02080200u);
 
-      bw.BaseStream.SetLength(totalSize);
-      bw.Close();
+        // get the size of the uploaded data
+        for (uint index = 0; index < 4; index++)
+        {
+          totalSize += (uint)result[3 + index] << (int)(index * 8);
+        }
+
+        bw.Write(result, 7, blockLength - 6);
+        sequence = 1;
+
+        while (bw.BaseStream.Length < totalSize)
+        {
+          result = _KWP2000Protocol.TransferData(new byte[] { (byte)sequence, 0 });
+          this.CheckResponse(result, 0x76, 0x02080300u);
+          bw.Write(result, 3, blockLength - 2);
+          sequence++;
+        }
+
+        bw.BaseStream.SetLength(totalSize);
+      }
+      finally
+      {
+        bw.Close();
+      }
 
       result = _KWP2000Protocol.RequestTransferExit(null);
       this.CheckResponse(result, 0x77, 0x02080400u);

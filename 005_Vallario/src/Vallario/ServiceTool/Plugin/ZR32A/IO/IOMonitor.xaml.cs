@@ -197,8 +197,6 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
         private void OpenSignalsCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IOMonitor.ReleaseGraphColor(-1);
-
             var dialog = new System.Windows.Forms.OpenFileDialog();
             dialog.Filter = Strings.IO_Export_Filter;
             dialog.Title = StringDecoder.DecodeBase64Unicode("TwBwAGUAbgAgAEEAMgBMAA==");
