@@ -18,14 +18,14 @@ class TextHelpers
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static string InvertCharacters(string value)
 	{
-		string text = "";
+		string result = "";
 		// Length is reread each pass; rebuilding by concatenation costs quadratic time for long
 		// input.
-		for (int num = 0; num < GetStringLength(value); num++)
+		for (int index = 0; index < GetStringLength(value); index++)
 		{
-			text = (string)ConcatObjects(text, (object)(char)(255 - (byte)GetCharAt(value, num)));
+			result = (string)ConcatObjects(result, (char)(255 - (byte)GetCharAt(value, index)));
 		}
-		return text;
+		return result;
 	}
 
 	/// <summary>
@@ -36,8 +36,7 @@ class TextHelpers
 	internal static string FromBase64Unicode(string value)
 	{
 		byte[] bytes = ParseBase64Bytes(value);
-		string text = (string)GetEncodedString(GetUnicodeEncoding(), bytes, 0, bytes.Length);
-		return text;
+		return (string)GetEncodedString(GetUnicodeEncoding(), bytes, 0, bytes.Length);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
