@@ -55,9 +55,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 
         public static ActionItem Load(string line, DMUX3 theDMUX3)
         {
-            List<string> f = HistoryLine.Split(line, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
-            return Create((Action)Enum.Parse(typeof(Action), f[0]), f[1], DateTime.Parse(f[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
-                f[3], f[4], f[5], f[6], f[7], f[8], f[9], f.GetRange(10, f.Count - 10).ToArray());
+            List<string> fields = HistoryLine.Split(line, HistoryItem.CsvSeparator, HistoryItem.CsvEscape);
+            return Create((Action)Enum.Parse(typeof(Action), fields[0]), fields[1], DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
+                fields[3], fields[4], fields[5], fields[6], fields[7], fields[8], fields[9], fields.GetRange(10, fields.Count - 10).ToArray());
         }
 
         /// <summary>Stamps the action with the unit it was done on.</summary>

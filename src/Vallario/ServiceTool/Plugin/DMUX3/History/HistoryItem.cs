@@ -72,31 +72,31 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 
 				private List<ActionItem> loadActions()
 				{
-						List<ActionItem> l =
+						List<ActionItem> actions =
 								new List<ActionItem>();
-						string str =
+						string path =
 								Path.Combine(historyFolder, fileName);
-						if (File.Exists(str))
+						if (File.Exists(path))
 						{
-								bool flag = false;
+								bool loaded = false;
 								Exception ex = new Exception("");
 								for (int index = 0; index < HistoryItem.MAX_ATTEMPTS; ++index)
 								{
 										try
 										{
-												l.Clear();
-												using (StreamReader streamReader = new StreamReader((Stream) new FileStream(str, FileMode.Open,
+												actions.Clear();
+												using (StreamReader streamReader = new StreamReader(new FileStream(path, FileMode.Open,
 														FileAccess.Read)))
 												{
 														string csvRow;
 														while ((csvRow = streamReader.ReadLine()) != null)
-																l.Add(ActionItem.Load(csvRow, theDMUX3));
+																actions.Add(ActionItem.Load(csvRow, theDMUX3));
 												}
-												flag = true;
+												loaded = true;
 										}
-										catch (Exception ex1)
+										catch (Exception attemptError)
 										{
-												ex = ex1;
+												ex = attemptError;
 												Thread.Sleep(SLEEP_TIME_IN_ATTEMPT);
 												continue;
 										}
@@ -104,11 +104,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 										break;
 								}
 
-								if (!flag)
+								if (!loaded)
 										throw ex;
 						}
 
-						return l;
+						return actions;
 				}
 
 				public static HistoryItem Load(string filename, DMUX3 theDMUX3)
@@ -125,7 +125,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 				public void Save(string historyFolder)
 				{
 						List<ActionItem> actions = Actions;
-						bool flag = false;
+						bool saved = false;
 						Exception ex = new Exception("");
 						for (int index = 0; index < HistoryItem.MAX_ATTEMPTS; ++index)
 						{
@@ -141,11 +141,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 												}
 										}
 
-										flag = true;
+										saved = true;
 								}
-								catch (Exception ex1)
+								catch (Exception attemptError)
 								{
-										ex = ex1;
+										ex = attemptError;
 										Thread.Sleep(SLEEP_TIME_IN_ATTEMPT);
 										continue;
 								}
@@ -153,7 +153,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 								break;
 						}
 
-						if (!flag)
+						if (!saved)
 								throw ex;
 				}
 
@@ -162,9 +162,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
 						List<ActionItem> actions = Actions;
 						if (VIN != item.VIN)
 						{
-								string str = fileName;
+								string oldFileName = fileName;
 								VIN = item.VIN;
-								File.Delete(Path.Combine(historyFolder, str));
+								File.Delete(Path.Combine(historyFolder, oldFileName));
 						}
 
 						actions.AddRange(item.Actions);

@@ -159,7 +159,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
     private string GetGroupDescriptions(string userName)
     {
       var descriptions = string.Empty;
-      foreach (IUser user in ((IConfiguration)plugin.GetConfiguration()).Users)
+      foreach (IUser user in plugin.GetConfiguration().Users)
       {
         if (user.UserName == userName)
         {
@@ -182,7 +182,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History
     private string GetUserFullName(string userName)
     {
       var fullName = string.Empty;
-      foreach (IUser user in ((IConfiguration)plugin.GetConfiguration()).Users)
+      foreach (IUser user in plugin.GetConfiguration().Users)
       {
         if (user.UserName == userName)
         {
