@@ -20,7 +20,7 @@ namespace Vallario.DMUX3Facade
 
         private FormSamtec m_Device;
         private KWP2000Protocol m_Protocol;
-        private static ICustomerAccess m_Dialog;
+        private static ICustomerAccess m_CustomerAccess;
         private static IDeviceSelection m_DeviceSelection;
         private EcuInfoCallResult m_EcuInfoCallResult;
         private bool m_bIsWriting;
@@ -39,7 +39,7 @@ namespace Vallario.DMUX3Facade
         #region Public Methods
         public void Initialize(ICustomerAccess customerAccess, IDeviceSelection deviceSelection)
         {
-            m_Dialog = customerAccess;
+            m_CustomerAccess = customerAccess;
             m_DeviceSelection = deviceSelection;
         }
 
@@ -345,8 +345,8 @@ namespace Vallario.DMUX3Facade
                 ThrowFacadeError(0x01010100);
             byte expected = 0xC1;
             uint errorCode = 0x01010200;
-            int iCount = 0;
-            while (iCount < count)
+            int attempt = 0;
+            while (attempt < count)
             {
                 if (expected == 0xC1)
                 {
@@ -364,7 +364,7 @@ namespace Vallario.DMUX3Facade
                         break;
                 }
                 Thread.Sleep(200);
-                iCount++;
+                attempt++;
             }
             CheckResponse(ResponseResult, expected, errorCode);
             ResponseResult = m_Protocol.SecurityAccess(securityLevel, null);
@@ -387,8 +387,8 @@ namespace Vallario.DMUX3Facade
                 ThrowFacadeError(0x01010600);
             byte expected = 0xC1;
             uint errorCode = 0x01010700;
-            int iCount = 0;
-            while (iCount < count)
+            int attempt = 0;
+            while (attempt < count)
             {
                 if (expected == 0xC1)
                 {
@@ -406,7 +406,7 @@ namespace Vallario.DMUX3Facade
                         break;
                 }
                 Thread.Sleep(200);
-                iCount++;
+                attempt++;
             }
             CheckResponse(ResponseResult, expected, errorCode);
             ResponseResult = m_Protocol.SecurityAccess(securityLevel, null);
@@ -574,15 +574,15 @@ namespace Vallario.DMUX3Facade
                     Thread.Sleep(wait);
                     byte bytesPerMessage = responseData[1];
 
-                    int bytesRed = 0;
+                    int bytesRead = 0;
                     int oldProgress = -3;
                     int sentData = 0;
                     byte progress;
                     while (sentData < length)
                     {
-                        bytesRed = Math.Min(bytesPerMessage, length - sentData);
-                        Byte[] buffer = new Byte[bytesRed];
-                        fsStream.Read(buffer, 0, bytesRed);
+                        bytesRead = Math.Min(bytesPerMessage, length - sentData);
+                        Byte[] buffer = new Byte[bytesRead];
+                        fsStream.Read(buffer, 0, bytesRead);
                         responseData = m_Protocol.TransferData(buffer);
                         CheckResponse(responseData, 0x76, 0x01074200);
                         progress = (byte)((progressMin + sentData) * 100 / progressTotal);
@@ -593,7 +593,7 @@ namespace Vallario.DMUX3Facade
                         }
                         System.Windows.Forms.Application.DoEvents();
                         Thread.Sleep(1);
-                        sentData += bytesRed;
+                        sentData += bytesRead;
                     }
 
                     responseData = m_Protocol.RequestTransferExit(null);
