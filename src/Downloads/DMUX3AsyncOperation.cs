@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
-using ExceptionCarrier = Async;
+using Async;
 
 namespace Downloads
 {
@@ -28,7 +28,7 @@ namespace Downloads
         /// Initialise une nouvelle instance de DMUX3AsyncOperation.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal DMUX3AsyncOperation(Vallario.ServiceTool.Plugin.DMUX3.DMUX3.InformationReader parameters, System.Collections.Generic.List<Vallario.ServiceTool.Plugin.DMUX3.Information.DMUX3Information> resultList, System.Action<ExceptionCarrier.DeferredException> callback) : this()
+        internal DMUX3AsyncOperation(Vallario.ServiceTool.Plugin.DMUX3.DMUX3.InformationReader reader, System.Collections.Generic.List<Vallario.ServiceTool.Plugin.DMUX3.Information.DMUX3Information> resultList, System.Action<DeferredException> callback) : this()
         {
             // Stored before BeginInvoke because the completion handler may run before the
             // constructor returns.
@@ -36,14 +36,14 @@ namespace Downloads
 
             // The delegate itself is passed as the async state so the completion handler can call
             // EndInvoke on it.
-            parameters.BeginInvoke(resultList, new AsyncCallback(OnParametersInvokeCompleted), parameters);
+            reader.BeginInvoke(resultList, new AsyncCallback(OnInformationReadCompleted), reader);
         }
 
         /// <summary>
         /// Initialise une nouvelle instance de DMUX3AsyncOperation.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal DMUX3AsyncOperation(Vallario.ServiceTool.Plugin.DMUX3.DMUX3.SoftwareDownloader softwareDownload, string path, System.Action<ExceptionCarrier.DeferredException> callback) : this()
+        internal DMUX3AsyncOperation(Vallario.ServiceTool.Plugin.DMUX3.DMUX3.SoftwareDownloader softwareDownload, string path, System.Action<DeferredException> callback) : this()
         {
             this.callback = callback;
 
@@ -73,12 +73,12 @@ namespace Downloads
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnParametersInvokeCompleted(IAsyncResult result)
+        private void OnInformationReadCompleted(IAsyncResult result)
         {
             System.Threading.SendOrPostCallback postCallback = null;
             // Starts as an empty carrier so the callback always receives a non-null argument; it
             // is replaced only when EndInvoke throws.
-            ExceptionCarrier.DeferredException error = new ExceptionCarrier.DeferredException();
+            DeferredException error = new DeferredException();
             Vallario.ServiceTool.Plugin.DMUX3.DMUX3.InformationReader reader;
 
             try
@@ -89,11 +89,11 @@ namespace Downloads
                     // the same instance that started the call and rethrows any exception the
                     // reading threw.
                     reader = (Vallario.ServiceTool.Plugin.DMUX3.DMUX3.InformationReader)GetAsyncState(result);
-                    EndParametersInvoke(reader, result);
+                    EndInformationRead(reader, result);
                 }
                 catch (Exception ex)
                 {
-                    error = new ExceptionCarrier.DeferredException(ex);
+                    error = new DeferredException(ex);
                 }
             }
             finally
@@ -102,7 +102,7 @@ namespace Downloads
                 // succeeded or failed.
                 System.Threading.SynchronizationContext context = CurrentSyncContext();
                 if (postCallback is null)
-                    postCallback = new System.Threading.SendOrPostCallback(RaiseParametersCallback);
+                    postCallback = new System.Threading.SendOrPostCallback(RaiseInformationReadCallback);
 
                 // Post queues the callback on the captured context instead of running it on this
                 // pool thread, so a Windows Forms handler can touch controls directly.
@@ -114,7 +114,7 @@ namespace Downloads
         private void OnSoftwareDownloadCompleted(IAsyncResult result)
         {
             System.Threading.SendOrPostCallback postCallback = null;
-            ExceptionCarrier.DeferredException error = new ExceptionCarrier.DeferredException();
+            DeferredException error = new DeferredException();
             Vallario.ServiceTool.Plugin.DMUX3.DMUX3.SoftwareDownloader downloader;
 
             try
@@ -128,7 +128,7 @@ namespace Downloads
                 }
                 catch (Exception ex)
                 {
-                    error = new ExceptionCarrier.DeferredException(ex);
+                    error = new DeferredException(ex);
                 }
             }
             finally
@@ -147,15 +147,15 @@ namespace Downloads
         /// Runs on the captured context; state is the carrier built in the completion handler.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RaiseParametersCallback(object state)
+        private void RaiseInformationReadCallback(object state)
         {
-            ((System.Action<ExceptionCarrier.DeferredException>)(callback)).Invoke(((ExceptionCarrier.DeferredException)(state)));
+            ((System.Action<DeferredException>)(callback)).Invoke(((DeferredException)(state)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RaiseSoftwareDownloadCallback(object state)
         {
-            ((System.Action<ExceptionCarrier.DeferredException>)(callback)).Invoke(((ExceptionCarrier.DeferredException)(state)));
+            ((System.Action<DeferredException>)(callback)).Invoke(((DeferredException)(state)));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -165,7 +165,7 @@ namespace Downloads
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void EndParametersInvoke(object reader, object result)
+        internal static void EndInformationRead(object reader, object result)
         {
             ((Vallario.ServiceTool.Plugin.DMUX3.DMUX3.InformationReader)(reader)).EndInvoke
             (((IAsyncResult)(result)));
