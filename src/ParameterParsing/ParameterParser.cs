@@ -22,35 +22,35 @@ namespace ParameterParsing
 			string pattern = StringDecoder.DecodeBase64Unicode("");
 			Regex regex = new Regex(pattern);
 			MatchCollection matchCollection = regex.Matches(text);
-			int num = 0;
+			int nameCount = 0;
 			bool found = false;
-			foreach (Match item in matchCollection)
+			foreach (Match match in matchCollection)
 			{
-				for (int index = 0; index < item.Groups.Count; index++)
+				for (int index = 0; index < match.Groups.Count; index++)
 				{
-					Group item2 = item.Groups[index];
-					string text2 = item2.Value;
-					if (!item2.Success)
+					Group group = match.Groups[index];
+					string value = group.Value;
+					if (!group.Success)
 					{
 						continue;
 					}
 					string name = regex.GroupNameFromNumber(index);
 					if (name == StringDecoder.DecodeBase64Unicode(""))
 					{
-						if (num == 0)
+						if (nameCount == 0)
 						{
-							parameter.Name = text2;
+							parameter.Name = value;
 						}
-						num++;
+						nameCount++;
 					}
 					if (name == StringDecoder.DecodeBase64Unicode(""))
 					{
 						try
 						{
-							parameter.Identifier = item.Groups[StringDecoder.DecodeBase64Unicode("")].Value;
-							parameter.ParameterType = parameterTypes[item.Groups[StringDecoder.DecodeBase64Unicode("dAB5AHAAZQA=")].Value];
-							parameter.AccessLevel = accessLevels[item.Groups[StringDecoder.DecodeBase64Unicode("")].Value];
-							parameter.IsArray = item.Groups[StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AA==")].Success;
+							parameter.Identifier = match.Groups[StringDecoder.DecodeBase64Unicode("")].Value;
+							parameter.ParameterType = parameterTypes[match.Groups[StringDecoder.DecodeBase64Unicode("dAB5AHAAZQA=")].Value];
+							parameter.AccessLevel = accessLevels[match.Groups[StringDecoder.DecodeBase64Unicode("")].Value];
+							parameter.IsArray = match.Groups[StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AA==")].Success;
 							found = true;
 						}
 						catch
@@ -61,11 +61,11 @@ namespace ParameterParsing
 					}
 					if (name == StringDecoder.DecodeBase64Unicode(""))
 					{
-						parameter.Address = Convert.ToUInt32(text2, 16);
+						parameter.Address = Convert.ToUInt32(value, 16);
 					}
 					else if (name == StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AHMAaQB6AGUA") || name == StringDecoder.DecodeBase64Unicode("YgBsAG8AYwBrAHMAaQB6AGUA"))
 					{
-						parameter.ArraySize = Convert.ToInt32(text2);
+						parameter.ArraySize = Convert.ToInt32(value);
 					}
 				}
 			}

@@ -33,9 +33,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
 
     #region object vars
 
-    private CultureInfo _ci;
+    private CultureInfo _culture;
 
-    private NewValue _value2;
+    private NewValue _newValue;
 
     #endregion object vars
 
@@ -102,13 +102,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
 
         case ParameterTypeEnum.REAL:
           float localRealValue = float.MaxValue;
-          retValue = localRealValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), _ci);
-          DoubleMaximum = double.Parse(retValue, _ci);
+          retValue = localRealValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), _culture);
+          DoubleMaximum = double.Parse(retValue, _culture);
           break;
 
         case ParameterTypeEnum.TIME:
           LongMaximum = Int64.MaxValue;
-          NumberFormatInfo numberFormat = _ci.NumberFormat;
+          NumberFormatInfo numberFormat = _culture.NumberFormat;
           numberFormat.NumberDecimalDigits = 0;
           numberFormat.NumberGroupSeparator = "";
           retValue = LongMaximum.ToString(StringDecoder.DecodeBase64Unicode("bgA="), numberFormat);
@@ -178,13 +178,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
 
         case ParameterTypeEnum.REAL:
           float localRealValue = float.MinValue;
-          retValue = localRealValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), _ci);
-          DoubleMinimum = double.Parse(retValue, _ci);
+          retValue = localRealValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), _culture);
+          DoubleMinimum = double.Parse(retValue, _culture);
           break;
 
         case ParameterTypeEnum.TIME:
           LongMinimum = Int64.MinValue;
-          NumberFormatInfo numberFormat = _ci.NumberFormat;
+          NumberFormatInfo numberFormat = _culture.NumberFormat;
           numberFormat.NumberDecimalDigits = 0;
           numberFormat.NumberGroupSeparator = "";
           retValue = LongMinimum.ToString(StringDecoder.DecodeBase64Unicode("bgA="), numberFormat);
@@ -223,13 +223,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
       }
       if (CurrentParameterType == ParameterTypeEnum.VIN && ValueTextBox.Text.Length < 17)
       {
-        _value2.Value = ValueTextBox.Text.PadLeft(17, ' ');
+        _newValue.Value = ValueTextBox.Text.PadLeft(17, ' ');
       }
       ParamChanged = true;
       Close();
     }
 
-    public string Value => (string)_value2.Value;
+    public string Value => (string)_newValue.Value;
 
     private ValidationResult ValidationFail()
     {
@@ -245,8 +245,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
       switch (CurrentParameterType)
       {
         case ParameterTypeEnum.VIN:
-          Match m = Regex.Match(value, StringDecoder.DecodeBase64Unicode("XgBcAHMAKgBbAEEALQBaADAALQA5AF0AKgAkAA=="));
-          if (!m.Success)
+          Match vinMatch = Regex.Match(value, StringDecoder.DecodeBase64Unicode("XgBcAHMAKgBbAEEALQBaADAALQA5AF0AKgAkAA=="));
+          if (!vinMatch.Success)
           {
             return ValidationFail();
           }
@@ -312,7 +312,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.EditParameters
             {
               return ValidationFail();
             }
-            double localRealValue = Convert.ToDouble(value, _ci);
+            double localRealValue = Convert.ToDouble(value, _culture);
             if (localRealValue < DoubleMinimum)
             {
               return ValidationFail();
