@@ -114,15 +114,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GetCustomerName(int b)
+        private static string GetCustomerName(int customerId)
         {
-            return Localizer.Find(StringDecoder.DecodeBase64Unicode("QwB1AHMAdABvAG0AZQByAFAAbAB1AGcAaQBuAA=="), b);
+            return Localizer.Find(StringDecoder.DecodeBase64Unicode("QwB1AHMAdABvAG0AZQByAFAAbAB1AGcAaQBuAA=="), customerId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GetFunctionalityName(int b)
+        private static string GetFunctionalityName(int functionalityId)
         {
-            return Localizer.Find(Enum.GetName(typeof(Functionality), b));
+            return Localizer.Find(Enum.GetName(typeof(Functionality), functionalityId));
         }
 
         public List<SettingsViewModel> Children { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]private set; }

@@ -7,7 +7,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
     public partial class SettingsViewModelCustomerPlugin : SettingsViewModel
     {
         private int m_ItemId;
-        private string m_UserName;
+        private string m_GroupName;
 
         static SettingsViewModelCustomerPlugin()
         {
@@ -16,11 +16,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         public SettingsViewModelCustomerPlugin(string name, int itemId, string groupName, bool isChecked) : base(name, isChecked)
         {
             ItemId = itemId;
-            UserName = groupName;
+            GroupName = groupName;
         }
         public int ItemId { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_ItemId; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_ItemId = value; } }
 
-        public string UserName { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_UserName; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_UserName = value; } }
+        public string GroupName { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_GroupName; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_GroupName = value; } }
 
         public override bool IsChecked
         {
@@ -40,11 +40,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SendCustomerPluginChanged(bool b)
+        private void SendCustomerPluginChanged(bool enabled)
         {
             // The key is the group name plus the customer id, matching one entry from
             // getCustomerPluginSettings.
-            m_TheSettingsStore.changeCustomerPluginSetting(new SettingKey(UserName, ItemId), b);
+            m_TheSettingsStore.changeCustomerPluginSetting(new SettingKey(GroupName, ItemId), enabled);
         }
     }
 }

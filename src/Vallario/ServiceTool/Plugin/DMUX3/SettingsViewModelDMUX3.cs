@@ -6,16 +6,16 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
     public class SettingsViewModelDMUX3 : SettingsViewModel
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public SettingsViewModelDMUX3(string name, string userName, bool isChecked) : base (name, isChecked)
+        public SettingsViewModelDMUX3(string name, string groupName, bool isChecked) : base (name, isChecked)
         {
-            UserName = userName;
+            GroupName = groupName;
         }
 
         static SettingsViewModelDMUX3()
         {
         }
 
-        public string UserName { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]private set; }
+        public string GroupName { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]private set; }
 
         /// <summary>
         /// Unlike the leaf classes, this setter has no equality check, so every assignment writes
@@ -36,9 +36,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SendAllowedDMUX3Changed(bool b)
+        private void SendAllowedDMUX3Changed(bool allowed)
         {
-            m_TheSettingsStore.changeDMUX3AllowedSetting(UserName, b);
+            m_TheSettingsStore.changeDMUX3AllowedSetting(GroupName, allowed);
         }
     }
 }

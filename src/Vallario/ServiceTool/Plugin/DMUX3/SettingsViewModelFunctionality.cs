@@ -7,7 +7,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
     public partial class SettingsViewModelFunctionality : SettingsViewModel
     {
         private int m_ItemId;
-        private string m_UserName;
+        private string m_GroupName;
 
         static SettingsViewModelFunctionality()
         {
@@ -16,11 +16,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         public SettingsViewModelFunctionality(string name, int itemId, string groupName, bool isChecked) : base(name, isChecked)
         {
             ItemId = itemId;
-            UserName = groupName;
+            GroupName = groupName;
         }
         public int ItemId { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_ItemId; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_ItemId = value; } }
 
-        public string UserName { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_UserName; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_UserName = value; } }
+        public string GroupName { [MethodImpl(MethodImplOptions.NoInlining)]get { return m_GroupName; } [MethodImpl(MethodImplOptions.NoInlining)]private set { m_GroupName = value; } }
 
         public override bool IsChecked
         {
@@ -40,11 +40,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SendFunctionalityChanged(bool b)
+        private void SendFunctionalityChanged(bool enabled)
         {
             // The key is the group name plus the functionality id, matching the key read by
             // getFunctionality.
-            m_TheSettingsStore.changeFunctionalitySetting(new SettingKey(UserName, ItemId), b);
+            m_TheSettingsStore.changeFunctionalitySetting(new SettingKey(GroupName, ItemId), enabled);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.Settings
             }
             catch (LocalizedException ex)
             {
-                MessageBox.Show(ex.LocalizedMessage, (string)Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.LocalizedMessage, Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
         }
@@ -118,7 +118,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.Settings
             }
             catch (LocalizedException ex)
             {
-                MessageBox.Show(ex.LocalizedMessage, (string)Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.LocalizedMessage, Localizer.Find("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
