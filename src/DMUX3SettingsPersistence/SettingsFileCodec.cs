@@ -21,7 +21,7 @@ namespace DMUX3SettingsPersistence
             m_Setting = "Setting",
             m_Groupname = "groupname",
             m_Itemid = "itemid",
-            m_Alloed = "allowed";
+            m_AllowedAttribute = "allowed";
 
         #region public
 
@@ -36,16 +36,16 @@ namespace DMUX3SettingsPersistence
             {
                 using (var fs = new FileStream(settingsStorePath, FileMode.Create, FileAccess.ReadWrite))
                 {
-                    var myRijndael = Aes.Create();
+                    var aes = Aes.Create();
 
-                    var transform = myRijndael.CreateEncryptor(
+                    var transform = aes.CreateEncryptor(
                         GetKeyParameter(Path.GetFileNameWithoutExtension(settingsStorePath).ToLower(), 32),
                         GetIvParameter(Path.GetFileNameWithoutExtension(settingsStorePath).ToLower(), 16)
                     );
 
-                    using (var cs2 = new CryptoStream(fs, transform, CryptoStreamMode.Write))
+                    using (var cryptoStream = new CryptoStream(fs, transform, CryptoStreamMode.Write))
                     {
-                        using (XmlTextWriter xmlWriter = new XmlTextWriter(cs2, System.Text.Encoding.Default))
+                        using (XmlTextWriter xmlWriter = new XmlTextWriter(cryptoStream, System.Text.Encoding.Default))
                         {
                             xmlWriter.WriteStartDocument(true);
                             xmlWriter.WriteStartElement(m_SettingsStore);
@@ -87,7 +87,7 @@ namespace DMUX3SettingsPersistence
             ref Dictionary<string /*settingKey.Groupname*/, bool> allowedFunctionality)
         {
             string currentElement = null;
-            var settingTmp = false;
+            var loaded = false;
 
             customerSpecificSettings = new Dictionary<SettingKey, bool>(new SettingKeyComparer());
             settings = new Dictionary<SettingKey, bool>(new SettingKeyComparer());
@@ -97,14 +97,14 @@ namespace DMUX3SettingsPersistence
             {
                 using (var fs = new FileStream(settingsStorePath, FileMode.OpenOrCreate, FileAccess.Read))
                 {
-                    var myRijndael = Aes.Create();
-                    var transform = myRijndael.CreateDecryptor
+                    var aes = Aes.Create();
+                    var transform = aes.CreateDecryptor
                     (GetKeyParameter(Path.GetFileNameWithoutExtension(settingsStorePath).ToLower(), 32),
                     GetIvParameter(Path.GetFileNameWithoutExtension(settingsStorePath).ToLower(), 16));
 
-                    using (var cs2 = new CryptoStream(fs, transform, CryptoStreamMode.Read))
+                    using (var cryptoStream = new CryptoStream(fs, transform, CryptoStreamMode.Read))
                     {
-                        using (var xmlReader = new XmlTextReader(cs2))
+                        using (var xmlReader = new XmlTextReader(cryptoStream))
                         {
                             xmlReader.DtdProcessing = DtdProcessing.Prohibit;
 
@@ -132,14 +132,14 @@ namespace DMUX3SettingsPersistence
                     }
                 }
 
-                settingTmp = true;
+                loaded = true;
             }
             catch (Exception ex)
             {
                 throw new ConfigFileException(settingsStorePath, ex);
             }
 
-            return settingTmp;
+            return loaded;
         }
 
         #endregion  public
@@ -160,7 +160,7 @@ namespace DMUX3SettingsPersistence
                 writer.WriteValue(data.Key.Item);
                 writer.WriteEndAttribute();
                 
-                writer.WriteStartAttribute(m_Alloed);
+                writer.WriteStartAttribute(m_AllowedAttribute);
                 writer.WriteValue(data.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -176,7 +176,7 @@ namespace DMUX3SettingsPersistence
                 writer.WriteValue(data.Key);
                 writer.WriteEndAttribute();
                 
-                writer.WriteStartAttribute(m_Alloed);
+                writer.WriteStartAttribute(m_AllowedAttribute);
                 writer.WriteValue(data.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -206,7 +206,7 @@ namespace DMUX3SettingsPersistence
                         {
                             groupname = xmlReader.Value;
                         }
-                        else if (currentAttribute == m_Alloed)
+                        else if (currentAttribute == m_AllowedAttribute)
                         {
                             allowed = bool.Parse(xmlReader.Value);
                         }
@@ -245,7 +245,7 @@ namespace DMUX3SettingsPersistence
                         {
                             index = int.Parse(xmlReader.Value);
                         }
-                        else if (currentAttribute == m_Alloed)
+                        else if (currentAttribute == m_AllowedAttribute)
                         {
                             switchState = bool.Parse(xmlReader.Value);
                         }
@@ -260,20 +260,20 @@ namespace DMUX3SettingsPersistence
 
         #region static functions
 
-        private static byte[] GetKeyParameter(string largestring, int requiredlong)
+        private static byte[] GetKeyParameter(string text, int length)
         {
-            while (largestring.Length < requiredlong)
-                largestring = largestring + largestring;
+            while (text.Length < length)
+                text = text + text;
 
-            return System.Text.Encoding.ASCII.GetBytes(largestring.Substring(0, requiredlong));
+            return System.Text.Encoding.ASCII.GetBytes(text.Substring(0, length));
         }
 
-        private static byte[] GetIvParameter(string largestring, int requiredlong)
+        private static byte[] GetIvParameter(string text, int length)
         {
-            while (largestring.Length < requiredlong)
-                largestring = largestring + largestring;
+            while (text.Length < length)
+                text = text + text;
 
-            return System.Text.Encoding.ASCII.GetBytes(largestring.Substring(largestring.Length - requiredlong, requiredlong));
+            return System.Text.Encoding.ASCII.GetBytes(text.Substring(text.Length - length, length));
         }
 
         #endregion static functions
