@@ -11,11 +11,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// so the JIT never merges its body into the caller.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object RemoveDelegate(object b, object e) {
+            internal static object RemoveDelegate(object source, object value) {
                 // Delegate.Remove returns null when the removal empties the invocation list and
                 // returns the first argument unchanged when the second is not in it, so the result
                 // must be stored back and may be null.
-                return global::System.Delegate.Remove(((global::System.Delegate)(b)), ((global::System.Delegate)(e)));
+                return global::System.Delegate.Remove(((global::System.Delegate)(source)), ((global::System.Delegate)(value)));
             }
             
             /// <summary>
@@ -23,49 +23,49 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// constraint, so each row from CreateNewRow can be added once.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void AddRow(object b, object e) {
-                ((global::System.Data.DataRowCollection)(b)).Add(((global::System.Data.DataRow)(e)));
+            internal static void AddRow(object rows, object row) {
+                ((global::System.Data.DataRowCollection)(rows)).Add(((global::System.Data.DataRow)(row)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object CreateNewRow(object b) {
+            internal static object CreateNewRow(object table) {
                 // NewRow gives a detached row filled with column defaults; it is not part of Rows
                 // until passed to AddRow.
-                return ((global::System.Data.DataTable)(b)).NewRow();
+                return ((global::System.Data.DataTable)(table)).NewRow();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetItemArray(object b, object e) {
-                ((global::System.Data.DataRow)(b)).ItemArray = ((object[])(e));
+            internal static void SetItemArray(object row, object values) {
+                ((global::System.Data.DataRow)(row)).ItemArray = ((object[])(values));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object CloneTable(object b) {
+            internal static object CloneTable(object table) {
                 // Clone copies the schema, meaning columns and constraints, but no rows; the copy
                 // starts empty.
-                return ((global::System.Data.DataTable)(b)).Clone();
+                return ((global::System.Data.DataTable)(table)).Clone();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InitializeTableVars(object b) {
-                ((DiagnosticsDataTable)(b)).InitColumns();
+            internal static void InitializeTableVars(object table) {
+                ((DiagnosticsDataTable)(table)).InitColumns();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetColumns(object b) {
-                return ((global::System.Data.DataTable)(b)).Columns;
+            internal static object GetColumns(object table) {
+                return ((global::System.Data.DataTable)(table)).Columns;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetColumnByName(object b, object e) {
+            internal static object GetColumnByName(object columns, object name) {
                 // The name indexer returns null rather than throwing when no column matches, so
                 // the result needs a null check before use.
-                return ((global::System.Data.DataColumnCollection)(b))[((string)(e))];
+                return ((global::System.Data.DataColumnCollection)(columns))[((string)(name))];
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static global::System.Type GetTypeOfHandle(global::System.RuntimeTypeHandle b) {
-                return global::System.Type.GetTypeFromHandle(b);
+            internal static global::System.Type GetTypeOfHandle(global::System.RuntimeTypeHandle handle) {
+                return global::System.Type.GetTypeFromHandle(handle);
             }
             
             /// <summary>
@@ -73,8 +73,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// DuplicateNameException.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void AddColumn(object b, object e) {
-                ((global::System.Data.DataColumnCollection)(b)).Add(((global::System.Data.DataColumn)(e)));
+            internal static void AddColumn(object columns, object column) {
+                ((global::System.Data.DataColumnCollection)(columns)).Add(((global::System.Data.DataColumn)(column)));
             }
             
             /// <summary>
@@ -82,18 +82,18 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// this same nested table type. The four Raise helpers share this rule.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowChanged(object b, object e) {
-                ((DiagnosticsDataTable)(b)).OnRowChanged(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowChanged(object table, object args) {
+                ((DiagnosticsDataTable)(table)).OnRowChanged(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetChangedRow(object b) {
-                return ((global::System.Data.DataRowChangeEventArgs)(b)).Row;
+            internal static object GetChangedRow(object args) {
+                return ((global::System.Data.DataRowChangeEventArgs)(args)).Row;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static global::System.Data.DataRowAction GetRowAction(object b) {
-                return ((global::System.Data.DataRowChangeEventArgs)(b)).Action;
+            internal static global::System.Data.DataRowAction GetRowAction(object args) {
+                return ((global::System.Data.DataRowChangeEventArgs)(args)).Action;
             }
             
             /// <summary>
@@ -101,23 +101,23 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// handler that has at least one subscriber.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InvokeRowChangeHandler(object b, object e, object p) {
-                ((DiagnosticsRowChangeEventHandler)(b)).Invoke(e, ((DiagnosticsRowChangeEvent)(p)));
+            internal static void InvokeRowChangeHandler(object handler, object sender, object args) {
+                ((DiagnosticsRowChangeEventHandler)(handler)).Invoke(sender, ((DiagnosticsRowChangeEvent)(args)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowChanging(object b, object e) {
-                ((DiagnosticsDataTable)(b)).OnRowChanging(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowChanging(object table, object args) {
+                ((DiagnosticsDataTable)(table)).OnRowChanging(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowDeleted(object b, object e) {
-                ((DiagnosticsDataTable)(b)).OnRowDeleted(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowDeleted(object table, object args) {
+                ((DiagnosticsDataTable)(table)).OnRowDeleted(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowDeleting(object b, object e) {
-                ((DiagnosticsDataTable)(b)).OnRowDeleting(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowDeleting(object table, object args) {
+                ((DiagnosticsDataTable)(table)).OnRowDeleting(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
             
             /// <summary>
@@ -125,13 +125,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// does, so the removal leaves no change record for AcceptChanges or RejectChanges.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RemoveRow(object b, object e) {
-                ((global::System.Data.DataRowCollection)(b)).Remove(((global::System.Data.DataRow)(e)));
+            internal static void RemoveRow(object rows, object row) {
+                ((global::System.Data.DataRowCollection)(rows)).Remove(((global::System.Data.DataRow)(row)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetSchemaNamespace(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaAny)(b)).Namespace = ((string)(e));
+            internal static void SetSchemaNamespace(object any, object value) {
+                ((global::System.Xml.Schema.XmlSchemaAny)(any)).Namespace = ((string)(value));
             }
             
             /// <summary>
@@ -139,8 +139,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// schema object.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetMinOccurs(object b, decimal e) {
-                ((global::System.Xml.Schema.XmlSchemaParticle)(b)).MinOccurs = e;
+            internal static void SetMinOccurs(object particle, decimal value) {
+                ((global::System.Xml.Schema.XmlSchemaParticle)(particle)).MinOccurs = value;
             }
             
             /// <summary>
@@ -148,8 +148,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// limit on repeats.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetMaxOccurs(object b, decimal e) {
-                ((global::System.Xml.Schema.XmlSchemaParticle)(b)).MaxOccurs = e;
+            internal static void SetMaxOccurs(object particle, decimal value) {
+                ((global::System.Xml.Schema.XmlSchemaParticle)(particle)).MaxOccurs = value;
             }
             
             /// <summary>
@@ -157,42 +157,42 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// schemas.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetProcessContents(object b, global::System.Xml.Schema.XmlSchemaContentProcessing e) {
-                ((global::System.Xml.Schema.XmlSchemaAny)(b)).ProcessContents = e;
+            internal static void SetProcessContents(object any, global::System.Xml.Schema.XmlSchemaContentProcessing value) {
+                ((global::System.Xml.Schema.XmlSchemaAny)(any)).ProcessContents = value;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetGroupItems(object b) {
-                return ((global::System.Xml.Schema.XmlSchemaGroupBase)(b)).Items;
+            internal static object GetGroupItems(object group) {
+                return ((global::System.Xml.Schema.XmlSchemaGroupBase)(group)).Items;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int AddSchemaObject(object b, object e) {
+            internal static int AddSchemaObject(object items, object item) {
                 // Returns the index at which the object was placed in the collection.
-                return ((global::System.Xml.Schema.XmlSchemaObjectCollection)(b)).Add(((global::System.Xml.Schema.XmlSchemaObject)(e)));
+                return ((global::System.Xml.Schema.XmlSchemaObjectCollection)(items)).Add(((global::System.Xml.Schema.XmlSchemaObject)(item)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAttributeName(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaAttribute)(b)).Name = ((string)(e));
+            internal static void SetAttributeName(object attribute, object value) {
+                ((global::System.Xml.Schema.XmlSchemaAttribute)(attribute)).Name = ((string)(value));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetDataSetNamespace(object b) {
-                return ((global::System.Data.DataSet)(b)).Namespace;
+            internal static object GetDataSetNamespace(object dataSet) {
+                return ((global::System.Data.DataSet)(dataSet)).Namespace;
             }
             
             /// <summary>
             /// A fixed value forces every instance of the attribute to carry exactly this text.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAttributeFixedValue(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaAttribute)(b)).FixedValue = ((string)(e));
+            internal static void SetAttributeFixedValue(object attribute, object value) {
+                ((global::System.Xml.Schema.XmlSchemaAttribute)(attribute)).FixedValue = ((string)(value));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetComplexAttributes(object b) {
-                return ((global::System.Xml.Schema.XmlSchemaComplexType)(b)).Attributes;
+            internal static object GetComplexAttributes(object complexType) {
+                return ((global::System.Xml.Schema.XmlSchemaComplexType)(complexType)).Attributes;
             }
             
             /// <summary>
@@ -200,28 +200,28 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// holding the wildcard built above.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetParticle(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaComplexType)(b)).Particle = ((global::System.Xml.Schema.XmlSchemaParticle)(e));
+            internal static void SetParticle(object complexType, object particle) {
+                ((global::System.Xml.Schema.XmlSchemaComplexType)(complexType)).Particle = ((global::System.Xml.Schema.XmlSchemaParticle)(particle));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetSerializableSchema(object b) {
+            internal static object GetSerializableSchema(object dataSet) {
                 // GetSchemaSerializable is protected on DataSet; it can be reached here because
                 // this table is nested inside HistoryDataSet and the call goes through a
                 // HistoryDataSet reference.
-                return ((HistoryDataSet)(b)).GetSchemaSerializable();
+                return ((HistoryDataSet)(dataSet)).GetSchemaSerializable();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetTargetNamespace(object b) {
-                return ((global::System.Xml.Schema.XmlSchema)(b)).TargetNamespace;
+            internal static object GetTargetNamespace(object schema) {
+                return ((global::System.Xml.Schema.XmlSchema)(schema)).TargetNamespace;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool ContainsSchema(object b, object e) {
+            internal static bool ContainsSchema(object schemaSet, object targetNamespace) {
                 // Contains here matches by target namespace, not by schema identity, so two
                 // different schemas with the same namespace count as present.
-                return ((global::System.Xml.Schema.XmlSchemaSet)(b)).Contains(((string)(e)));
+                return ((global::System.Xml.Schema.XmlSchemaSet)(schemaSet)).Contains(((string)(targetNamespace)));
             }
             
             /// <summary>
@@ -229,27 +229,27 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// open.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void WriteSchema(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchema)(b)).Write(((global::System.IO.Stream)(e)));
+            internal static void WriteSchema(object schema, object stream) {
+                ((global::System.Xml.Schema.XmlSchema)(schema)).Write(((global::System.IO.Stream)(stream)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetSchemasByNamespace(object b, object e) {
+            internal static object GetSchemasByNamespace(object schemaSet, object targetNamespace) {
                 // Returns every schema in the set that has the given target namespace; the
                 // collection can be empty but is enumerated the same way.
-                return ((global::System.Xml.Schema.XmlSchemaSet)(b)).Schemas(((string)(e)));
+                return ((global::System.Xml.Schema.XmlSchemaSet)(schemaSet)).Schemas(((string)(targetNamespace)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetEnumeratorObject(object b) {
-                return ((global::System.Collections.IEnumerable)(b)).GetEnumerator();
+            internal static object GetEnumeratorObject(object enumerable) {
+                return ((global::System.Collections.IEnumerable)(enumerable)).GetEnumerator();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetCurrentItem(object b) {
+            internal static object GetCurrentItem(object enumerator) {
                 // Current is valid only after MoveNextItem has returned true; reading it earlier
                 // or after the end is not defined by IEnumerator.
-                return ((global::System.Collections.IEnumerator)(b)).Current;
+                return ((global::System.Collections.IEnumerator)(enumerator)).Current;
             }
             
             /// <summary>
@@ -257,15 +257,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// it was.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetStreamLength(object b, long e) {
-                ((global::System.IO.Stream)(b)).SetLength(e);
+            internal static void SetStreamLength(object stream, long value) {
+                ((global::System.IO.Stream)(stream)).SetLength(value);
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static long GetStreamLength(object b) {
+            internal static long GetStreamLength(object stream) {
                 // Length and the Position members throw NotSupportedException on streams that
                 // cannot seek.
-                return ((global::System.IO.Stream)(b)).Length;
+                return ((global::System.IO.Stream)(stream)).Length;
             }
             
             /// <summary>
@@ -273,27 +273,27 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// offset.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetStreamPosition(object b, long e) {
-                ((global::System.IO.Stream)(b)).Position = e;
+            internal static void SetStreamPosition(object stream, long value) {
+                ((global::System.IO.Stream)(stream)).Position = value;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static long GetStreamPosition(object b) {
-                return ((global::System.IO.Stream)(b)).Position;
+            internal static long GetStreamPosition(object stream) {
+                return ((global::System.IO.Stream)(stream)).Position;
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int ReadStreamByte(object b) {
+            internal static int ReadStreamByte(object stream) {
                 // ReadByte returns 0 to 255 for a byte read and -1 at end of stream, which is why
                 // the result is an int.
-                return ((global::System.IO.Stream)(b)).ReadByte();
+                return ((global::System.IO.Stream)(stream)).ReadByte();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool MoveNextItem(object b) {
+            internal static bool MoveNextItem(object enumerator) {
                 // Returns false once the sequence is exhausted, which ends any loop over
                 // GetCurrentItem.
-                return ((global::System.Collections.IEnumerator)(b)).MoveNext();
+                return ((global::System.Collections.IEnumerator)(enumerator)).MoveNext();
             }
             
             /// <summary>
@@ -301,15 +301,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             /// ObjectDisposedException.
             /// </summary>
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void CloseStream(object b) {
-                ((global::System.IO.Stream)(b)).Close();
+            internal static void CloseStream(object stream) {
+                ((global::System.IO.Stream)(stream)).Close();
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object AddSchema(object b, object e) {
+            internal static object AddSchema(object schemaSet, object schema) {
                 // XmlSchemaSet.Add returns the schema held by the set, which callers should use in
                 // place of the argument.
-                return ((global::System.Xml.Schema.XmlSchemaSet)(b)).Add(((global::System.Xml.Schema.XmlSchema)(e)));
+                return ((global::System.Xml.Schema.XmlSchemaSet)(schemaSet)).Add(((global::System.Xml.Schema.XmlSchema)(schema)));
             }
         }
         

@@ -75,113 +75,113 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetRows(object b) {
-                return ((global::System.Data.DataTable)(b)).Rows;
+            internal static object GetRows(object table) {
+                return ((global::System.Data.DataTable)(table)).Rows;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int GetCount(object b) {
-                return ((global::System.Data.InternalDataCollectionBase)(b)).Count;
+            internal static int GetCount(object collection) {
+                return ((global::System.Data.InternalDataCollectionBase)(collection)).Count;
             }
             
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetRowAt(object b, int e) {
-                return ((global::System.Data.DataRowCollection)(b))[e];
+            internal static object GetRowAt(object rows, int index) {
+                return ((global::System.Data.DataRowCollection)(rows))[index];
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object CombineDelegates(object b, object e) {
-                return global::System.Delegate.Combine(((global::System.Delegate)(b)), ((global::System.Delegate)(e)));
+            internal static object CombineDelegates(object source, object value) {
+                return global::System.Delegate.Combine(((global::System.Delegate)(source)), ((global::System.Delegate)(value)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object RemoveDelegate(object b, object e) {
-                return global::System.Delegate.Remove(((global::System.Delegate)(b)), ((global::System.Delegate)(e)));
+            internal static object RemoveDelegate(object source, object value) {
+                return global::System.Delegate.Remove(((global::System.Delegate)(source)), ((global::System.Delegate)(value)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void AddRow(object b, object e) {
-                ((global::System.Data.DataRowCollection)(b)).Add(((global::System.Data.DataRow)(e)));
+            internal static void AddRow(object rows, object row) {
+                ((global::System.Data.DataRowCollection)(rows)).Add(((global::System.Data.DataRow)(row)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object NewRow2(object b) {
-                return ((global::System.Data.DataTable)(b)).NewRow();
+            internal static object CreateNewRow(object table) {
+                return ((global::System.Data.DataTable)(table)).NewRow();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetItemArray(object b, object e) {
-                ((global::System.Data.DataRow)(b)).ItemArray = ((object[])(e));
+            internal static void SetItemArray(object row, object values) {
+                ((global::System.Data.DataRow)(row)).ItemArray = ((object[])(values));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object CloneTable(object b) {
-                return ((global::System.Data.DataTable)(b)).Clone();
+            internal static object CloneTable(object table) {
+                return ((global::System.Data.DataTable)(table)).Clone();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InitVars(object b) {
-                ((InformationReadDataTable)(b)).InitializeColumns();
+            internal static void InitVars(object table) {
+                ((InformationReadDataTable)(table)).InitializeColumns();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetColumns(object b) {
-                return ((global::System.Data.DataTable)(b)).Columns;
+            internal static object GetColumns(object table) {
+                return ((global::System.Data.DataTable)(table)).Columns;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetColumnByName(object b, object e) {
-                return ((global::System.Data.DataColumnCollection)(b))[((string)(e))];
+            internal static object GetColumnByName(object columns, object name) {
+                return ((global::System.Data.DataColumnCollection)(columns))[((string)(name))];
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static global::System.Type GetTypeFromHandle(global::System.RuntimeTypeHandle b) {
-                return global::System.Type.GetTypeFromHandle(b);
+            internal static global::System.Type GetTypeFromHandle(global::System.RuntimeTypeHandle handle) {
+                return global::System.Type.GetTypeFromHandle(handle);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void AddColumn(object b, object e) {
-                ((global::System.Data.DataColumnCollection)(b)).Add(((global::System.Data.DataColumn)(e)));
+            internal static void AddColumn(object columns, object column) {
+                ((global::System.Data.DataColumnCollection)(columns)).Add(((global::System.Data.DataColumn)(column)));
             }
             
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowChanged(object b, object e) {
-                ((InformationReadDataTable)(b)).OnRowChanged(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowChanged(object table, object args) {
+                ((InformationReadDataTable)(table)).OnRowChanged(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetRowFromArgs(object b) {
-                return ((global::System.Data.DataRowChangeEventArgs)(b)).Row;
+            internal static object GetRowFromArgs(object args) {
+                return ((global::System.Data.DataRowChangeEventArgs)(args)).Row;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static global::System.Data.DataRowAction GetActionFromArgs(object b) {
-                return ((global::System.Data.DataRowChangeEventArgs)(b)).Action;
+            internal static global::System.Data.DataRowAction GetActionFromArgs(object args) {
+                return ((global::System.Data.DataRowChangeEventArgs)(args)).Action;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InvokeRowChangeHandler(object b, object e, object p) {
-                ((InformationReadRowChangeEventHandler)(b)).Invoke(e, ((InformationReadRowChangeEvent)(p)));
+            internal static void InvokeRowChangeHandler(object handler, object sender, object args) {
+                ((InformationReadRowChangeEventHandler)(handler)).Invoke(sender, ((InformationReadRowChangeEvent)(args)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowChanging(object b, object e) {
-                ((InformationReadDataTable)(b)).OnRowChanging(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowChanging(object table, object args) {
+                ((InformationReadDataTable)(table)).OnRowChanging(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowDeleted(object b, object e) {
-                ((InformationReadDataTable)(b)).OnRowDeleted(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowDeleted(object table, object args) {
+                ((InformationReadDataTable)(table)).OnRowDeleted(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowDeleting(object b, object e) {
-                ((InformationReadDataTable)(b)).OnRowDeleting(((global::System.Data.DataRowChangeEventArgs)(e)));
+            internal static void RaiseRowDeleting(object table, object args) {
+                ((InformationReadDataTable)(table)).OnRowDeleting(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RemoveRow(object b, object e) {
-                ((global::System.Data.DataRowCollection)(b)).Remove(((global::System.Data.DataRow)(e)));
+            internal static void RemoveRow(object rows, object row) {
+                ((global::System.Data.DataRowCollection)(rows)).Remove(((global::System.Data.DataRow)(row)));
             }
         }
         
@@ -259,13 +259,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetDescriptionColumn(object b) {
-                return ((InformationReadDataTable)(b)).DescriptionColumn;
+            internal static object GetDescriptionColumn(object table) {
+                return ((InformationReadDataTable)(table)).DescriptionColumn;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetValueColumn(object b) {
-                return ((InformationReadDataTable)(b)).ValueColumn;
+            internal static object GetValueColumn(object table) {
+                return ((InformationReadDataTable)(table)).ValueColumn;
             }
         }
         

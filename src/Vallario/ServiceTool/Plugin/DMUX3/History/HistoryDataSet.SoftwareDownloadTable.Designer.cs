@@ -11,177 +11,177 @@ namespace Vallario.ServiceTool.Plugin.DMUX3.History {
         public partial class SoftwareDownloadDataTable : global::System.Data.TypedTableBase<SoftwareDownloadRow> {
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InvokeOnRowDeleted(object p0, object p1)
+            internal static void InvokeOnRowDeleted(object table, object args)
             {
-                ((SoftwareDownloadDataTable)(p0)).OnRowDeleted(((global::System.Data.DataRowChangeEventArgs)(p1)));
+                ((SoftwareDownloadDataTable)(table)).OnRowDeleted(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InvokeOnRowDeleting(object p0, object p1)
+            internal static void InvokeOnRowDeleting(object table, object args)
             {
-                ((SoftwareDownloadDataTable)(p0)).OnRowDeleting(((global::System.Data.DataRowChangeEventArgs)(p1)));
+                ((SoftwareDownloadDataTable)(table)).OnRowDeleting(((global::System.Data.DataRowChangeEventArgs)(args)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RemoveRow(object p0, object p1)
+            internal static void RemoveRow(object rows, object row)
             {
-                ((global::System.Data.DataRowCollection)(p0)).Remove(((global::System.Data.DataRow)(p1)));
+                ((global::System.Data.DataRowCollection)(rows)).Remove(((global::System.Data.DataRow)(row)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAnyNamespace(object p0, object p1)
+            internal static void SetAnyNamespace(object any, object value)
             {
-                ((global::System.Xml.Schema.XmlSchemaAny)(p0)).Namespace = ((string)(p1));
+                ((global::System.Xml.Schema.XmlSchemaAny)(any)).Namespace = ((string)(value));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetParticleMinOccurs(object p0, decimal p1)
+            internal static void SetParticleMinOccurs(object particle, decimal value)
             {
-                ((global::System.Xml.Schema.XmlSchemaParticle)(p0)).MinOccurs = p1;
+                ((global::System.Xml.Schema.XmlSchemaParticle)(particle)).MinOccurs = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetParticleMaxOccurs(object p0, decimal p1)
+            internal static void SetParticleMaxOccurs(object particle, decimal value)
             {
-                ((global::System.Xml.Schema.XmlSchemaParticle)(p0)).MaxOccurs = p1;
+                ((global::System.Xml.Schema.XmlSchemaParticle)(particle)).MaxOccurs = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAnyProcessContents(object p0, global::System.Xml.Schema.XmlSchemaContentProcessing p1)
+            internal static void SetAnyProcessContents(object any, global::System.Xml.Schema.XmlSchemaContentProcessing value)
             {
-                ((global::System.Xml.Schema.XmlSchemaAny)(p0)).ProcessContents = p1;
+                ((global::System.Xml.Schema.XmlSchemaAny)(any)).ProcessContents = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetGroupItems(object p0)
+            internal static object GetGroupItems(object group)
             {
-                return ((global::System.Xml.Schema.XmlSchemaGroupBase)(p0)).Items;
+                return ((global::System.Xml.Schema.XmlSchemaGroupBase)(group)).Items;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int AddSchemaObject(object p0, object p1)
+            internal static int AddSchemaObject(object items, object item)
             {
-                return ((global::System.Xml.Schema.XmlSchemaObjectCollection)(p0)).Add(((global::System.Xml.Schema.XmlSchemaObject)(p1)));
+                return ((global::System.Xml.Schema.XmlSchemaObjectCollection)(items)).Add(((global::System.Xml.Schema.XmlSchemaObject)(item)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAttributeName(object p0, object p1)
+            internal static void SetAttributeName(object attribute, object value)
             {
-                ((global::System.Xml.Schema.XmlSchemaAttribute)(p0)).Name = ((string)(p1));
+                ((global::System.Xml.Schema.XmlSchemaAttribute)(attribute)).Name = ((string)(value));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetDataSetNamespace(object p0)
+            internal static object GetDataSetNamespace(object dataSet)
             {
-                return ((global::System.Data.DataSet)(p0)).Namespace;
+                return ((global::System.Data.DataSet)(dataSet)).Namespace;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAttributeFixedValue(object p0, object p1)
+            internal static void SetAttributeFixedValue(object attribute, object value)
             {
-                ((global::System.Xml.Schema.XmlSchemaAttribute)(p0)).FixedValue = ((string)(p1));
+                ((global::System.Xml.Schema.XmlSchemaAttribute)(attribute)).FixedValue = ((string)(value));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetComplexTypeAttributes(object p0)
+            internal static object GetComplexTypeAttributes(object complexType)
             {
-                return ((global::System.Xml.Schema.XmlSchemaComplexType)(p0)).Attributes;
+                return ((global::System.Xml.Schema.XmlSchemaComplexType)(complexType)).Attributes;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetComplexTypeParticle(object p0, object p1)
+            internal static void SetComplexTypeParticle(object complexType, object particle)
             {
-                ((global::System.Xml.Schema.XmlSchemaComplexType)(p0)).Particle = ((global::System.Xml.Schema.XmlSchemaParticle)(p1));
+                ((global::System.Xml.Schema.XmlSchemaComplexType)(complexType)).Particle = ((global::System.Xml.Schema.XmlSchemaParticle)(particle));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object InvokeGetSchema(object p0)
+            internal static object InvokeGetSchema(object dataSet)
             {
-                return ((HistoryDataSet)(p0)).GetSchemaSerializable();
+                return ((HistoryDataSet)(dataSet)).GetSchemaSerializable();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetSchemaTargetNamespace(object p0)
+            internal static object GetSchemaTargetNamespace(object schema)
             {
-                return ((global::System.Xml.Schema.XmlSchema)(p0)).TargetNamespace;
+                return ((global::System.Xml.Schema.XmlSchema)(schema)).TargetNamespace;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool SchemaSetContains(object p0, object p1)
+            internal static bool SchemaSetContains(object schemaSet, object targetNamespace)
             {
-                return ((global::System.Xml.Schema.XmlSchemaSet)(p0)).Contains(((string)(p1)));
+                return ((global::System.Xml.Schema.XmlSchemaSet)(schemaSet)).Contains(((string)(targetNamespace)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void WriteSchema(object p0, object p1)
+            internal static void WriteSchema(object schema, object stream)
             {
-                ((global::System.Xml.Schema.XmlSchema)(p0)).Write(((global::System.IO.Stream)(p1)));
+                ((global::System.Xml.Schema.XmlSchema)(schema)).Write(((global::System.IO.Stream)(stream)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetSchemasByNamespace(object p0, object p1)
+            internal static object GetSchemasByNamespace(object schemaSet, object targetNamespace)
             {
-                return ((global::System.Xml.Schema.XmlSchemaSet)(p0)).Schemas(((string)(p1)));
+                return ((global::System.Xml.Schema.XmlSchemaSet)(schemaSet)).Schemas(((string)(targetNamespace)));
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetRowEnumerator(object p0)
+            internal static object GetRowEnumerator(object enumerable)
             {
-                return ((global::System.Collections.IEnumerable)(p0)).GetEnumerator();
+                return ((global::System.Collections.IEnumerable)(enumerable)).GetEnumerator();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetEnumeratorCurrent(object p0)
+            internal static object GetEnumeratorCurrent(object enumerator)
             {
-                return ((global::System.Collections.IEnumerator)(p0)).Current;
+                return ((global::System.Collections.IEnumerator)(enumerator)).Current;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetStreamLength(object p0, long p1)
+            internal static void SetStreamLength(object stream, long value)
             {
-                ((global::System.IO.Stream)(p0)).SetLength(p1);
+                ((global::System.IO.Stream)(stream)).SetLength(value);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static long GetStreamLength(object p0)
+            internal static long GetStreamLength(object stream)
             {
-                return ((global::System.IO.Stream)(p0)).Length;
+                return ((global::System.IO.Stream)(stream)).Length;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetStreamPosition(object p0, long p1)
+            internal static void SetStreamPosition(object stream, long value)
             {
-                ((global::System.IO.Stream)(p0)).Position = p1;
+                ((global::System.IO.Stream)(stream)).Position = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static long GetStreamPosition(object p0)
+            internal static long GetStreamPosition(object stream)
             {
-                return ((global::System.IO.Stream)(p0)).Position;
+                return ((global::System.IO.Stream)(stream)).Position;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int ReadStreamByte(object p0)
+            internal static int ReadStreamByte(object stream)
             {
-                return ((global::System.IO.Stream)(p0)).ReadByte();
+                return ((global::System.IO.Stream)(stream)).ReadByte();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool AdvanceEnumerator(object p0)
+            internal static bool AdvanceEnumerator(object enumerator)
             {
-                return ((global::System.Collections.IEnumerator)(p0)).MoveNext();
+                return ((global::System.Collections.IEnumerator)(enumerator)).MoveNext();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void CloseStream(object p0)
+            internal static void CloseStream(object stream)
             {
-                ((global::System.IO.Stream)(p0)).Close();
+                ((global::System.IO.Stream)(stream)).Close();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object AddSchema(object p0, object p1)
+            internal static object AddSchema(object schemaSet, object schema)
             {
-                return ((global::System.Xml.Schema.XmlSchemaSet)(p0)).Add(((global::System.Xml.Schema.XmlSchema)(p1)));
+                return ((global::System.Xml.Schema.XmlSchemaSet)(schemaSet)).Add(((global::System.Xml.Schema.XmlSchema)(schema)));
             }
         }
         
