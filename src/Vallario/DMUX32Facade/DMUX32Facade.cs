@@ -32,7 +32,7 @@ namespace Vallario.DMUX32Facade
 
         const byte ReadEcuInfoRoutineIndex = 0x1f;
 
-        private object logProtocol;
+        private object protocol;
         object formSamtec;
 
         private static object deviceSelection;
@@ -50,7 +50,7 @@ namespace Vallario.DMUX32Facade
         public DMUX32Facade(FormSamtec formSamtec)
         {
             this.formSamtec = formSamtec;
-            this.logProtocol = new KWP2000Protocol(formSamtec.AxSamDiax);
+            this.protocol = new KWP2000Protocol(formSamtec.AxSamDiax);
             this.ecuInfoCallResult = new EcuInfoCallResult();
         }
 
@@ -170,10 +170,10 @@ namespace Vallario.DMUX32Facade
             request[4] = 8;
             request[5] = 0;
             request[6] = 0;
-            response = RequestDownloadBytes(logProtocol, request);
+            response = RequestDownloadBytes(protocol, request);
             CheckResponse(response, 116, 17236992u);
 
-            response = StartRoutineByLocalId(logProtocol, 253, new byte[] { 10 });
+            response = StartRoutineByLocalId(protocol, 253, new byte[] { 10 });
             CheckResponse(response, 113, 17237248u);
 
             status = 3;
@@ -211,7 +211,7 @@ namespace Vallario.DMUX32Facade
 
             if (errorMessageReceived || transmissionAborted)
             {
-                ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
+                ThrowFacadeError(17237504u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(protocol), StringDecoder.DecodeBase64Unicode("")));
             }
 
             transmission = (SamFileTransmission)GetFileTransmission(GetFileByName(GetFiles(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("")));
@@ -256,14 +256,14 @@ namespace Vallario.DMUX32Facade
 
             if (errorMessageReceived || transmissionAborted)
             {
-                ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
+                ThrowFacadeError(17237760u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(protocol), StringDecoder.DecodeBase64Unicode("")));
             }
 
             status = 3;
             step = 4;
             OnFacadeEvent(new FacadeEventArgs(status, step, progress));
 
-            response = StartRoutineByLocalId(logProtocol, 253, new byte[] { 12 });
+            response = StartRoutineByLocalId(protocol, 253, new byte[] { 12 });
             CheckResponse(response, 113, 17238016u);
 
             StopCommunication();
@@ -287,14 +287,14 @@ namespace Vallario.DMUX32Facade
             request[4] = 30;
             request[5] = 0;
             request[6] = 0;
-            response = RequestDownloadBytes(logProtocol, request);
+            response = RequestDownloadBytes(protocol, request);
             CheckResponse(response, 116, 17238272u);
 
             status = 4;
             step = 2;
             OnFacadeEvent(new FacadeEventArgs(status, step, progress));
 
-            response = StartRoutineByLocalId(logProtocol, 253, new byte[] { 10 });
+            response = StartRoutineByLocalId(protocol, 253, new byte[] { 10 });
             CheckResponse(response, 113, 17238528u);
 
             AddProgressHandler(GetAxSamDiax(formSamtec), new _DSamDiaXEvents_ProgressEventHandler(OnAxSamDiaxProgress));
@@ -332,18 +332,18 @@ namespace Vallario.DMUX32Facade
 
             if (errorMessageReceived || transmissionAborted)
             {
-                ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
+                ThrowFacadeError(17238784u, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(protocol), StringDecoder.DecodeBase64Unicode("")));
             }
 
             status = 4;
             step = 4;
-            response = StartRoutineByLocalId(logProtocol, 253, new byte[] { 12 });
+            response = StartRoutineByLocalId(protocol, 253, new byte[] { 12 });
             CheckResponse(response, 113, 17239040u);
             OnFacadeEvent(new FacadeEventArgs(status, step, progress));
 
             status = 1;
             step = 5;
-            response = ResetEcu(logProtocol, new byte[] { 1 });
+            response = ResetEcu(protocol, new byte[] { 1 });
             CheckResponse(response, 81, 17239296u);
             OnFacadeEvent(new FacadeEventArgs(status, step, progress));
 
@@ -365,53 +365,53 @@ namespace Vallario.DMUX32Facade
 
             StartSession(131, 3, 20);
 
-            response = WriteDataByLocalId(logProtocol, 31, new byte[] { 43 });
+            response = WriteDataByLocalId(protocol, 31, new byte[] { 43 });
             CheckResponse(response, 123, 17239808u);
 
             if (AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIAQwBfAEEA")) || AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIATQBfAEEA")))
             {
-                response = WriteDataByLocalId(logProtocol, 0, ParseHexLine((string)ReadLine2(reader)));
+                response = WriteDataByLocalId(protocol, 0, ParseHexLine((string)ReadLine(reader)));
                 CheckResponse(response, 123, 17240064u);
 
-                response = WriteDataByLocalId(logProtocol, 31, new byte[] { 23 });
+                response = WriteDataByLocalId(protocol, 31, new byte[] { 23 });
                 CheckResponse(response, 123, 17240320u);
 
                 for (byte index = 1; index <= 12; index++)
                 {
-                    response = WriteDataByLocalId(logProtocol, index, ParseHexLine((string)ReadLine2(reader)));
+                    response = WriteDataByLocalId(protocol, index, ParseHexLine((string)ReadLine(reader)));
                     CheckResponse(response, 123, 17240576u);
                 }
             }
             else if (AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzADIAQwBfAEEA")) || AreStringsEqual(extension, StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzADIATQBfAEEA")))
             {
-                response = WriteDataByLocalId(logProtocol, 0, ParseHexLineTail((string)ReadLine2(reader)));
+                response = WriteDataByLocalId(protocol, 0, ParseHexLineTail((string)ReadLine(reader)));
                 CheckResponse(response, 123, 17240064u);
 
                 for (byte index = 1; index <= 12; index++)
                 {
-                    ReadLine2(reader);
+                    ReadLine(reader);
                 }
             }
 
-            response = WriteDataByLocalId(logProtocol, 31, new byte[] { 230 });
+            response = WriteDataByLocalId(protocol, 31, new byte[] { 230 });
             CheckResponse(response, 123, 17240832u);
 
-            response = WriteDataByLocalId(logProtocol, 1, ParseHexLine((string)ReadLine2(reader)));
+            response = WriteDataByLocalId(protocol, 1, ParseHexLine((string)ReadLine(reader)));
             CheckResponse(response, 123, 17241088u);
 
-            response = WriteDataByLocalId(logProtocol, 2, ParseHexLine((string)ReadLine2(reader)));
+            response = WriteDataByLocalId(protocol, 2, ParseHexLine((string)ReadLine(reader)));
             CheckResponse(response, 123, 17241344u);
 
-            response = WriteDataByLocalId(logProtocol, 4, ParseHexLine((string)ReadLine2(reader)));
+            response = WriteDataByLocalId(protocol, 4, ParseHexLine((string)ReadLine(reader)));
             CheckResponse(response, 123, 17241600u);
 
-            response = WriteDataByLocalId(logProtocol, 31, new byte[] { 43 });
+            response = WriteDataByLocalId(protocol, 31, new byte[] { 43 });
             CheckResponse(response, 123, 17241856u);
 
-            response = WriteDataByLocalId(logProtocol, 1, ParseHexLine((string)ReadLine2(reader)));
+            response = WriteDataByLocalId(protocol, 1, ParseHexLine((string)ReadLine(reader)));
             CheckResponse(response, 123, 17242112u);
 
-            response = WriteDataByLocalId(logProtocol, 2, ParseHexLine((string)ReadLine2(reader)));
+            response = WriteDataByLocalId(protocol, 2, ParseHexLine((string)ReadLine(reader)));
             CheckResponse(response, 123, 17242368u);
 
             CloseReader(reader);
@@ -419,7 +419,7 @@ namespace Vallario.DMUX32Facade
             savedParameterValue = (string)GetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")));
             SetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")), StringDecoder.DecodeBase64Unicode("MgAwADAAMAAwAA=="));
 
-            response = ResetEcu(logProtocol, new byte[] { 129 });
+            response = ResetEcu(protocol, new byte[] { 129 });
             CheckResponse(response, 81, 17242624u);
 
             SetParameterValue(GetParameterByName(GetParameters(GetAxSamDiax(formSamtec)), StringDecoder.DecodeBase64Unicode("UABJAEQAXwBQADIATQBBAFgA")), savedParameterValue);
@@ -449,7 +449,7 @@ namespace Vallario.DMUX32Facade
 
         private void StopCommunication()
         {
-            StopProtocolCommunication(logProtocol);
+            StopProtocolCommunication(protocol);
             SetDevice(GetAxSamDiax(formSamtec), -1);
         }
 
@@ -476,7 +476,7 @@ namespace Vallario.DMUX32Facade
             {
                 if (expected == 193)
                 {
-                    response = StartProtocolCommunication(logProtocol);
+                    response = StartProtocolCommunication(protocol);
                     if (response[0] == expected)
                     {
                         expected = 80;
@@ -486,7 +486,7 @@ namespace Vallario.DMUX32Facade
 
                 if (expected == 80)
                 {
-                    response = StartDiagnosticSessionWithData(logProtocol, session, new byte[] { sessionData });
+                    response = StartDiagnosticSessionWithData(protocol, session, new byte[] { sessionData });
                     if (response[0] == expected)
                     {
                         break;
@@ -498,11 +498,11 @@ namespace Vallario.DMUX32Facade
 
             CheckResponse(response, expected, errorCode);
 
-            response = RequestSecurityAccess(logProtocol, securityLevel, null);
+            response = RequestSecurityAccess(protocol, securityLevel, null);
             CheckResponse(response, 103, 16843776u);
 
             byte[] key = CalculateKey(securityLevel, new byte[] { response[2], response[3], response[4], response[5] });
-            response = RequestSecurityAccess(logProtocol, (byte)(securityLevel + 1), new byte[] { key[0], key[1], key[2], key[3] });
+            response = RequestSecurityAccess(protocol, (byte)(securityLevel + 1), new byte[] { key[0], key[1], key[2], key[3] });
             CheckResponse(response, 103, 16844032u);
         }
 
@@ -529,7 +529,7 @@ namespace Vallario.DMUX32Facade
             {
                 if (expected == 193)
                 {
-                    response = StartProtocolCommunication(logProtocol);
+                    response = StartProtocolCommunication(protocol);
                     if (response[0] == expected)
                     {
                         expected = 80;
@@ -539,7 +539,7 @@ namespace Vallario.DMUX32Facade
 
                 if (expected == 80)
                 {
-                    response = StartDefaultDiagnosticSession(logProtocol, session);
+                    response = StartDefaultDiagnosticSession(protocol, session);
                     if (response[0] == expected)
                     {
                         break;
@@ -551,11 +551,11 @@ namespace Vallario.DMUX32Facade
 
             CheckResponse(response, expected, errorCode);
 
-            response = RequestSecurityAccess(logProtocol, securityLevel, null);
+            response = RequestSecurityAccess(protocol, securityLevel, null);
             CheckResponse(response, 103, 16845056u);
 
             byte[] key = CalculateKey(securityLevel, new byte[] { response[2], response[3], response[4], response[5] });
-            response = RequestSecurityAccess(logProtocol, (byte)(securityLevel + 1), new byte[] { key[0], key[1], key[2], key[3] });
+            response = RequestSecurityAccess(protocol, (byte)(securityLevel + 1), new byte[] { key[0], key[1], key[2], key[3] });
             CheckResponse(response, 103, 16845312u);
         }
 
@@ -604,77 +604,77 @@ namespace Vallario.DMUX32Facade
             throw new FacadeException(errorCode, message);
         }
 
-        private byte[] CopyRange(byte[] buf1, int index, int len)
+        private byte[] CopyRange(byte[] source, int index, int length)
         {
-            var buf2 = new byte[len];
-            int k = 0;
-            for (int i = index; i < index + len; i++)
+            var copy = new byte[length];
+            int position = 0;
+            for (int i = index; i < index + length; i++)
             {
-                buf2[k] = buf1[i];
-                k++;
+                copy[position] = source[i];
+                position++;
             }
-            return buf2;
+            return copy;
         }
 
-        private byte[] CopyFrom(byte[] buf1, int index)
+        private byte[] CopyFrom(byte[] source, int index)
         {
-            var buf2 = new byte[buf1.Length - index];
-            for (int i = index; i < buf1.Length; i++)
+            var copy = new byte[source.Length - index];
+            for (int i = index; i < source.Length; i++)
             {
-                buf2[i - index] = buf1[i];
+                copy[i - index] = source[i];
             }
-            return buf2;
+            return copy;
         }
 
         private void ReadEcuIdentification()
         {
-            byte[] buf;
-            int j;
+            byte[] response;
+            int index;
             StringBuilder hex;
 
-            buf = ReadEcuIdentificationData(logProtocol, 160);
-            CheckResponse(buf, 90, 17039616u);
-            SetEcuSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyRange(buf, 5, 6)));
+            response = ReadEcuIdentificationData(protocol, 160);
+            CheckResponse(response, 90, 17039616u);
+            SetEcuSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyRange(response, 5, 6)));
 
-            buf = ReadEcuIdentificationData(logProtocol, 141);
-            CheckResponse(buf, 90, 17039872u);
-            SetSsfldSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyRange(buf, 2, 4)));
+            response = ReadEcuIdentificationData(protocol, 141);
+            CheckResponse(response, 90, 17039872u);
+            SetSsfldSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyRange(response, 2, 4)));
             hex = new StringBuilder();
-            for (j = 6; j < 9; j++)
+            for (index = 6; index < 9; index++)
             {
-                AppendText(hex, buf[j].ToString("X2"));
+                AppendText(hex, response[index].ToString("X2"));
             }
             SetSsfldSerialNumber(ecuInfoCallResult, CombineStrings(GetSsfldSerialNumber(ecuInfoCallResult), hex.ToString()));
 
-            buf = ReadEcuIdentificationData(logProtocol, 142);
-            CheckResponse(buf, 90, 17040128u);
+            response = ReadEcuIdentificationData(protocol, 142);
+            CheckResponse(response, 90, 17040128u);
             hex = new StringBuilder();
-            for (j = 2; j < 9; j++)
+            for (index = 2; index < 9; index++)
             {
-                AppendText(hex, buf[j].ToString("X2"));
+                AppendText(hex, response[index].ToString("X2"));
             }
             SetSsfldVersionNumber(ecuInfoCallResult, hex.ToString());
 
-            buf = ReadEcuIdentificationData(logProtocol, 148);
-            CheckResponse(buf, 90, 17040384u);
-            SetSsecuSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyFrom(buf, 2)));
+            response = ReadEcuIdentificationData(protocol, 148);
+            CheckResponse(response, 90, 17040384u);
+            SetSsecuSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyFrom(response, 2)));
 
-            buf = ReadEcuIdentificationData(logProtocol, 149);
-            CheckResponse(buf, 90, 17040640u);
+            response = ReadEcuIdentificationData(protocol, 149);
+            CheckResponse(response, 90, 17040640u);
             hex = new StringBuilder();
-            for (j = 2; j < 9; j++)
+            for (index = 2; index < 9; index++)
             {
-                AppendText(hex, buf[j].ToString("X2"));
+                AppendText(hex, response[index].ToString("X2"));
             }
             SetSsecuVersionNumber(ecuInfoCallResult, hex.ToString());
 
-            buf = ReadEcuIdentificationData(logProtocol, 252);
-            CheckResponse(buf, 90, 17040896u);
-            SetSplcSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyFrom(buf, 2)));
+            response = ReadEcuIdentificationData(protocol, 252);
+            CheckResponse(response, 90, 17040896u);
+            SetSplcSerialNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyFrom(response, 2)));
 
-            buf = ReadEcuIdentificationData(logProtocol, 253);
-            CheckResponse(buf, 90, 17041152u);
-            SetSplcVersionNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyFrom(buf, 2)));
+            response = ReadEcuIdentificationData(protocol, 253);
+            CheckResponse(response, 90, 17041152u);
+            SetSplcVersionNumber(ecuInfoCallResult, DecodeString(GetDefaultEncoding(), CopyFrom(response, 2)));
         }
 
         private void CheckResponse(byte[] response, byte expected, uint errorCode)
@@ -686,7 +686,7 @@ namespace Vallario.DMUX32Facade
 
             if (response.Length == 3 && response[0] == 0 && response[1] == 0 && response[2] == 0)
             {
-                ThrowFacadeError(errorCode, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(logProtocol), StringDecoder.DecodeBase64Unicode("")));
+                ThrowFacadeError(errorCode, (string)ConcatThreeStrings(StringDecoder.DecodeBase64Unicode(""), GetLastErrorMessage(protocol), StringDecoder.DecodeBase64Unicode("")));
                 return;
             }
 
@@ -768,140 +768,140 @@ namespace Vallario.DMUX32Facade
             }
         }
 
-        internal static object CombineStrings(object b, object e) { return string.Concat((string)b, (string)e); }
+        internal static object CombineStrings(object first, object second) { return string.Concat((string)first, (string)second); }
 
-        internal static bool FileExists(object b) { return System.IO.File.Exists((string)b); }
+        internal static bool FileExists(object path) { return System.IO.File.Exists((string)path); }
 
-        internal static object CombinePaths(object b, object e) { return System.IO.Path.Combine((string)b, (string)e); }
+        internal static object CombinePaths(object first, object second) { return System.IO.Path.Combine((string)first, (string)second); }
 
-        internal static object ConvertDbf(object b, object e) { return Vallario.DMUX32Facade.DbfImport.DbfParConverter.Convert((string)b, (string)e); }
+        internal static object ConvertDbf(object parArtFile, object parameterFile) { return Vallario.DMUX32Facade.DbfImport.DbfParConverter.Convert((string)parArtFile, (string)parameterFile); }
 
-        internal static bool IsEmptyString(object b) { return string.IsNullOrEmpty((string)b); }
+        internal static bool IsEmptyString(object text) { return string.IsNullOrEmpty((string)text); }
 
-        internal static object GetAxSamDiax(object b) { return ((Vallario.ServiceTool.SamtecObject.FormSamtec)b).AxSamDiax; }
+        internal static object GetAxSamDiax(object formSamtec) { return ((Vallario.ServiceTool.SamtecObject.FormSamtec)formSamtec).AxSamDiax; }
 
-        internal static object GetFiles(object b) { return ((AxSAMDIAXLib.AxSamDiaX)b).Files; }
+        internal static object GetFiles(object device) { return ((AxSAMDIAXLib.AxSamDiaX)device).Files; }
 
-        internal static void SetTargetSystem(object b, int e) { ((SAMDIAXLib.ISamFileCollection)b).TargetSystem = e; }
+        internal static void SetTargetSystem(object files, int targetSystem) { ((SAMDIAXLib.ISamFileCollection)files).TargetSystem = targetSystem; }
 
-        internal static void SetSyncTimeout(object b, int e) { ((AxSAMDIAXLib.AxSamDiaX)b).SyncTimeout = e; }
+        internal static void SetSyncTimeout(object device, int timeout) { ((AxSAMDIAXLib.AxSamDiaX)device).SyncTimeout = timeout; }
 
-        internal static void SetPcFolder(object b, object e) { ((SAMDIAXLib.ISamFileCollection)b).PCFolder = (string)e; }
+        internal static void SetPcFolder(object files, object folder) { ((SAMDIAXLib.ISamFileCollection)files).PCFolder = (string)folder; }
 
-        internal static object ConcatThreeStrings(object b, object e, object p) { return string.Concat((string)b, (string)e, (string)p); }
+        internal static object ConcatThreeStrings(object first, object second, object third) { return string.Concat((string)first, (string)second, (string)third); }
 
-        internal static bool ImportFile(object b, object e, int p, object @as) { return ((SAMDIAXLib.ISamFileCollection)b).Import((string)e, p, (string)@as); }
+        internal static bool ImportFile(object files, object name, int type, object spec) { return ((SAMDIAXLib.ISamFileCollection)files).Import((string)name, type, (string)spec); }
 
-        internal static object GetFileByName(object b, object e) { return ((SAMDIAXLib.ISamFileCollection)b)[(string)e]; }
+        internal static object GetFileByName(object files, object name) { return ((SAMDIAXLib.ISamFileCollection)files)[(string)name]; }
 
-        internal static object GetFileTransmission(object b) { return ((SAMDIAXLib.ISamFile)b).FileTransmission; }
+        internal static object GetFileTransmission(object file) { return ((SAMDIAXLib.ISamFile)file).FileTransmission; }
 
-        internal static int GetBlockNumber(object b) { return ((SAMDIAXLib.ISamFileTransmission)b).BlockNumber; }
+        internal static int GetBlockNumber(object transmission) { return ((SAMDIAXLib.ISamFileTransmission)transmission).BlockNumber; }
 
-        internal static int GetBlockPosition(object b, int e) { return ((SAMDIAXLib.ISamFileTransmission)b).get_BlockPosition(e); }
+        internal static int GetBlockPosition(object transmission, int block) { return ((SAMDIAXLib.ISamFileTransmission)transmission).get_BlockPosition(block); }
 
-        internal static int GetBlockSize(object b, int e) { return ((SAMDIAXLib.ISamFileTransmission)b).get_BlockSize(e); }
+        internal static int GetBlockSize(object transmission, int block) { return ((SAMDIAXLib.ISamFileTransmission)transmission).get_BlockSize(block); }
 
-        internal static void SetResponse(object b, object e) { ((SAMDIAXLib.ISamFileTransmission)b).Response = (string)e; }
+        internal static void SetResponse(object transmission, object response) { ((SAMDIAXLib.ISamFileTransmission)transmission).Response = (string)response; }
 
-        internal static void SetResponseMask(object b, object e) { ((SAMDIAXLib.ISamFileTransmission)b).ResponseMask = (string)e; }
+        internal static void SetResponseMask(object transmission, object mask) { ((SAMDIAXLib.ISamFileTransmission)transmission).ResponseMask = (string)mask; }
 
-        internal static void SetResponseEqual(object b, bool e) { ((SAMDIAXLib.ISamFileTransmission)b).ResponseEqual = e; }
+        internal static void SetResponseEqual(object transmission, bool equal) { ((SAMDIAXLib.ISamFileTransmission)transmission).ResponseEqual = equal; }
 
-        internal static void SetResponseWhole(object b, bool e) { ((SAMDIAXLib.ISamFileTransmission)b).ResponseWhole = e; }
+        internal static void SetResponseWhole(object transmission, bool whole) { ((SAMDIAXLib.ISamFileTransmission)transmission).ResponseWhole = whole; }
 
-        internal static void SetSilent(object b, bool e) { ((SAMDIAXLib.ISamFileTransmission)b).Silent = e; }
+        internal static void SetSilent(object transmission, bool silent) { ((SAMDIAXLib.ISamFileTransmission)transmission).Silent = silent; }
 
-        internal static byte[] RequestDownloadBytes(object b, byte[] e) { return ((Vallario.KWP2000.KWP2000Protocol)b).RequestDownload(e); }
+        internal static byte[] RequestDownloadBytes(object protocol, byte[] request) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestDownload(request); }
 
-        internal static byte[] StartRoutineByLocalId(object b, byte e, byte[] p) { return ((Vallario.KWP2000.KWP2000Protocol)b).StartRoutineByLocalIdentifier(e, p); }
+        internal static byte[] StartRoutineByLocalId(object protocol, byte routine, byte[] parameters) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartRoutineByLocalIdentifier(routine, parameters); }
 
-        internal static void AddProgressHandler(object b, object e) { ((AxSAMDIAXLib.AxSamDiaX)b).Progress += (AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler)e; }
+        internal static void AddProgressHandler(object device, object handler) { ((AxSAMDIAXLib.AxSamDiaX)device).Progress += (AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler)handler; }
 
-        internal static void AddStatusMessageHandler(object b, object e) { ((AxSAMDIAXLib.AxSamDiaX)b).StatusMessage += (AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler)e; }
+        internal static void AddStatusMessageHandler(object device, object handler) { ((AxSAMDIAXLib.AxSamDiaX)device).StatusMessage += (AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler)handler; }
 
-        internal static bool StartTransmission(object b, int e) { return ((SAMDIAXLib.ISamFileTransmission)b).Start(e); }
+        internal static bool StartTransmission(object transmission, int block) { return ((SAMDIAXLib.ISamFileTransmission)transmission).Start(block); }
 
-        internal static int GetCurrentFilePosition(object b) { return ((SAMDIAXLib.ISamFileTransmission)b).CurrentFilePosition; }
+        internal static int GetCurrentFilePosition(object transmission) { return ((SAMDIAXLib.ISamFileTransmission)transmission).CurrentFilePosition; }
 
         internal static void ProcessMessages() { System.Windows.Forms.Application.DoEvents(); }
 
-        internal static void Sleep(int b) { System.Threading.Thread.Sleep(b); }
+        internal static void Sleep(int milliseconds) { System.Threading.Thread.Sleep(milliseconds); }
 
-        internal static object GetLastErrorMessage(object e) { return ((Vallario.KWP2000.KWP2000Protocol)e).GetLastInterfaceErrorMessage(); }
+        internal static object GetLastErrorMessage(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).GetLastInterfaceErrorMessage(); }
 
-        internal static void RemoveProgressHandler(object b, object e) { ((AxSAMDIAXLib.AxSamDiaX)b).Progress -= (AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler)e; }
+        internal static void RemoveProgressHandler(object device, object handler) { ((AxSAMDIAXLib.AxSamDiaX)device).Progress -= (AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler)handler; }
 
-        internal static void RemoveStatusMessageHandler(object b, object e) { ((AxSAMDIAXLib.AxSamDiaX)b).StatusMessage -= (AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler)e; }
+        internal static void RemoveStatusMessageHandler(object device, object handler) { ((AxSAMDIAXLib.AxSamDiaX)device).StatusMessage -= (AxSAMDIAXLib._DSamDiaXEvents_StatusMessageEventHandler)handler; }
 
-        internal static byte[] ResetEcu(object b, byte[] e) { return ((Vallario.KWP2000.KWP2000Protocol)b).EcuReset(e); }
+        internal static byte[] ResetEcu(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).EcuReset(data); }
 
-        internal static object OpenTextFile(object b) { return new System.IO.StringReader(System.IO.File.ReadAllText((string)b)); }
+        internal static object OpenTextFile(object path) { return new System.IO.StringReader(System.IO.File.ReadAllText((string)path)); }
 
-        internal static byte[] WriteDataByLocalId(object b, byte e, byte[] p) { return ((Vallario.KWP2000.KWP2000Protocol)b).WriteDataByLocalID(e, p); }
+        internal static byte[] WriteDataByLocalId(object protocol, byte localId, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).WriteDataByLocalID(localId, data); }
 
-        internal static bool AreStringsEqual(object b, object e) { return (string)b == (string)e; }
+        internal static bool AreStringsEqual(object first, object second) { return (string)first == (string)second; }
 
-        internal static object ReadLine2(object b) { return ((System.IO.TextReader)b).ReadLine(); }
+        internal static object ReadLine(object reader) { return ((System.IO.TextReader)reader).ReadLine(); }
 
-        internal static void CloseReader(object b) { ((System.IO.TextReader)b).Close(); }
+        internal static void CloseReader(object reader) { ((System.IO.TextReader)reader).Close(); }
 
-        internal static object GetParameters(object b) { return ((AxSAMDIAXLib.AxSamDiaX)b).Parameters; }
+        internal static object GetParameters(object device) { return ((AxSAMDIAXLib.AxSamDiaX)device).Parameters; }
 
-        internal static object GetParameterByName(object b, object e) { return ((SAMDIAXLib.ISamParameterCollection)b)[e]; }
+        internal static object GetParameterByName(object parameters, object name) { return ((SAMDIAXLib.ISamParameterCollection)parameters)[name]; }
 
-        internal static object GetParameterValue(object b) { return ((SAMDIAXLib.ISamParameter)b).Value; }
+        internal static object GetParameterValue(object parameter) { return ((SAMDIAXLib.ISamParameter)parameter).Value; }
 
-        internal static void SetParameterValue(object b, object e) { ((SAMDIAXLib.ISamParameter)b).Value = (string)e; }
+        internal static void SetParameterValue(object parameter, object value) { ((SAMDIAXLib.ISamParameter)parameter).Value = (string)value; }
 
-        internal static byte[] StopProtocolCommunication(object b) { return ((Vallario.KWP2000.KWP2000Protocol)b).StopCommunication(); }
+        internal static byte[] StopProtocolCommunication(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StopCommunication(); }
 
-        internal static void SetDevice(object b, int e) { ((AxSAMDIAXLib.AxSamDiaX)b).Device = e; }
+        internal static void SetDevice(object device, int deviceId) { ((AxSAMDIAXLib.AxSamDiaX)device).Device = deviceId; }
 
-        internal static int GetDeviceId(object b) { return ((IDeviceSelection)b).GetDeviceID(); }
+        internal static int GetDeviceId(object deviceSelection) { return ((IDeviceSelection)deviceSelection).GetDeviceID(); }
 
-        internal static int GetDevice(object b) { return ((AxSAMDIAXLib.AxSamDiaX)b).Device; }
+        internal static int GetDevice(object device) { return ((AxSAMDIAXLib.AxSamDiaX)device).Device; }
 
-        internal static byte[] StartProtocolCommunication(object b) { return ((Vallario.KWP2000.KWP2000Protocol)b).StartCommunication(); }
+        internal static byte[] StartProtocolCommunication(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartCommunication(); }
 
-        internal static byte[] StartDiagnosticSessionWithData(object b, byte e, byte[] p) { return ((Vallario.KWP2000.KWP2000Protocol)b).StartDiagnosticSession(e, p); }
+        internal static byte[] StartDiagnosticSessionWithData(object protocol, byte session, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartDiagnosticSession(session, data); }
 
-        internal static byte[] RequestSecurityAccess(object b, byte e, byte[] p) { return ((Vallario.KWP2000.KWP2000Protocol)b).SecurityAccess(e, p); }
+        internal static byte[] RequestSecurityAccess(object protocol, byte level, byte[] key) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).SecurityAccess(level, key); }
 
-        internal static byte[] StartDefaultDiagnosticSession(object b, byte e) { return ((Vallario.KWP2000.KWP2000Protocol)b).StartDiagnosticSession(e); }
+        internal static byte[] StartDefaultDiagnosticSession(object protocol, byte session) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartDiagnosticSession(session); }
 
-        internal static byte[] ReadEcuIdentificationData(object b, byte e) { return ((Vallario.KWP2000.KWP2000Protocol)b).ReadEcuIdentification(e); }
+        internal static byte[] ReadEcuIdentificationData(object protocol, byte option) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ReadEcuIdentification(option); }
 
         internal static object GetDefaultEncoding() { return System.Text.Encoding.Default; }
 
-        internal static object DecodeString(object b, byte[] e) { return ((System.Text.Encoding)b).GetString(e); }
+        internal static object DecodeString(object encoding, byte[] bytes) { return ((System.Text.Encoding)encoding).GetString(bytes); }
 
-        internal static void SetEcuSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).ECUSN = (string)e; }
+        internal static void SetEcuSerialNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).ECUSN = (string)value; }
 
-        internal static void SetSsfldSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSFLDSN = (string)e; }
+        internal static void SetSsfldSerialNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSFLDSN = (string)value; }
 
-        internal static object AppendText(object b, object e) { return ((System.Text.StringBuilder)b).Append((string)e); }
+        internal static object AppendText(object builder, object text) { return ((System.Text.StringBuilder)builder).Append((string)text); }
 
-        internal static object GetSsfldSerialNumber(object b) { return ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSFLDSN; }
+        internal static object GetSsfldSerialNumber(object ecuInfo) { return ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSFLDSN; }
 
-        internal static void SetSsfldVersionNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSFLDSVN = (string)e; }
+        internal static void SetSsfldVersionNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSFLDSVN = (string)value; }
 
-        internal static void SetSsecuSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSECUSN = (string)e; }
+        internal static void SetSsecuSerialNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSECUSN = (string)value; }
 
-        internal static void SetSsecuVersionNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSECUSVN = (string)e; }
+        internal static void SetSsecuVersionNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSECUSVN = (string)value; }
 
-        internal static void SetSplcSerialNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSPLCSN = (string)e; }
+        internal static void SetSplcSerialNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSPLCSN = (string)value; }
 
-        internal static void SetSplcVersionNumber(object b, object e) { ((Vallario.ZR32AFacade.EcuInfoCallResult)b).SSPLCSVN = (string)e; }
+        internal static void SetSplcVersionNumber(object ecuInfo, object value) { ((Vallario.ZR32AFacade.EcuInfoCallResult)ecuInfo).SSPLCSVN = (string)value; }
 
-        internal static int GetStringLength(object b) { return ((string)b).Length; }
+        internal static int GetStringLength(object text) { return ((string)text).Length; }
 
-        internal static bool StringStartsWith(object b, object e) { return ((string)b).StartsWith((string)e); }
+        internal static bool StringStartsWith(object text, object prefix) { return ((string)text).StartsWith((string)prefix); }
 
-        internal static object RemoveChars(object b, int e, int p) { return ((string)b).Remove(e, p); }
+        internal static object RemoveChars(object text, int startIndex, int count) { return ((string)text).Remove(startIndex, count); }
 
-        internal static object SplitString(object b, char[] e) { return ((string)b).Split(e); }
+        internal static object SplitString(object text, char[] separators) { return ((string)text).Split(separators); }
 
-        internal static byte ParseHexByte(object b, int e) { return System.Convert.ToByte((string)b, e); }
+        internal static byte ParseHexByte(object text, int fromBase) { return System.Convert.ToByte((string)text, fromBase); }
     }
 }

@@ -36,11 +36,11 @@ namespace Vallario.DMUX32Facade.DbfImport
         public void Load(string filePath)
         {
             this.Clear();
-            string str = StringDecoder.DecodeBase64Unicode("RAByAGkAdgBlAHIAPQB7AHsATQBpAGMAcgBvAHMAbwBmAHQAIABkAEIAYQBzAGUAIABEAHIAaQB2AGUAcgAgACgAKgAuAGQAYgBmACkAfQB9ADsAUwBvAHUAcgBjAGUAVAB5AHAAZQA9AEQAQgBGADsARABiAHEAPQB7ADAAfQA7AEUAeABjAGwAdQBzAGkAdgBlAD0ATgBvADsAIABDAG8AbABsAGEAdABlAD0ATQBhAGMAaABpAG4AZQA7AE4AVQBMAEwAPQBOAE8AOwBEAEUATABFAFQARQBEAD0ATgBPADsAQgBBAEMASwBHAFIATwBVAE4ARABGAEUAVABDAEgAPQBOAE8AOwA=");
-            string arg = System.IO.Path.GetDirectoryName(filePath);
-            string connectionString = string.Format(str, arg);
-            string arg2 = System.IO.Path.GetFileName(filePath);
-            string selectStr = string.Format(StringDecoder.DecodeBase64Unicode("UwBFAEwARQBDAFQAIAAqACAARgBSAE8ATQAgAHsAMAB9AA=="), arg2);
+            string connectionFormat = StringDecoder.DecodeBase64Unicode("RAByAGkAdgBlAHIAPQB7AHsATQBpAGMAcgBvAHMAbwBmAHQAIABkAEIAYQBzAGUAIABEAHIAaQB2AGUAcgAgACgAKgAuAGQAYgBmACkAfQB9ADsAUwBvAHUAcgBjAGUAVAB5AHAAZQA9AEQAQgBGADsARABiAHEAPQB7ADAAfQA7AEUAeABjAGwAdQBzAGkAdgBlAD0ATgBvADsAIABDAG8AbABsAGEAdABlAD0ATQBhAGMAaABpAG4AZQA7AE4AVQBMAEwAPQBOAE8AOwBEAEUATABFAFQARQBEAD0ATgBPADsAQgBBAEMASwBHAFIATwBVAE4ARABGAEUAVABDAEgAPQBOAE8AOwA=");
+            string folder = System.IO.Path.GetDirectoryName(filePath);
+            string connectionString = string.Format(connectionFormat, folder);
+            string fileName = System.IO.Path.GetFileName(filePath);
+            string selectStr = string.Format(StringDecoder.DecodeBase64Unicode("UwBFAEwARQBDAFQAIAAqACAARgBSAE8ATQAgAHsAMAB9AA=="), fileName);
 
             OdbcConnection odbcConnection = new OdbcConnection(connectionString);
             using (odbcConnection)
@@ -65,11 +65,11 @@ namespace Vallario.DMUX32Facade.DbfImport
 
         public int GetColumnIndex(string columnName)
         {
-            for (int num = 0; num < this.Columns.Count(); num++)
+            for (int index = 0; index < this.Columns.Count(); index++)
             {
-                if (this.Columns.ElementAt(num) == columnName)
+                if (this.Columns.ElementAt(index) == columnName)
                 {
-                    return num;
+                    return index;
                 }
             }
             return -1;

@@ -21,10 +21,10 @@ namespace Vallario.DMUX32Facade.DbfImport
     }
 
 
-    public static string Convert(string parArtDbfFilePath, string parameteDbfFilePath)
+    public static string Convert(string parArtDbfFilePath, string parameterDbfFilePath)
     {
       var parArtFile = new FileInfo(parArtDbfFilePath);
-      var parameterFile = new FileInfo(parameteDbfFilePath);
+      var parameterFile = new FileInfo(parameterDbfFilePath);
       if (!parArtFile.Exists || !parameterFile.Exists)
         return null;
 
