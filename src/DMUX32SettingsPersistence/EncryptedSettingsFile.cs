@@ -30,17 +30,17 @@ namespace DMUX32SettingsPersistence
                     ICryptoTransform encryptor = aes.CreateEncryptor(BuildKey(Path.GetFileNameWithoutExtension(fileName).ToLower(), 32), BuildIv(Path.GetFileNameWithoutExtension(fileName).ToLower(), 16));
                     using (CryptoStream cryptoStream = new CryptoStream(fileStream, encryptor, CryptoStreamMode.Write))
                     {
-                        using (XmlTextWriter writer = new XmlTextWriter((Stream)cryptoStream, Encoding.Default))
+                        using (XmlTextWriter writer = new XmlTextWriter(cryptoStream, Encoding.Default))
                         {
                             writer.WriteStartDocument(true);
-                            writer.WriteStartElement("Dmux32SettingsStore");
-                            writer.WriteStartElement("DMUX32Allowed");
+                            writer.WriteStartElement(RootElement);
+                            writer.WriteStartElement(AllowedGroupsElement);
                             WriteAllowedGroups(writer, allowedGroups);
                             writer.WriteEndElement();
-                            writer.WriteStartElement("CustomerPlugins");
+                            writer.WriteStartElement(CustomerPluginsElement);
                             WriteKeyedSettings(writer, customerPlugins);
                             writer.WriteEndElement();
-                            writer.WriteStartElement("Functionalities");
+                            writer.WriteStartElement(FunctionalitiesElement);
                             WriteKeyedSettings(writer, functionalities);
                             writer.WriteEndElement();
                             writer.WriteEndElement();
@@ -59,18 +59,18 @@ namespace DMUX32SettingsPersistence
         {
             string elementName = null;
             bool loaded = false;
-            customerPlugins = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>((IEqualityComparer<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey>)new SettingKeyComparers.SettingKeyComparer());
-            functionalities = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>((IEqualityComparer<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey>)new SettingKeyComparers.SettingKeyComparer());
+            customerPlugins = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
+            functionalities = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
             allowedGroups = new Dictionary<string, bool>();
             try
             {
                 using (Stream fileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read))
                 {
                     Aes aes = (Aes)CreateAes();
-                    ICryptoTransform decryptor = (ICryptoTransform)CreateDecryptor2(aes, DeriveKeyBytes(ToLowerText(GetFileBaseName(fileName)), 32), DeriveIvBytes(ToLowerText(GetFileBaseName(fileName)), 16));
+                    ICryptoTransform decryptor = (ICryptoTransform)CreateDecryptor(aes, DeriveKeyBytes(ToLowerText(GetFileBaseName(fileName)), 32), DeriveIvBytes(ToLowerText(GetFileBaseName(fileName)), 16));
                     using (CryptoStream cryptoStream = new CryptoStream(fileStream, decryptor, CryptoStreamMode.Read))
                     {
-                        using (XmlTextReader reader = new XmlTextReader((Stream)cryptoStream))
+                        using (XmlTextReader reader = new XmlTextReader(cryptoStream))
                         {
                             reader.DtdProcessing = DtdProcessing.Prohibit;
                             while (ReadNode(reader))
@@ -84,17 +84,17 @@ namespace DMUX32SettingsPersistence
                                 {
                                     continue;
                                 }
-                                if (StringEquals(elementName, "DMUX32Allowed"))
+                                if (StringEquals(elementName, AllowedGroupsElement))
                                 {
-                                    ReadAllowedGroups((XmlReader)ReadSubtree2(reader), ref allowedGroups);
+                                    ReadAllowedGroups((XmlReader)ReadSubtree(reader), ref allowedGroups);
                                 }
-                                else if (StringEquals(elementName, "CustomerPlugins"))
+                                else if (StringEquals(elementName, CustomerPluginsElement))
                                 {
-                                    ReadKeyedSettings((XmlReader)ReadSubtree2(reader), ref customerPlugins);
+                                    ReadKeyedSettings((XmlReader)ReadSubtree(reader), ref customerPlugins);
                                 }
-                                else if (StringEquals(elementName, "Functionalities"))
+                                else if (StringEquals(elementName, FunctionalitiesElement))
                                 {
-                                    ReadKeyedSettings((XmlReader)ReadSubtree2(reader), ref functionalities);
+                                    ReadKeyedSettings((XmlReader)ReadSubtree(reader), ref functionalities);
                                 }
                             }
                         }
@@ -113,14 +113,14 @@ namespace DMUX32SettingsPersistence
         {
             foreach (KeyValuePair<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> setting in settings)
             {
-                writer.WriteStartElement("Setting");
-                writer.WriteStartAttribute("groupname");
+                writer.WriteStartElement(SettingElement);
+                writer.WriteStartAttribute(GroupNameAttribute);
                 writer.WriteValue(setting.Key.GroupName);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute("itemid");
+                writer.WriteStartAttribute(ItemIdAttribute);
                 writer.WriteValue(setting.Key.Item);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute("allowed");
+                writer.WriteStartAttribute(AllowedAttribute);
                 writer.WriteValue(setting.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -131,11 +131,11 @@ namespace DMUX32SettingsPersistence
         {
             foreach (KeyValuePair<string, bool> group in groups)
             {
-                writer.WriteStartElement("Setting");
-                writer.WriteStartAttribute("groupname");
+                writer.WriteStartElement(SettingElement);
+                writer.WriteStartAttribute(GroupNameAttribute);
                 writer.WriteValue(group.Key);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute("allowed");
+                writer.WriteStartAttribute(AllowedAttribute);
                 writer.WriteValue(group.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -149,24 +149,24 @@ namespace DMUX32SettingsPersistence
             string attributeName = null;
             while (ReadNode(reader))
             {
-                if (GetNodeType(reader) != XmlNodeType.Element || !StringEquals(GetNodeName(reader), "Setting"))
+                if (GetNodeType(reader) != XmlNodeType.Element || !StringEquals(GetNodeName(reader), SettingElement))
                 {
                     continue;
                 }
                 groupName = string.Empty;
                 allowed = false;
-                while (MoveToNextAttribute2(reader))
+                while (MoveToNextAttribute(reader))
                 {
                     attributeName = (string)GetNodeName(reader);
                     if (attributeName == null)
                     {
                         continue;
                     }
-                    if (StringEquals(attributeName, "groupname"))
+                    if (StringEquals(attributeName, GroupNameAttribute))
                     {
                         groupName = (string)GetNodeValue(reader);
                     }
-                    else if (StringEquals(attributeName, "allowed"))
+                    else if (StringEquals(attributeName, AllowedAttribute))
                     {
                         allowed = ParseBool(GetNodeValue(reader));
                     }
@@ -183,29 +183,29 @@ namespace DMUX32SettingsPersistence
             string attributeName = null;
             while (ReadNode(reader))
             {
-                if (GetNodeType(reader) != XmlNodeType.Element || !StringEquals(GetNodeName(reader), "Setting"))
+                if (GetNodeType(reader) != XmlNodeType.Element || !StringEquals(GetNodeName(reader), SettingElement))
                 {
                     continue;
                 }
                 groupName = string.Empty;
                 itemId = -1;
                 allowed = false;
-                while (MoveToNextAttribute2(reader))
+                while (MoveToNextAttribute(reader))
                 {
                     attributeName = (string)GetNodeName(reader);
                     if (attributeName == null)
                     {
                         continue;
                     }
-                    if (StringEquals(attributeName, "groupname"))
+                    if (StringEquals(attributeName, GroupNameAttribute))
                     {
                         groupName = (string)GetNodeValue(reader);
                     }
-                    else if (StringEquals(attributeName, "itemid"))
+                    else if (StringEquals(attributeName, ItemIdAttribute))
                     {
                         itemId = ParseInt(GetNodeValue(reader));
                     }
-                    else if (StringEquals(attributeName, "allowed"))
+                    else if (StringEquals(attributeName, AllowedAttribute))
                     {
                         allowed = ParseBool(GetNodeValue(reader));
                     }
@@ -220,7 +220,7 @@ namespace DMUX32SettingsPersistence
             {
                 text = (string)ConcatStrings(text, text);
             }
-            string keyText = (string)Substring2(text, 0, length);
+            string keyText = (string)Substring(text, 0, length);
             return GetEncodedBytes(GetAsciiEncoding(), keyText);
         }
 
@@ -230,7 +230,7 @@ namespace DMUX32SettingsPersistence
             {
                 text = (string)ConcatStrings(text, text);
             }
-            string ivText = (string)Substring2(text, GetLength(text) - length, length);
+            string ivText = (string)Substring(text, GetLength(text) - length, length);
             return GetEncodedBytes(GetAsciiEncoding(), ivText);
         }
 
@@ -259,7 +259,7 @@ namespace DMUX32SettingsPersistence
             return BuildIv((string)text, length);
         }
 
-        internal static object CreateDecryptor2(object algorithm, byte[] key, byte[] iv)
+        internal static object CreateDecryptor(object algorithm, byte[] key, byte[] iv)
         {
             return ((SymmetricAlgorithm)algorithm).CreateDecryptor(key, iv);
         }
@@ -279,7 +279,7 @@ namespace DMUX32SettingsPersistence
             return (string)left == (string)right;
         }
 
-        internal static object ReadSubtree2(object reader)
+        internal static object ReadSubtree(object reader)
         {
             return ((XmlReader)reader).ReadSubtree();
         }
@@ -304,7 +304,7 @@ namespace DMUX32SettingsPersistence
             return bool.Parse((string)text);
         }
 
-        internal static bool MoveToNextAttribute2(object reader)
+        internal static bool MoveToNextAttribute(object reader)
         {
             return ((XmlReader)reader).MoveToNextAttribute();
         }
@@ -324,7 +324,7 @@ namespace DMUX32SettingsPersistence
             return ((string)text).Length;
         }
 
-        internal static object Substring2(object text, int startIndex, int length)
+        internal static object Substring(object text, int startIndex, int length)
         {
             return ((string)text).Substring(startIndex, length);
         }

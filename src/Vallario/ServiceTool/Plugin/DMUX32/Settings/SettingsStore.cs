@@ -79,7 +79,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
         public Dictionary<int, bool> getFunctionality(IGroup theGroup)
         {
             Dictionary<int, bool> groupSet = new Dictionary<int, bool>();
-            var query = functionalitySettings.Keys.Where(b => b.GroupName == theGroup.Name);
+            var query = functionalitySettings.Keys.Where(key => key.GroupName == theGroup.Name);
             foreach (SettingKey key in query)
             {
                 // The key came from the same dictionary, so this check always passes; Add would
@@ -98,7 +98,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
         {
             // Sorted by item number so callers get customer plugins in a stable order.
             SortedDictionary<int, bool> groupSet = new SortedDictionary<int, bool>();
-            var query = customerPluginSettings.Keys.Where(b => b.GroupName == theGroup.Name);
+            var query = customerPluginSettings.Keys.Where(key => key.GroupName == theGroup.Name);
             foreach (SettingKey key in query)
             {
                 if (customerPluginSettings.ContainsKey(key))
@@ -227,7 +227,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
         private List<string> getAllGroupNamesInFunctionalitySettingsDictionary()
         {
             List<string> ret = new List<string>();
-            var query = functionalitySettings.Keys.Select(b => b.GroupName).Distinct();
+            var query = functionalitySettings.Keys.Select(key => key.GroupName).Distinct();
             foreach (var key in query)
             {
                 ret.Add(key);
@@ -249,35 +249,33 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
         {
             bool changesMade = false;
             List<string> storedGroupNames = getAllGroupNamesInFunctionalitySettingsDictionary();
-            // The method name says customer plugins, but here it collects the distinct
-            // functionality numbers stored in functionalitySettings.
-            List<int> storedFunctionalities = getCustomerPluginsInDictionary(functionalitySettings);
+            List<int> storedFunctionalities = getItemsInDictionary(functionalitySettings);
 
             // Functionalities are checked against every value of the Functionality enum, not
             // against the functionalities list given to the constructor, while the default store
             // and CheckGroupSettings use that list.
-            var enumFs = new List<int>(Enum.GetValues(typeof(Functionality)).Cast<int>());
+            var enumFunctionalities = new List<int>(Enum.GetValues(typeof(Functionality)).Cast<int>());
 
-            foreach (int funcNr in enumFs)
+            foreach (int functionality in enumFunctionalities)
             {
-                if (!storedFunctionalities.Contains(funcNr))
+                if (!storedFunctionalities.Contains(functionality))
                 {
                     changesMade = true;
-                    foreach (var grName in storedGroupNames)
+                    foreach (var groupName in storedGroupNames)
                     {
-                        functionalitySettings.Add(new SettingKey(grName, funcNr), false);
+                        functionalitySettings.Add(new SettingKey(groupName, functionality), false);
                     }
                 }
             }
 
-            foreach (int func in storedFunctionalities)
+            foreach (int functionality in storedFunctionalities)
             {
-                if (!enumFs.Contains(func))
+                if (!enumFunctionalities.Contains(functionality))
                 {
                     changesMade = true;
-                    foreach (var folder in storedGroupNames)
+                    foreach (var groupName in storedGroupNames)
                     {
-                        functionalitySettings.Remove(new SettingKey(folder, func));
+                        functionalitySettings.Remove(new SettingKey(groupName, functionality));
                     }
                 }
             }
@@ -290,7 +288,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
 
         private void CheckCustomerPluginSetting(List<int> availablePlugins)
         {
-            bool changedMade = false;
+            bool changesMade = false;
             // Groups are read from functionalitySettings, so a plugin is added only for groups
             // that already have functionality entries; a group with none gets no new plugin keys.
             List<string> storedGroups = getAllGroupNamesInFunctionalitySettingsDictionary();
@@ -298,10 +296,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
             {
                 // A plugin counts as present if any group has a key for it; a group missing just
                 // that plugin is not filled in.
-                int countPlugin = customerPluginSettings.Keys.Where(b => b.Item == plugin).Select(b => b.Item).Count();
-                if (countPlugin == 0)
+                int pluginCount = customerPluginSettings.Keys.Where(key => key.Item == plugin).Select(key => key.Item).Count();
+                if (pluginCount == 0)
                 {
-                    changedMade = true;
+                    changesMade = true;
                     foreach (var group in storedGroups)
                     {
                         customerPluginSettings.Add(new SettingKey(group, plugin), false);
@@ -309,7 +307,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
                 }
             }
 
-            if (changedMade)
+            if (changesMade)
             {
                 SaveSettingsStore();
             }
@@ -317,15 +315,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
 
         private void CheckGroupSettings()
         {
-            bool changedMade = false;
+            bool changesMade = false;
             List<string> allGroupNames = getAllGroupNamesInFunctionalitySettingsDictionary();
-            List<int> storedFunctionalities = getCustomerPluginsInDictionary(functionalitySettings);
-            List<int> storedPlugins = getCustomerPluginsInDictionary(customerPluginSettings);
+            List<int> storedFunctionalities = getItemsInDictionary(functionalitySettings);
+            List<int> storedPlugins = getItemsInDictionary(customerPluginSettings);
             foreach (var group in theConfiguration.Groups.ToList())
             {
                 if (!allGroupNames.Contains(group.Name))
                 {
-                    changedMade = true;
+                    changesMade = true;
                     //Add the `group`s keys to the `dictionaries` and set its `default values` `false`!
                     foreach (var functionality in functionalities.ToList())
                     {
@@ -346,10 +344,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
             // or customer plugin entries is never detected here and keeps its stale entries.
             foreach (var groupName in allGroupNames)
             {
-                int countGrp = theConfiguration.Groups.Where(g => g.Name == groupName).Count();
-                if (countGrp == 0)
+                int groupCount = theConfiguration.Groups.Where(g => g.Name == groupName).Count();
+                if (groupCount == 0)
                 {
-                    changedMade = true;
+                    changesMade = true;
                     //Delete all stored settings of this `group`!
                     foreach (var functionality in storedFunctionalities)
                     {
@@ -367,16 +365,16 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.Settings
                 }
             }
 
-            if (changedMade)
+            if (changesMade)
             {
                 SaveSettingsStore();
             }
         }
 
-        private List<int> getCustomerPluginsInDictionary(Dictionary<SettingKey, bool> dictionary)
+        private List<int> getItemsInDictionary(Dictionary<SettingKey, bool> dictionary)
         {
             List<int> ret = new List<int>();
-            var query = dictionary.Keys.Select(b => b.Item).Distinct();
+            var query = dictionary.Keys.Select(key => key.Item).Distinct();
             foreach (var key in query)
             {
                 ret.Add(key);
