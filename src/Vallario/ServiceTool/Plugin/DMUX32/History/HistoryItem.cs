@@ -9,7 +9,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 		// Members
 		private List<ActionItem> actions;
 		private string folder;
-		private DMUX32 theDMUX32;
+		private DMUX32 plugin;
 		private string pluginName;
 		private string vin;
 		private string hsn;
@@ -27,18 +27,18 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 		/// Initializes a new instance of the HistoryItem class, with the specified pluginName.
 		/// </summary>
 		/// <param name="pluginName">Name of the plugin that is being monitored.</param>
-		public HistoryItem(string pluginName, DMUX32 theDMUX32)
-			: this(pluginName, string.Empty, string.Empty, string.Empty, theDMUX32) { }
+		public HistoryItem(string pluginName, DMUX32 plugin)
+			: this(pluginName, string.Empty, string.Empty, string.Empty, plugin) { }
 
 		/// <summary>
 		/// The history of one unit: its file in folder is named by pluginName, vin and hsn.
 		/// </summary>
-		public HistoryItem(string pluginName, string vin, string hsn, string folder, DMUX32 theDMUX32) {
+		public HistoryItem(string pluginName, string vin, string hsn, string folder, DMUX32 plugin) {
 			PluginName = pluginName;
 			VIN = vin;
 			HSN = hsn;
 			Folder = folder;
-			TheDMUX32 = theDMUX32;
+			Plugin = plugin;
 		}
 		//-------------------------------------------------------------------------------
 
@@ -54,9 +54,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 			set { folder = value; }
 		}
 
-		private DMUX32 TheDMUX32 {
-			get { return theDMUX32; }
-			set { theDMUX32 = value; }
+		private DMUX32 Plugin {
+			get { return plugin; }
+			set { plugin = value; }
 		}
 		//-------------------------------------------------------------------------------
 
@@ -115,7 +115,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 						using (StreamReader reader = new StreamReader(new FileStream(fullFileName, FileMode.Open, FileAccess.Read))) {
 							string line = null;
 							while ((line = reader.ReadLine()) != null) {
-								loadedActions.Add(ActionItem.Load(line, TheDMUX32));
+								loadedActions.Add(ActionItem.Load(line, Plugin));
 							}
 						}
 						loaded = true;
@@ -136,13 +136,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 		//-------------------------------------------------------------------------------
 
 		// Public methods
-		public static HistoryItem Load(string filename, DMUX32 theDMUX32) {
-			string objPluginName = null;
-			string objVin = null;
-			string objHsn = null;
+		public static HistoryItem Load(string filename, DMUX32 plugin) {
+			string pluginName = null;
+			string vin = null;
+			string hsn = null;
 
-			Recording.HistoryManager.ParseFileName(filename, out objPluginName, out objVin, out objHsn);
-			HistoryItem item = new HistoryItem(objPluginName, objVin, objHsn, Path.GetDirectoryName(filename), theDMUX32);
+			Recording.HistoryManager.ParseFileName(filename, out pluginName, out vin, out hsn);
+			HistoryItem item = new HistoryItem(pluginName, vin, hsn, Path.GetDirectoryName(filename), plugin);
 			return item;
 		}
 
@@ -182,10 +182,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History {
 
 			// Overwrite VIN, but first check if they are not the same!
 			if (VIN != item.VIN) {
-				string fileNameDel = HistoryFileName;
+				string oldFileName = HistoryFileName;
 				VIN = item.VIN;
 
-				File.Delete(Path.Combine(historyFolder, fileNameDel));
+				File.Delete(Path.Combine(historyFolder, oldFileName));
 			}
 
 			// Concatenate list with actions

@@ -58,7 +58,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       string result = html;
       string entries = string.Empty;
       bool withHeader = true;
-      DataTable table = (DataTable) this.actionItem.Data;
+      DataTable table = this.actionItem.Data;
       for (int index = 0; index < table.Rows.Count; ++index)
       {
         string entry = ReportGenerator.LoadResource(this.actionItem.Action.ToString() + StringDecoder.DecodeBase64Unicode("VABlAG0AcABsAGEAdABlAC4AdAB4AHQA"));
@@ -85,12 +85,12 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     {
       string result = entry;
       string properties = string.Empty;
-      DataTable table = (DataTable) this.actionItem.Data;
+      DataTable table = this.actionItem.Data;
       if (this.actionItem is DiagnosticsActionItem)
       {
         DiagnosticsActionItem diagnosticsActionItem = this.actionItem as DiagnosticsActionItem;
         DiagnosticItem diagnosticItem = diagnosticsActionItem.DiagnosticItems[row];
-        AdditionalInfoItem info = (AdditionalInfoItem) diagnosticItem.AdditionalInformation;
+        AdditionalInfoItem info = diagnosticItem.AdditionalInformation;
         properties = properties + this.BuildOtherProperty(table.Columns[0].Caption, diagnosticItem.StatusTranslation.ToString(), string.Empty);
         properties = properties + this.BuildOtherProperty(table.Columns[1].Caption, diagnosticItem.Priority.ToString(), string.Empty);
         properties = properties + this.BuildOtherProperty(table.Columns[2].Caption, diagnosticItem.Spn.ToString(), diagnosticItem.SpnTranslation.ToString());
@@ -125,7 +125,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     private string ReplaceEntryKeys(string entry)
     {
       string result = entry;
-      DataTable table = (DataTable) this.actionItem.Data;
+      DataTable table = this.actionItem.Data;
       for (int column = 0; column < table.Columns.Count; ++column)
         result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEUATgBUAFIAWQBLAEUAWQBfAA==") + column + StringDecoder.DecodeBase64Unicode("JQA+AA=="), WebUtility.HtmlEncode(table.Columns[column].Caption));
       return result;
@@ -134,7 +134,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     private string ReplaceEntryValues(string entry, int row)
     {
       string result = entry;
-      DataTable table = (DataTable) this.actionItem.Data;
+      DataTable table = this.actionItem.Data;
       if (this.actionItem is DiagnosticsActionItem)
       {
         DiagnosticsActionItem diagnosticsActionItem = this.actionItem as DiagnosticsActionItem;
@@ -178,45 +178,45 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
       }
       property = ReportGenerator.actionPropertyTemplate;
       property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), StringDecoder.DecodeBase64Unicode(""));
-      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetFullName((string) this.actionItem.User)));
+      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetFullName(this.actionItem.User)));
       result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYAVQBMAEwATgBBAE0ARQAlAD4A"), property);
       property = ReportGenerator.actionPropertyTemplate;
       property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAEsARQBZACUAPgA="), StringDecoder.DecodeBase64Unicode("RwByAG8AdQBwACAARABlAHMAYwByAGkAcAB0AGkAbwBuAA=="));
-      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetGroupDescriptions((string) this.actionItem.User)));
+      property = property.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEEAQwBUAEkATwBOAF8AUABSAE8AUABfAFYAQQBMAFUARQAlAD4A"), WebUtility.HtmlEncode(this.GetGroupDescriptions(this.actionItem.User)));
       result = result.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEcAUgBPAFUAUABEAEUAUwBDAFIAJQA+AA=="), property);
       return result;
     }
 
     private string GetGroupDescriptions(string userName)
     {
-      string str = string.Empty;
-      IConfiguration configuration = (IConfiguration) this.plugin.GetConfiguration();
+      string descriptions = string.Empty;
+      IConfiguration configuration = this.plugin.GetConfiguration();
       foreach (IUser user in configuration.Users)
       {
         if (user.UserName == userName)
         {
           foreach (IGroup group in user.Groups)
           {
-            if (str == string.Empty)
-              str = group.Description;
+            if (descriptions == string.Empty)
+              descriptions = group.Description;
             else
-              str = str + StringDecoder.DecodeBase64Unicode("LAAgAA==") + group.Description;
+              descriptions = descriptions + StringDecoder.DecodeBase64Unicode("LAAgAA==") + group.Description;
           }
         }
       }
-      return str;
+      return descriptions;
     }
 
     private string GetFullName(string userName)
     {
-      string str = string.Empty;
-      IConfiguration configuration = (IConfiguration) this.plugin.GetConfiguration();
+      string fullName = string.Empty;
+      IConfiguration configuration = this.plugin.GetConfiguration();
       foreach (IUser user in configuration.Users)
       {
         if (user.UserName == userName)
-          str = user.FirstName + StringDecoder.DecodeBase64Unicode("IAA=") + user.LastName;
+          fullName = user.FirstName + StringDecoder.DecodeBase64Unicode("IAA=") + user.LastName;
       }
-      return str;
+      return fullName;
     }
 
     private Dictionary<string, string> GetPropertyValues(Type type, object item)
@@ -230,17 +230,17 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     public string GenerateHtml(string note, bool forcePrint)
     {
       this.note = note;
-      string b = ReportGenerator.actionTemplate;
+      string html = ReportGenerator.actionTemplate;
       if (forcePrint)
-        b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), StringDecoder.DecodeBase64Unicode(""));
+        html = html.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), StringDecoder.DecodeBase64Unicode(""));
       else
-        b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), "");
-      b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAFMAVABZAEwARQBfAEMAUwBTACUAPgA="), ReportGenerator.styleContent);
-      b = b.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEwAUwBUAF8AVABJAFQATABFACUAPgA="), StringDecoder.DecodeBase64Unicode("TABvAGcAZQBuAGEAIABTAGUAcgB2AGkAYwBlACAAVABvAG8AbAA="));
-      b = this.InsertNote(b);
-      b = this.InsertActionProperties(b);
-      b = this.InsertActionEntries(b);
-      return b;
+        html = html.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEYASQBOAEEATABfAEoAQQBWAEEAUwBDAFIASQBQAFQAJQA+AA=="), "");
+      html = html.Replace(StringDecoder.DecodeBase64Unicode("PAAlAFMAVABZAEwARQBfAEMAUwBTACUAPgA="), ReportGenerator.styleContent);
+      html = html.Replace(StringDecoder.DecodeBase64Unicode("PAAlAEwAUwBUAF8AVABJAFQATABFACUAPgA="), StringDecoder.DecodeBase64Unicode("TABvAGcAZQBuAGEAIABTAGUAcgB2AGkAYwBlACAAVABvAG8AbAA="));
+      html = this.InsertNote(html);
+      html = this.InsertActionProperties(html);
+      html = this.InsertActionEntries(html);
+      return html;
     }
   }
 }

@@ -9,7 +9,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
     {
         private string[] data;
 
-        private HistoryDataSet.SoftwareDownloadDataTable softwareDownLoadData;
+        private HistoryDataSet.SoftwareDownloadDataTable softwareDownloadData;
 
         #region Construction
 
@@ -29,11 +29,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                if (softwareDownLoadData == null)
+                if (softwareDownloadData == null)
                 {
-                    softwareDownLoadData = ConvertData();
+                    softwareDownloadData = ConvertData();
                 }
-                return softwareDownLoadData;
+                return softwareDownloadData;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
@@ -47,11 +47,11 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
         {
             HistoryDataSet.SoftwareDownloadDataTable dataTable;
             dataTable = new HistoryDataSet.SoftwareDownloadDataTable();
-            int num = 0;
-            while (num + dataTable.Columns.Count <= this.data.Length)
+            int index = 0;
+            while (index + dataTable.Columns.Count <= this.data.Length)
             {
-                dataTable.AddSoftwareDownloadRow(this.data[num]);
-                num += dataTable.Columns.Count;
+                dataTable.AddSoftwareDownloadRow(this.data[index]);
+                index += dataTable.Columns.Count;
             }
             return dataTable;
         }
