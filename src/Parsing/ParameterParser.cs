@@ -7,14 +7,14 @@ namespace Parsing
 {
     internal class ParameterParser
     {
-        private void ParseLine(string b)
+        private void ParseLine(string line)
         {
             Parameter parameter = new Parameter();
             Regex regex = new Regex(StringDecoder.DecodeBase64Unicode(""));
             int nameCount = 0;
             bool parsed = false;
 
-            foreach (object obj in regex.Matches(b))
+            foreach (object obj in regex.Matches(line))
             {
                 Match match = (Match)obj;
                 int groupIndex = 0;
@@ -29,8 +29,8 @@ namespace Parsing
                     {
                         string groupName = regex.GroupNameFromNumber(groupIndex);
 
-                        string postAddress = "address";
-                        if (groupName == postAddress)
+                        string addressGroup = "address";
+                        if (groupName == addressGroup)
                         {
                             if (nameCount == 0)
                             {

@@ -33,8 +33,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
     {
         private const string HaspProduct = "DMUX32";
 
-        private readonly IConfiguration _Configuration;
-        private readonly DMUX32InstanceConfiguration creationConfiguration;
+        private readonly IConfiguration configuration;
+        private readonly DMUX32InstanceConfiguration instanceConfiguration;
         private readonly SettingsStore settingsStore;
         private readonly IDMUX32Facade facade;
         private readonly HistoryRecorder historyRecorder;
@@ -44,8 +44,8 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         public DMUX32(IConfiguration configuration, ILocalizer localizer, DMUX32InstanceConfiguration instanceConfiguration, FormSamtec formSamtec)
         {
             Localizer.Initialize(localizer);
-            _Configuration = configuration;
-            creationConfiguration = instanceConfiguration;
+            this.configuration = configuration;
+            this.instanceConfiguration = instanceConfiguration;
             // DMUX32 has no customer plug-ins: its facade never asks its customer access.
             settingsStore = new SettingsStore(configuration, instanceConfiguration.SettingsFile, new List<int>(), Enum.GetValues(typeof(Functionality)).Cast<int>().ToList());
             facade = new Vallario.DMUX32Facade.DMUX32Facade(formSamtec);
@@ -60,10 +60,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         public event EventHandler CommunicationStopped;
         public event EventHandler<ProgressEventArgs> ProgressChanged;
 
-        /// <summary>The DMUX32 code names no plug-in id.</summary>
+        /// <summary>DMUX32 has no plug-in id.</summary>
         public int PluginId { get { throw new NotSupportedException(); } }
 
-        public string Name { get { return creationConfiguration.Name; } }
+        public string Name { get { return instanceConfiguration.Name; } }
 
         public UserControl PluginUI
         {
@@ -136,12 +136,12 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         internal IConfiguration GetConfiguration()
         {
-            return _Configuration;
+            return configuration;
         }
 
         internal DMUX32InstanceConfiguration GetInstanceConfiguration()
         {
-            return creationConfiguration;
+            return instanceConfiguration;
         }
 
         internal SettingsStore GetSettingsStore()
@@ -185,7 +185,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         private FeatureToggle GetFunctionalityToggle(Functionality functionality)
         {
             bool enabledByCustomer = HaspDongle.ReadEnabledFunctionalities(HaspProduct).Contains((int)functionality);
-            return new FeatureToggle(enabledByCustomer, settingsStore.isFunctionalityEnabledForUser(functionality, _Configuration.LoggedInUser));
+            return new FeatureToggle(enabledByCustomer, settingsStore.isFunctionalityEnabledForUser(functionality, configuration.LoggedInUser));
         }
 
         /// <summary>
@@ -245,7 +245,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         /// </summary>
         private void DownloadSoftware(string packageFile)
         {
-            string folder = Path.GetFullPath(_Configuration.TempFolder);
+            string folder = Path.GetFullPath(configuration.TempFolder);
             RaiseOnContext(OnCommunicationStarted, new StartCommunicationEventsArgs());
             facade.FacadeEvent += OnFacadeEvent;
             try
@@ -260,7 +260,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
                 try
                 {
-                    _Configuration.unzipFile(packageFile, folder);
+                    configuration.unzipFile(packageFile, folder);
                 }
                 catch (Exception ex)
                 {
@@ -268,13 +268,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                 }
 
                 facade.DownloadProgram(folder, Path.GetExtension(packageFile).TrimStart('.'));
-                historyRecorder.RecordSoftwareDownload(Name, _Configuration.LoggedInUser, facade.GetEcuInfo(), packageFile);
+                historyRecorder.RecordSoftwareDownload(Name, configuration.LoggedInUser, facade.GetEcuInfo(), packageFile);
             }
             finally
             {
                 try
                 {
-                    _Configuration.removeUnzippedFiles(packageFile, folder);
+                    configuration.removeUnzippedFiles(packageFile, folder);
                 }
                 catch
                 {
@@ -306,7 +306,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             RaiseOnContext(OnProgressChanged, new ProgressEventArgs(e.TotalPercentage, Localizer.Find(Action.SoftwareDownload.ToString())));
         }
 
-        /// <summary>The jobs run on a pool thread; the host gets their events on the thread that created the plug-in.</summary>
+        /// <summary>The work runs on a pool thread; the host gets its events on the thread that created the plug-in.</summary>
         private void RaiseOnContext<T>(System.Action<T> raise, T args) where T : EventArgs
         {
             messageQueueContext.RaiseEvent(raise, args);

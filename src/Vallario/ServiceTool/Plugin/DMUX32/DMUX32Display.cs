@@ -33,7 +33,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         private Dictionary<string, List<string>> m_filesByIdentifier;
         private Dictionary<string, List<string>> m_filesByGroup;
         private List<DMUX32Information> m_informations = new List<DMUX32Information>();
-        private bool _initialized;
+        private bool m_historyLoaded;
 
         public DMUX32Display()
         {
@@ -51,10 +51,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         private class CustomItem<T>
         {
-            public CustomItem(string displayText, T obj)
+            public CustomItem(string displayText, T value)
             {
                 DisplayText = displayText;
-                Object = obj;
+                Object = value;
             }
 
             public string DisplayText { get; private set; }
@@ -114,14 +114,14 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
                 result.Rethrow();
 
-                var temp = new List<DMUX32Information>();
+                var informations = new List<DMUX32Information>();
 
                 foreach (var data in m_informations)
                 {
-                    temp.Add(new DMUX32Information(data));
+                    informations.Add(new DMUX32Information(data));
                 }
 
-                InformationListView.ItemsSource = temp;
+                InformationListView.ItemsSource = informations;
 
                 foreach (SortDescription sortDescription in sortDescriptions)
                 {
@@ -129,7 +129,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                 }
                 var i = 0;
 
-                foreach (var info in temp)
+                foreach (var info in informations)
                 {
                     if (info.CanBeWritten)
                     {
@@ -195,7 +195,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
             m_selectedTab = (TabItem)MainTabs.SelectedItem;
 
-            if (m_selectedTab != null && m_selectedTab == HistoryTab && !_initialized)
+            if (m_selectedTab != null && m_selectedTab == HistoryTab && !m_historyLoaded)
             {
                 LoadHistoryGroups();
                 e.Handled = true;
@@ -243,7 +243,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             GroupComboBox.SelectedIndex = -1;
             GroupComboBox.SelectionChanged -= GroupComboBox_SelectionChanged;
             GroupComboBox.SelectionChanged += GroupComboBox_SelectionChanged;
-            _initialized = true;
+            m_historyLoaded = true;
         }
 
         private void FlashFinished(DeferredException result)
@@ -298,15 +298,15 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         private void browseButton_Click(object sender, RoutedEventArgs e)
         {
-            var fbd = new System.Windows.Forms.FolderBrowserDialog();
+            var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
 
-            fbd.SelectedPath = m_downloadFolder;
-            fbd.Description = Localizer.Find("HistoryFoldersSave");
-            fbd.ShowNewFolderButton = false;
+            folderDialog.SelectedPath = m_downloadFolder;
+            folderDialog.Description = Localizer.Find("HistoryFoldersSave");
+            folderDialog.ShowNewFolderButton = false;
 
-            if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                SetDownloadFolder(fbd.SelectedPath);
+                SetDownloadFolder(folderDialog.SelectedPath);
             }
         }
 
@@ -318,32 +318,32 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                 sortDescriptions.Add(sortDescription);
             }
 
-            var temp = new List<CustomItem<string>>();
+            var packages = new List<CustomItem<string>>();
 
             if (Directory.Exists(folder))
             {
                 foreach (var fileName in Directory.GetFiles(folder, StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA==")))
                 {
-                    temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
+                    packages.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
                 foreach (var fileName in Directory.GetFiles(folder, Path.ChangeExtension(StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA=="), StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIAQwBfAEEA"))))
                 {
-                    temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
+                    packages.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
                 foreach (var fileName in Directory.GetFiles(folder, Path.ChangeExtension(StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA=="), StringDecoder.DecodeBase64Unicode("TQBPAEsASQAzADIATQBfAEEA"))))
                 {
-                    temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
+                    packages.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
 
                 foreach (var fileName in Directory.GetFiles(folder, Path.ChangeExtension(StringDecoder.DecodeBase64Unicode("KgAuAEQATQBVAFgAMwAyAEMAXwBBAA=="), StringDecoder.DecodeBase64Unicode("RABNAFUAWAAzADIATQBfAEEA"))))
                 {
-                    temp.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
+                    packages.Add(new CustomItem<string>(Path.GetFileName(fileName), fileName));
                 }
             }
 
-            PackagesListView.ItemsSource = temp;
+            PackagesListView.ItemsSource = packages;
 
             foreach (var sortDescription in sortDescriptions)
             {
@@ -596,7 +596,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
                     HistoryListView.Items.SortDescriptions.Add(sortDescription);
                 }
 
-                _initialized = true;
+                m_historyLoaded = true;
 
                 if (HistoryListView.Items.Count > 0)
                     HistoryListView.SelectedIndex = 0;
@@ -641,7 +641,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
             }
 
             HistoryListView.ItemsSource = null;
-            _initialized = false;
+            m_historyLoaded = false;
         }
 
         private void m_historyWatcher_Changed(object sender, RenamedEventArgs e)

@@ -9,7 +9,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
     /// DMUX32 instance configuration holds configuration parameters for one instance of DMUX32.
     /// </summary>
     public class DMUX32InstanceConfiguration {
-        private string _SettingsFile;
+        private string m_SettingsFile;
         private string m_SpnTranslationFile;
         private string m_FmiTranslationFile;
         private string m_FreezeFrameTranslationFile;
@@ -40,10 +40,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
         /// </summary>
         public string SettingsFile {
             get {
-                return ResolvePath(this._SettingsFile);
+                return ResolvePath(this.m_SettingsFile);
             }
             private set {
-                this._SettingsFile = value;
+                this.m_SettingsFile = value;
             }
         }
         
@@ -157,7 +157,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
         public void Save(XmlWriter writer) {
             writer.WriteStartElement(DMUX32Configuration.XmlTag.Plugin.ToString());
             writer.WriteAttributeString(DMUX32Configuration.XmlAttribute.Name.ToString(), this.Name);
-            writer.WriteElementString(DMUX32Configuration.XmlTag.Settings_File.ToString(), this._SettingsFile);
+            writer.WriteElementString(DMUX32Configuration.XmlTag.Settings_File.ToString(), this.m_SettingsFile);
             writer.WriteElementString(DMUX32Configuration.XmlTag.SPN_Translation_File.ToString(), this.m_SpnTranslationFile);
             writer.WriteElementString(DMUX32Configuration.XmlTag.FMI_Translation_File.ToString(), this.m_FmiTranslationFile);
             writer.WriteElementString(DMUX32Configuration.XmlTag.FreezeFrame_Translation_File.ToString(), this.m_FreezeFrameTranslationFile);
@@ -175,7 +175,7 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
             XElement plugin = XElement.Load(reader);
             DMUX32InstanceConfiguration configuration = new DMUX32InstanceConfiguration();
             configuration.Name = (string)plugin.Attribute(DMUX32Configuration.XmlAttribute.Name.ToString());
-            configuration._SettingsFile = (string)plugin.Element(DMUX32Configuration.XmlTag.Settings_File.ToString());
+            configuration.m_SettingsFile = (string)plugin.Element(DMUX32Configuration.XmlTag.Settings_File.ToString());
             configuration.m_SpnTranslationFile = (string)plugin.Element(DMUX32Configuration.XmlTag.SPN_Translation_File.ToString());
             configuration.m_FmiTranslationFile = (string)plugin.Element(DMUX32Configuration.XmlTag.FMI_Translation_File.ToString());
             configuration.m_FreezeFrameTranslationFile = (string)plugin.Element(DMUX32Configuration.XmlTag.FreezeFrame_Translation_File.ToString());

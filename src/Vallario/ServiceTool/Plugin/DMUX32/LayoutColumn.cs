@@ -16,13 +16,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
 
         #region Protected methods
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        protected static bool HasPropertyValue(GridViewColumn column, DependencyProperty dp)
+        protected static bool HasPropertyValue(GridViewColumn column, DependencyProperty property)
         {
             if (column == null)
                 throw new ArgumentNullException("column");
-            object o = column.ReadLocalValue(dp);
-            if (o != null &&
-                (object)o.GetType() == (object)dp.PropertyType)
+            object value = column.ReadLocalValue(property);
+            if (value != null &&
+                value.GetType() == property.PropertyType)
             {
                 return true;
             }
@@ -30,14 +30,14 @@ namespace Vallario.ServiceTool.Plugin.DMUX32
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        protected static double? GetColumnWidth(GridViewColumn column, DependencyProperty dp)
+        protected static double? GetColumnWidth(GridViewColumn column, DependencyProperty property)
         {
-            if ((column == null))
+            if (column == null)
                 throw new ArgumentNullException("column");
-            object o = column.ReadLocalValue(dp);
-            if (o != null && (object)o.GetType() == (object)dp.PropertyType)
+            object value = column.ReadLocalValue(property);
+            if (value != null && value.GetType() == property.PropertyType)
             {
-                return ((double)o);
+                return ((double)value);
             }
             return null;
         }
