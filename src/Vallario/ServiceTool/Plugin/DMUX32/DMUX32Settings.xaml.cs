@@ -67,10 +67,10 @@ namespace Vallario.ServiceTool.Plugin.DMUX32 {
         }
         
         private void OnKeyUpOnTreeView(object sender, KeyEventArgs e) {
-            SettingsViewModel vm = this.settingsTree.SelectedItem as SettingsViewModel;
-            if ((vm != null)) {
+            SettingsViewModel viewModel = this.settingsTree.SelectedItem as SettingsViewModel;
+            if ((viewModel != null)) {
                 if ((e.Key == Key.Space)) {
-                    vm.IsChecked = (vm.IsChecked == false);
+                    viewModel.IsChecked = (viewModel.IsChecked == false);
                 }
             }
         }

@@ -56,13 +56,13 @@ namespace Vallario.ServiceTool.Plugin.DMUX32.History
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private List<DiagnosticItem> GetDiagnosticItems(string[] data)
 		{
-			List<DiagnosticItem> list = new List<DiagnosticItem>();
+			List<DiagnosticItem> items = new List<DiagnosticItem>();
 			HistoryDataSet.DiagnosticsDataTable diagnosticsDataTable = new HistoryDataSet.DiagnosticsDataTable();
 			for (int i = 0; i + diagnosticsDataTable.Columns.Count <= data.Length; i += diagnosticsDataTable.Columns.Count)
 			{
-				list.Add(new DiagnosticItem(data[i + 2], data[i + 3], data[i], data[i + 1], data[i + 4], data[i + 5], new AdditionalInfoItem(data[i + 6], data[i + 7], data[i + 8], data[i + 9], data[i + 10], data[i + 11], data[i + 2], Translator), Translator));
+				items.Add(new DiagnosticItem(data[i + 2], data[i + 3], data[i], data[i + 1], data[i + 4], data[i + 5], new AdditionalInfoItem(data[i + 6], data[i + 7], data[i + 8], data[i + 9], data[i + 10], data[i + 11], data[i + 2], Translator), Translator));
 			}
-			return list;
+			return items;
 		}
 
 		private DiagnosticsTranslator Translator
