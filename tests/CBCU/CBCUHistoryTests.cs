@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using C17D9AJMTbFWsmvTuW;
+using CBCUHistoryRecording;
 using Vallario.ServiceTool.Interface;
 using Vallario.ServiceTool.Plugin;
 using Vallario.ServiceTool.Plugin.CBCU.History;

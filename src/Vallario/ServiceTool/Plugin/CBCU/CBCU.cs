@@ -5,7 +5,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 {
     using A2lParsing;
     using Async;
-    using C17D9AJMTbFWsmvTuW;
+    using CBCUHistoryRecording;
     using Config.DeviceSelection;
     using CustomerAccessAdapters;
     using FeatureToggles;
@@ -36,7 +36,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
     using System.Windows.Threading;
     using SynchronizationExtensions;
     using Action = Vallario.ServiceTool.Plugin.CBCU.History.Action;
-    using HistoryRecorder = C17D9AJMTbFWsmvTuW.HistoryManager;
+    using HistoryRecorder = CBCUHistoryRecording.HistoryManager;
 
     public partial class CBCU : IPlugin
     {

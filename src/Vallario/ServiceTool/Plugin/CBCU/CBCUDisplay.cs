@@ -1,4 +1,4 @@
-using C17D9AJMTbFWsmvTuW;
+using CBCUHistoryRecording;
 using Async;
 using PluginErrors;
 using Vallario.ServiceTool.Plugin.CBCU.Diagnostics;

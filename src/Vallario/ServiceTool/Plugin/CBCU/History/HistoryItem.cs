@@ -146,7 +146,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
             String vin;
             String hsn;
 
-            C17D9AJMTbFWsmvTuW.HistoryManager.ParseHistoryFileName(filename, out pluginName, out vin, out hsn);
+            CBCUHistoryRecording.HistoryManager.ParseHistoryFileName(filename, out pluginName, out vin, out hsn);
             string vinFileDirectory = Path.GetDirectoryName(filename);
             return new HistoryItem(pluginName, vin, hsn, vinFileDirectory, theCBCU);
         }

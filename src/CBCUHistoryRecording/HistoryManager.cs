@@ -7,7 +7,7 @@ using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ZR32AFacade;
 using Vallario.ServiceTool.Plugin.CBCU.History;
 
-namespace C17D9AJMTbFWsmvTuW
+namespace CBCUHistoryRecording
 {
     internal class HistoryManager
     {
