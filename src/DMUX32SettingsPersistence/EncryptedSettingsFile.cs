@@ -4,7 +4,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
-using FileException = yBO19ZvaS5teFoUDqJ.FileException;
+using FileException = SettingsFileErrors.FileException;
 using SettingsWriteException = LocalizedExceptions.SettingsSaveException;
 
 namespace DMUX32SettingsPersistence

@@ -67,7 +67,7 @@ namespace Tests.DMUX32
             var groups = new Dictionary<string, bool>();
             try
             {
-                Assert.Throws<yBO19ZvaS5teFoUDqJ.FileException>(() => EncryptedSettingsFile.LoadSettings(renamed, ref customers, ref functionalities, ref groups));
+                Assert.Throws<SettingsFileErrors.FileException>(() => EncryptedSettingsFile.LoadSettings(renamed, ref customers, ref functionalities, ref groups));
             }
             finally
             {

@@ -6,7 +6,7 @@ using Vallario.ServiceTool.Plugin.CBCU;
 #endregion
 
 // Namespace
-namespace yBO19ZvaS5teFoUDqJ
+namespace SettingsFileErrors
 {
     //Class
     internal class FileException : Support.Exceptions.LocalizableException
