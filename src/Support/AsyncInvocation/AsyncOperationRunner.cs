@@ -19,7 +19,7 @@ namespace Support.AsyncInvocation
 		/// <summary>
 		/// Die Delegate, welche nach der Beendigung eines Methodenaufrufes ausgeführt werden soll.
 		/// </summary>
-		protected object EndAction2;
+		protected object endAction;
 
 		/// <summary>
 		/// Die registrierten Handler des Finished-Events.
@@ -61,12 +61,12 @@ namespace Support.AsyncInvocation
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal AsyncOperationRunner(Vallario.ServiceTool.Plugin.CBCU.CBCU.InformationReadRunner parameters, List<CBCUInformation> resultList, Action<DeferredException> callback, Action onEnd)
+		internal AsyncOperationRunner(Vallario.ServiceTool.Plugin.CBCU.CBCU.InformationReadRunner informationReader, List<CBCUInformation> resultList, Action<DeferredException> callback, Action onEnd)
 			: this()
 		{
 			completedCallback = callback;
-			EndAction2 = onEnd;
-			parameters.BeginInvoke(resultList, new global::System.AsyncCallback(OnInformationReadCompleted), parameters);
+			endAction = onEnd;
+			informationReader.BeginInvoke(resultList, new global::System.AsyncCallback(OnInformationReadCompleted), informationReader);
 		}
 
 
@@ -75,7 +75,7 @@ namespace Support.AsyncInvocation
 			: this()
 		{
 			completedCallback = callback;
-			EndAction2 = onEnd;
+			endAction = onEnd;
 			softwareDownload.BeginInvoke(path, altCustomerCode, new global::System.AsyncCallback(OnDownloadCompleted), softwareDownload);
 		}
 
@@ -145,13 +145,13 @@ namespace Support.AsyncInvocation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void NotifyEnd()
 		{
-			if (EndAction2 != null)
+			if (endAction != null)
 			{
-				InvokeEndAction(EndAction2);
+				InvokeEndAction(endAction);
 			}
 			if (finishedHandlers != null)
 			{
-				((global::System.EventHandler<global::System.EventArgs>)finishedHandlers).Invoke((object)this, global::System.EventArgs.Empty);
+				((global::System.EventHandler<global::System.EventArgs>)finishedHandlers).Invoke(this, global::System.EventArgs.Empty);
 			}
 		}
 

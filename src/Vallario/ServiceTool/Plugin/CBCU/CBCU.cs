@@ -136,7 +136,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             return this.creationConfiguration.SpnTranslationFile;
         }
 
-        internal HistoryRecorder GetDiagnosticsSession()
+        internal HistoryRecorder GetHistoryRecorder()
         {
             return this.historyRecorder;
         }
@@ -333,17 +333,17 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             // no availability cache, add functionality to the list and cache results after call is made
             Functionality readFunctionality = (Functionality)((int)accessLevel + 2 - 1);
             Functionality writeFunctionality = (Functionality)((int)accessLevel + 7 - 1);
-            bool rttn = false;
+            bool readEnabled = false;
             if (read)
             {
-                rttn = this.GetFunctionalityToggle(readFunctionality).IsFullyEnabled();
-                if (rttn)
+                readEnabled = this.GetFunctionalityToggle(readFunctionality).IsFullyEnabled();
+                if (readEnabled)
                 {
                     functionalityList.Add(readFunctionality); // request the availability status of the required functionality
                 }
 
-                param.CanBeRead = rttn;
-                readPossibleLookup.Add(accessLevel, rttn); // cache the availability status
+                param.CanBeRead = readEnabled;
+                readPossibleLookup.Add(accessLevel, readEnabled); // cache the availability status
             }
 
             param.CanBeWritten = this.GetFunctionalityToggle(writeFunctionality).IsFullyEnabled();
@@ -353,7 +353,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 functionalityList.Add(writeFunctionality);
             }
 
-            return read ? rttn : param.CanBeWritten;
+            return read ? readEnabled : param.CanBeWritten;
         }
 
         /// <summary>Creates a new instance of a facade operation implementation.</summary>
@@ -517,9 +517,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
         public bool IsCustomerPluginEnabled(int customerPlugin)
         {
-            bool available = false;
-            available = this.IsCustomerPluginActive(customerPlugin);
-            return available;
+            return this.IsCustomerPluginActive(customerPlugin);
         }
 
         private FeatureToggle GetFunctionalityToggle(Functionality functionality)
@@ -634,11 +632,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             using (new BusyScope(this, Localizer.Find("MPK3xNC3s7Kikrbxx9K+yJS9rxyozLSq")))
             {
                 // Add all functionalities for calling the history
-                List<Functionality> functionalityList2 = new List<Functionality>();
-                functionalityList2.Add(Functionality.ECUInstallationDateWrite);
-                functionalityList2.Add(Functionality.OdometerWrite);
-                functionalityList2.Add(Functionality.VINWrite);
-                using (CBCU.HistoryScope historyObject = new CBCU.HistoryScope(this, Action.InformationWrite, functionalityList2.ToArray()))
+                List<Functionality> functionalityList = new List<Functionality>();
+                functionalityList.Add(Functionality.ECUInstallationDateWrite);
+                functionalityList.Add(Functionality.OdometerWrite);
+                functionalityList.Add(Functionality.VINWrite);
+                using (CBCU.HistoryScope historyObject = new CBCU.HistoryScope(this, Action.InformationWrite, functionalityList.ToArray()))
                 {
                     // Call the facade to do the writing
                     EcuInfoCallResult ecuInfo = GetLastActionFacadeObj(Action.InformationWrite);
@@ -716,11 +714,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// <param name="completedCallback">The method thats's to call once the worker has finished or faulted.</param>
         internal void ReadDiagnosticsAsync(Action<AsyncResult<List<DiagnosticItem>>> completedCallback)
         {
-            DiagnosticsRunner reader = new DiagnosticsRunner(ReadDiagnostics2);
+            DiagnosticsRunner reader = new DiagnosticsRunner(ReadDiagnostics);
             new AsyncWorker<List<DiagnosticItem>>(reader, completedCallback, OnActionEnded);
         }
 
-        internal List<DiagnosticItem> ReadDiagnostics2()
+        internal List<DiagnosticItem> ReadDiagnostics()
         {
             // set culture stuff regarding multithreading and the specific worker's thread
             Thread.CurrentThread.CurrentUICulture = this.GetUiCulture();
@@ -762,11 +760,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// <param name="completedCallback">The method thats's to call once the worker has finished or faulted.</param>
         internal void ClearDiagnosticsAsync(Action<AsyncResult<List<DiagnosticItem>>> completedCallback)
         {
-            DiagnosticsRunner reader = new DiagnosticsRunner(ClearDiagnostics2);
+            DiagnosticsRunner reader = new DiagnosticsRunner(ClearDiagnostics);
             new AsyncWorker<List<DiagnosticItem>>(reader, completedCallback, OnActionEnded);
         }
 
-        internal List<DiagnosticItem> ClearDiagnostics2()
+        internal List<DiagnosticItem> ClearDiagnostics()
         {
             // store whatever list is calculated
             List<DiagnosticItem> dia = new List<DiagnosticItem>();
@@ -818,34 +816,34 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             List<Parameter> returnList = new List<Parameter>();
             readInfo = new EEPROMDataInfo[0];
             functionalityList = new List<Functionality>();
-            string completePath2AsamFile = Path.Combine(this._Configuration.TempFolder, StringDecoder.DecodeBase64Unicode("QQBTAEEATQAuAFoASQBQAA=="));
-            if (!Path.IsPathRooted(completePath2AsamFile))
+            string asamFilePath = Path.Combine(this._Configuration.TempFolder, StringDecoder.DecodeBase64Unicode("QQBTAEEATQAuAFoASQBQAA=="));
+            if (!Path.IsPathRooted(asamFilePath))
             {
-                Uri entryAssembly = new Uri(new Uri(Assembly.GetEntryAssembly().Location), completePath2AsamFile);
-                completePath2AsamFile = entryAssembly.LocalPath;
+                Uri entryAssembly = new Uri(new Uri(Assembly.GetEntryAssembly().Location), asamFilePath);
+                asamFilePath = entryAssembly.LocalPath;
             }
 
-            if (File.Exists(completePath2AsamFile))
+            if (File.Exists(asamFilePath))
             {
                 try
                 {
-                    File.Delete(completePath2AsamFile);
+                    File.Delete(asamFilePath);
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show(Localizer.Find("JMj+y9Cptbmqw7SkuaW5yrrDp7KoxqO5tgCwqsG4pcO4z+Klvrm2yK6q", new object[] { completePath2AsamFile }), Localizer.Find("JMj++Me3usih"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    MessageBox.Show(Localizer.Find("JMj+y9Cptbmqw7SkuaW5yrrDp7KoxqO5tgCwqsG4pcO4z+Klvrm2yK6q", new object[] { asamFilePath }), Localizer.Find("JMj++Me3usih"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     return returnList;
                 }
             }
 
             bool settingsCheckEnabled;
-            this.CurrentFacade.ReadASAM(completePath2AsamFile, out settingsCheckEnabled);
+            this.CurrentFacade.ReadASAM(asamFilePath, out settingsCheckEnabled);
 
-            A2lParser unpacker;
+            A2lParser parser;
             try
             {
-                this._Configuration.unzipFile(completePath2AsamFile, this._Configuration.TempFolder);
-                unpacker = new A2lParser(this._Configuration.TempFolder, settingsCheckEnabled);
+                this._Configuration.unzipFile(asamFilePath, this._Configuration.TempFolder);
+                parser = new A2lParser(this._Configuration.TempFolder, settingsCheckEnabled);
             }
             catch (Exception)
             {
@@ -853,11 +851,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 return returnList;
             }
 
-            List<Parameter> primaryCloud = unpacker.GetParameters();
+            List<Parameter> parsedParameters = parser.GetParameters();
 
             Dictionary<AccessLevelEnum, bool> readPossibleDictionary = new Dictionary<AccessLevelEnum, bool>();
             Dictionary<AccessLevelEnum, bool> writePossibleDictionary = new Dictionary<AccessLevelEnum, bool>();
-            foreach (Parameter tmpParam in primaryCloud)
+            foreach (Parameter tmpParam in parsedParameters)
             {
                 if (this.AddParameterToAccessDictionary(tmpParam, ref functionalityList, true, ref readPossibleDictionary, ref writePossibleDictionary))
                 {
@@ -875,7 +873,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
             try
             {
-                this._Configuration.removeUnzippedFiles(completePath2AsamFile, this._Configuration.TempFolder);
+                this._Configuration.removeUnzippedFiles(asamFilePath, this._Configuration.TempFolder);
             }
             catch (Exception)
             {
@@ -884,15 +882,15 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 return returnList;
             }
 
-            if (File.Exists(completePath2AsamFile))
+            if (File.Exists(asamFilePath))
             {
                 try
                 {
-                    File.Delete(completePath2AsamFile);
+                    File.Delete(asamFilePath);
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show(Localizer.Find("JMj+y9Cptbmqw7SkuaW5yrrDp7KoxqO5tgCwqsG4pcO4z+Klvrm2yK6q", new object[] { completePath2AsamFile }), Localizer.Find("JMj++Me3usih"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    MessageBox.Show(Localizer.Find("JMj+y9Cptbmqw7SkuaW5yrrDp7KoxqO5tgCwqsG4pcO4z+Klvrm2yK6q", new object[] { asamFilePath }), Localizer.Find("JMj++Me3usih"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     return returnList;
                 }
             }
@@ -903,12 +901,12 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// <summary>
         /// Fills all parameters with the required data read from the device.
         /// </summary>
-        /// <param name="primaryCloud">The base cloud delivering the complete information.</param>
-        /// <param name="readInfo">The array receiving all relevant information, ordered exactly like the primary cloud.</param>
-        private void FillParametersWithData(ref List<Parameter> primaryCloud, EEPROMDataInfo[] readInfo)
+        /// <param name="parameters">The parameters to fill.</param>
+        /// <param name="readInfo">The array receiving all relevant information, ordered exactly like the parameters.</param>
+        private void FillParametersWithData(ref List<Parameter> parameters, EEPROMDataInfo[] readInfo)
         {
             int arrayCounter = 0;
-            foreach (Parameter item in primaryCloud)
+            foreach (Parameter item in parameters)
             {
                 item.CurrentValue = this.GetCurrentLineNumericValue(item, readInfo[arrayCounter++].Data);
                 item.NewValueForWorker = string.Empty;
@@ -1028,14 +1026,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
                 if (functionalityList.Count > 0)
                 {
-                    using (CBCU.HistoryScope responseObject = new CBCU.HistoryScope(this, Action.ParametersRead, functionalityList.ToArray()))
+                    using (CBCU.HistoryScope historyObject = new CBCU.HistoryScope(this, Action.ParametersRead, functionalityList.ToArray()))
                     {
                         foreach (Parameter currentParameter in returnList)
                         {
-                            this.SendRaiseLoadCompleted(responseObject, currentParameter);
+                            this.OutputParameterRead(historyObject, currentParameter);
                         }
 
-                        responseObject.MarkCompleted();
+                        historyObject.MarkCompleted();
                     }
                 }
             }
@@ -1043,7 +1041,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             return returnList;
         }
 
-        private void SendRaiseLoadCompleted(CBCU.HistoryScope completedObject, Parameter currentParameter)
+        private void OutputParameterRead(CBCU.HistoryScope historyObject, Parameter currentParameter)
         {
             string identifier = currentParameter.Identifier;
             if (currentParameter.IsArray)
@@ -1051,7 +1049,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 identifier = Localizer.Find(StringDecoder.DecodeBase64Unicode("YQByAHIAYQB5AE8AZgA="), new object[] { identifier });
             }
 
-            completedObject.AddDetails(
+            historyObject.AddDetails(
             new string[] {
                     currentParameter.Name,
                     currentParameter.CurrentValue,
@@ -1086,12 +1084,12 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
                 using (CBCU.HistoryScope historyObject = new CBCU.HistoryScope(this, Action.ParametersWrite, functionalityList.ToArray()))
                 {
-                    List<EEPROMDataInfo> SettingsgiveToDevice = new List<EEPROMDataInfo>();
+                    List<EEPROMDataInfo> valuesToWrite = new List<EEPROMDataInfo>();
                     foreach (Parameter currentParameter in arrangedParameterList)
                     {
                         if (currentParameter.NewValueForWorker != null && currentParameter.NewValueForWorker != "")
                         {
-                            SettingsgiveToDevice.Add(new EEPROMDataInfo(currentParameter.Address, currentParameter.IsVariable, currentParameter.ByteStream));
+                            valuesToWrite.Add(new EEPROMDataInfo(currentParameter.Address, currentParameter.IsVariable, currentParameter.ByteStream));
                             historyObject.AddDetails(new string[] { currentParameter.Name, currentParameter.CurrentValue, currentParameter.Identifier, currentParameter.NewValueForWorker });
                         }
                     }
@@ -1108,7 +1106,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                         readInfo[addressCounter++] = new EEPROMDataInfo(currentParameter.Address, currentParameter.IsVariable, new byte[currentParameter.NumBytes * (currentParameter.IsArray ? currentParameter.ArraySize : 1)]);
                     }
 
-                    if (this.CurrentFacade.WriteToEeprom(ECUSN, SSPLCSVN, SettingsgiveToDevice.ToArray(), readInfo))
+                    if (this.CurrentFacade.WriteToEeprom(ECUSN, SSPLCSVN, valuesToWrite.ToArray(), readInfo))
                     { // only parseable if writing was successful
                         this.FillParametersWithData(ref paramList, readInfo);
                     }
@@ -1133,7 +1131,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// reprogram the ECU
         /// </summary>
         /// <param name="filePath">filepath to the downloaded programfile</param>
-        internal void DownloadProgram2(string filePath, int programmingtimeInS)
+        internal void DownloadProgram(string filePath, int altCustomerCode)
         {
             Thread.CurrentThread.CurrentUICulture = this.GetUiCulture();
 
@@ -1187,7 +1185,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     this.CurrentFacade.FacadeEvent += this.CBCU_FacadeEvent;
                     try
                     {
-                        this.CurrentFacade.DownloadProgram(folder, programmingtimeInS);
+                        this.CurrentFacade.DownloadProgram(folder, altCustomerCode);
                     }
                     finally
                     {
@@ -1297,10 +1295,10 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// Start a downloadtask in background
         /// </summary>
         /// <param name="pathAndFilename">The program file to download.</param>
-        internal void DownloadProgramAsync(string pathAndFilename, int programmingtimeInS, Action<DeferredException> completedCallback)
+        internal void DownloadProgramAsync(string pathAndFilename, int altCustomerCode, Action<DeferredException> completedCallback)
         {
-            DownloadRunner downloader = new DownloadRunner(this.DownloadProgram2);
-            new AsyncOperationRunner(downloader, pathAndFilename, programmingtimeInS, completedCallback, this.OnActionEnded);
+            DownloadRunner downloader = new DownloadRunner(this.DownloadProgram);
+            new AsyncOperationRunner(downloader, pathAndFilename, altCustomerCode, completedCallback, this.OnActionEnded);
         }
 
         #endregion
@@ -1313,11 +1311,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         /// <param name="completedCallback">callback</param>
         internal void LoadHistoryAsync(List<string> paramList, Action<AsyncResult<List<ActionItem>>> completedCallback)
         {
-            HistoryLoadRunner reader = new HistoryLoadRunner(GetBackgroundHistoryWorkerFunction);
+            HistoryLoadRunner reader = new HistoryLoadRunner(LoadHistory);
             new AsyncWorker<List<ActionItem>>(reader, paramList, completedCallback, this.OnActionEnded);
         }
 
-        private List<ActionItem> GetBackgroundHistoryWorkerFunction(List<string> paramList)
+        private List<ActionItem> LoadHistory(List<string> paramList)
         {
             // set culture stuff regarding multithreading and the specific worker's thread
             Thread.CurrentThread.CurrentUICulture = this.GetUiCulture();
@@ -1400,14 +1398,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 this.owner = owner;
                 this.action = action;
                 this.storeEcuInfo = true;
-                owner.GetDiagnosticsSession().StartAction(owner.Name, action, owner.GetConfiguration().LoggedInUser);
+                owner.GetHistoryRecorder().StartAction(owner.Name, action, owner.GetConfiguration().LoggedInUser);
             }
 
             public void AddDetails(params string[] details)
             {
                 try
                 {
-                    this.owner.GetDiagnosticsSession().AddActionRow(details);
+                    this.owner.GetHistoryRecorder().AddActionRow(details);
                 }
                 catch
                 {
@@ -1428,11 +1426,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     {
                         EcuInfoCallResult ecuInfo = this.owner.CurrentFacade.GetEcuInfo();
                         this.owner.SetLastActionFacadeObj(this.action, ecuInfo);
-                        this.owner.GetDiagnosticsSession().RecordEcuInfo(ecuInfo);
+                        this.owner.GetHistoryRecorder().RecordEcuInfo(ecuInfo);
                     }
                     else if (!this.completed)
                     {
-                        this.owner.GetDiagnosticsSession().ClearCurrentItems();
+                        this.owner.GetHistoryRecorder().ClearCurrentItems();
                     }
                 }
                 catch

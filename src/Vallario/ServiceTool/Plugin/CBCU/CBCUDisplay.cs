@@ -206,7 +206,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             }
         }
 
-        private void OnInformationWritten(AsyncResult<List<CBCUInformation>> textResult)
+        private void OnInformationWritten(AsyncResult<List<CBCUInformation>> result)
         {
             try
             {
@@ -218,7 +218,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 var selItem = informationList.SelectedItem as CBCUInformation;
 
                 var updatedItems = new List<CBCUInformation>();
-                foreach (var item in textResult.Result())
+                foreach (var item in result.Result())
                 {
                     var newInfo = new CBCUInformation(item);
 
@@ -318,11 +318,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             }
         }
 
-        private void OnDiagnosticItems(AsyncResult<List<DiagnosticItem>> textResult)
+        private void OnDiagnosticItems(AsyncResult<List<DiagnosticItem>> result)
         {
             try
             {
-                diagnosticsControl.SetDiagnosticItems(textResult.Result());
+                diagnosticsControl.SetDiagnosticItems(result.Result());
             }
             catch (OperationException exception)
             {
@@ -343,7 +343,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 diagnosticsControl.IsEmpty == false;
         }
 
-        private void OnParametersRead(AsyncResult<List<Parameter>> textResult)
+        private void OnParametersRead(AsyncResult<List<Parameter>> result)
         {
             bool success = false;
 
@@ -355,7 +355,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     items.Add(descr);
 
                 var updatedItems = new List<Parameter>();
-                foreach (var item in textResult.Result())
+                foreach (var item in result.Result())
                     updatedItems.Add(new Parameter(item));
 
                 parameterList.ItemsSource = updatedItems;
@@ -401,7 +401,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             editParameterButton.IsEnabled = false;
         }
 
-        private void OnParametersWritten(AsyncResult<List<Parameter>> textResult)
+        private void OnParametersWritten(AsyncResult<List<Parameter>> result)
         {
             try
             {
@@ -413,7 +413,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 var selItem = parameterList.SelectedItem as Parameter;
 
                 var updatedItems = new List<Parameter>();
-                foreach (var item in textResult.Result())
+                foreach (var item in result.Result())
                 {
                     var newParam = new Parameter(item);
                     updatedItems.Add(newParam);
@@ -858,7 +858,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             downloadTab.Focus();
         }
 
-        private void OnHistoryLoaded(AsyncResult<List<ActionItem>> textResult)
+        private void OnHistoryLoaded(AsyncResult<List<ActionItem>> result)
         {
             try
             {
@@ -867,7 +867,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 foreach (var descr in actionHistoryList.Items.SortDescriptions)
                     items.Add(descr);
 
-                actionHistoryList.ItemsSource = textResult.Result();
+                actionHistoryList.ItemsSource = result.Result();
 
                 foreach (var descr in items)
                     actionHistoryList.Items.SortDescriptions.Add(descr);

@@ -87,18 +87,18 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
 
         public string[] ReadDiagnostics()
         {
-            string[] ss = null;
+            string[] dtcs = null;
 
             // Session 0x83 is used for reading and EEPROM work, 0x85 for flashing and 0x86 for the
             // memory upload.
             StartSecuredSession(0x83, 0x01, 0x05);
 
-            ss = ReadDTC();
+            dtcs = ReadDTC();
 
             ReadEcuInfoData();
             StopCom();
 
-            return ss;
+            return dtcs;
         }
 
         /// <summary>
@@ -106,22 +106,22 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
         /// </summary>
         public string[] ClearDiagnostics(string ECUSN, string SSPLCSVN)
         {
-            string[] ss = null;
+            string[] dtcs = null;
             byte[] pByte;
 
             StartSecuredSession(0x83, 0x01, 0x05);
             VerifyEcuIdentity(ECUSN, SSPLCSVN);
 
             // All groups of DTCs
-            pByte = ClearDiagnosticInfo2(protokoll, new byte[] { 0xFF, 0x00 });
+            pByte = ClearDiagnosticInfo(protokoll, new byte[] { 0xFF, 0x00 });
             CheckResponse(pByte, 0x54, 0x00050100U);
 
-            ss = ReadDTC();
+            dtcs = ReadDTC();
 
             ReadEcuInfoData();
             StopCom();
 
-            return ss;
+            return dtcs;
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                     request[6] = (byte)(GetBlockMemorySize(transmission, block) & 0x000000FF);
 
                     //RequestDownload
-                    pByte = RequestDownload2(protokoll, request);
+                    pByte = RequestDownload(protokoll, request);
                     CheckResponse(pByte, 0x74, 0x00070600U);
 
                     AddProgressHandler(GetSamDiaX(samtecForm), new AxSAMDIAXLib._DSamDiaXEvents_ProgressEventHandler(OnTransmissionProgress));
@@ -366,7 +366,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                     }
 
                     // Request Transfer exit
-                    pByte = RequestTransferExit2(protokoll, null);
+                    pByte = RequestTransferExit(protokoll, null);
                     CheckResponse(pByte, 0x77, 0x00070800U);
                 }
 
@@ -478,7 +478,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
 
         private void StopCom()
         {
-            StopCommunication2(protokoll);
+            StopCommunication(protokoll);
             SetDevice(GetSamDiaX(samtecForm), -1);
         }
 
@@ -510,7 +510,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                 ThrowFacadeException(0x00010100U);
             }
 
-            response = StartCommunication2(protokoll);
+            response = StartCommunication(protokoll);
             CheckResponse(response, 0xC1, 0x00010500U);
 
             // Customer code of the ECU
@@ -547,7 +547,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                 ThrowFacadeException(0x00010700U | customerCode);
             }
 
-            response = StartDiagnosticSession2(protokoll, sessionType);
+            response = StartDiagnosticSession(protokoll, sessionType);
             CheckResponse(response, 0x50, 0x00010800U);
 
             // Seed
@@ -577,7 +577,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                 ThrowFacadeException(0x00010100U);
             }
 
-            response = StartCommunication2(protokoll);
+            response = StartCommunication(protokoll);
             CheckResponse(response, 0xC1, 0x00010500U);
 
             // Customer code of the ECU
@@ -715,20 +715,20 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             ecuInfo = new EcuInfoCallResult();
 
             // VIN
-            ResponseECUCom = ReadEcuIdentification2(protokoll, RD_REDUN_ECU_INFO);
+            ResponseECUCom = ReadEcuIdentification(protokoll, RD_REDUN_ECU_INFO);
             CheckResponse(ResponseECUCom, 0x5A, 0x00040100U);
             // The reply from index 2 onward, past the SID and the identifier, is taken as text in
             // the system default code page.
             SetEcuVin(ecuInfo, GetEncodedString(GetDefaultEncoding(), CopyBytesFrom(ResponseECUCom, 2)));
 
             // ECU SN (32 Byte)
-            ResponseECUCom = ReadEcuIdentification2(protokoll, RD_APPSBVALIDFLAG);
+            ResponseECUCom = ReadEcuIdentification(protokoll, RD_APPSBVALIDFLAG);
             CheckResponse(ResponseECUCom, 0x5A, 0x00040200U);
             // 32 bytes from index 29 are taken, so the reply must be at least 61 bytes long.
             SetEcuSn(ecuInfo, GetEncodedString(GetDefaultEncoding(), CopyBytes(ResponseECUCom, 29, 32)));
 
             // SSPL CS VN (7 Byte)
-            ResponseECUCom = ReadEcuIdentification2(protokoll, RD_DIAGSBVALIDFLAG);
+            ResponseECUCom = ReadEcuIdentification(protokoll, RD_DIAGSBVALIDFLAG);
             CheckResponse(ResponseECUCom, 0x5A, 0x00040300U);
 
             // The seven bytes from index 2 are each formatted and joined. VerifyEcuIdentity builds
@@ -743,7 +743,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             // ECU installation date
             culture = new CultureInfo(StringDecoder.DecodeBase64Unicode("ZQBuAC0AVQBTAA=="));
 
-            ResponseECUCom = ReadEcuIdentification2(protokoll, RD_ECU_INSTALATION_DATE);
+            ResponseECUCom = ReadEcuIdentification(protokoll, RD_ECU_INSTALATION_DATE);
             CheckResponse(ResponseECUCom, 0x5A, 0x00040400U);
 
             // Bytes 2 to 5 are formatted and joined with separators, then parsed with a fixed
@@ -775,7 +775,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                 ResponseECUCom = WriteDataByLocalId(protokoll, RD_ECU_INSTALATION_DATE, defaultDate);
                 CheckResponse(ResponseECUCom, 0x7B, 0x000B0300U);
 
-                ResponseECUCom = ReadEcuIdentification2(protokoll, RD_ECU_INSTALATION_DATE);
+                ResponseECUCom = ReadEcuIdentification(protokoll, RD_ECU_INSTALATION_DATE);
                 CheckResponse(ResponseECUCom, 0x5A, 0x00040400U);
 
                 SetEcuInstallationDate(ecuInfo, ParseDateTime(ConcatStringArray(new string[] {
@@ -861,14 +861,14 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             byte[] response = null;
             StringBuilder text;
 
-            response = ReadEcuIdentification2(protokoll, RD_APPSBVALIDFLAG);
+            response = ReadEcuIdentification(protokoll, RD_APPSBVALIDFLAG);
             CheckResponse(response, 0x5A, 0x00040200U);
             if (NotEqualStrings(ecuSn, GetEncodedString(GetDefaultEncoding(), CopyBytes(response, 29, 32))))
             {
                 ThrowFacadeException(0x00060100U);
             }
 
-            response = ReadEcuIdentification2(protokoll, RD_DIAGSBVALIDFLAG);
+            response = ReadEcuIdentification(protokoll, RD_DIAGSBVALIDFLAG);
             CheckResponse(response, 0x5A, 0x00040300U);
 
             text = new StringBuilder();
@@ -973,24 +973,24 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
         }
 
         #region Protocol helpers
-        internal static byte[] ClearDiagnosticInfo2(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ClearDiagnosticInfo(data); }
+        internal static byte[] ClearDiagnosticInfo(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ClearDiagnosticInfo(data); }
         internal static byte[] StartRoutine(object protocol, byte routineId, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartRoutineByLocalIdentifier(routineId, data); }
-        internal static byte[] RequestDownload2(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestDownload(data); }
-        internal static byte[] RequestTransferExit2(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestTransferExit(data); }
+        internal static byte[] RequestDownload(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestDownload(data); }
+        internal static byte[] RequestTransferExit(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestTransferExit(data); }
         internal static byte[] ResetEcu(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).EcuReset(data); }
         internal static byte[] StopRoutine(object protocol, byte routineId, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StopRoutineByLocalIdentifier(routineId, data); }
-        internal static byte[] RequestUpload2(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestUpload(data); }
-        internal static byte[] TransferData2(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).TransferData(data); }
+        internal static byte[] RequestUpload(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).RequestUpload(data); }
+        internal static byte[] TransferData(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).TransferData(data); }
         internal static byte[] ReadMemory(object protocol, byte[] address, byte length) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ReadMemoryByAddress(address, length); }
         internal static byte[] WriteMemory(object protocol, byte[] address, byte length, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).WriteMemoryByAddress(address, length, data); }
-        internal static byte[] StopCommunication2(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StopCommunication(); }
-        internal static byte[] StartCommunication2(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartCommunication(); }
-        internal static byte[] StartDiagnosticSession2(object protocol, byte sessionType) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartDiagnosticSession(sessionType); }
+        internal static byte[] StopCommunication(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StopCommunication(); }
+        internal static byte[] StartCommunication(object protocol) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartCommunication(); }
+        internal static byte[] StartDiagnosticSession(object protocol, byte sessionType) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartDiagnosticSession(sessionType); }
         internal static byte[] RequestSecurityAccess(object protocol, byte level, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).SecurityAccess(level, data); }
         internal static byte[] StartDiagnosticSessionWithData(object protocol, byte sessionType, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).StartDiagnosticSession(sessionType, data); }
         internal static byte[] ReadDtcByStatus(object protocol, byte status, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ReadDTCByStatus(status, data); }
         internal static byte[] ReadStatusOfDtc(object protocol, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ReadStatusOfDTC(data); }
-        internal static byte[] ReadEcuIdentification2(object protocol, byte identifier) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ReadEcuIdentification(identifier); }
+        internal static byte[] ReadEcuIdentification(object protocol, byte identifier) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).ReadEcuIdentification(identifier); }
         internal static byte[] WriteDataByLocalId(object protocol, byte identifier, byte[] data) { return ((Vallario.KWP2000.KWP2000Protocol)protocol).WriteDataByLocalID(identifier, data); }
         #endregion
 
@@ -1132,12 +1132,12 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                 Request[5] = (byte)((uiTransferSize & 0x0000FF00U) >> 8);
                 Request[6] = (byte)(uiTransferSize & 0x000000FFU);
 
-                pByte = RequestUpload2(protokoll, Request);
+                pByte = RequestUpload(protokoll, Request);
                 CheckResponse(pByte, 0x75, 0x00080100U);
                 dataLength = pByte[1];
 
                 // First block holds the total length
-                pByte = TransferData2(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
+                pByte = TransferData(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
                 CheckResponse(pByte, 0x76, 0x00080200U);
 
                 for (index = 0; index < 4; index++)
@@ -1154,7 +1154,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
                 // overshoot, so the stream is cut to the exact length below.
                 for (uiBlockCounter = 1; GetStreamLength(GetBaseStream(writer)) < (long)uiTransLeng; uiBlockCounter++)
                 {
-                    pByte = TransferData2(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
+                    pByte = TransferData(protokoll, new byte[2] { (byte)uiBlockCounter, 0x00 });
                     CheckResponse(pByte, 0x76, 0x00080300U);
 
                     WriteBytes(writer, pByte, 3, dataLength - 2);
@@ -1168,7 +1168,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Facade
             }
 
             // Request Transfer exit
-            pByte = RequestTransferExit2(protokoll, null);
+            pByte = RequestTransferExit(protokoll, null);
             CheckResponse(pByte, 0x77, 0x00080400U);
 
             StopCom();

@@ -19,7 +19,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.Threading
         private AsyncWorker(Action<AsyncResult<T>> callback, Action onEnd)
         {
             this.callback = callback;
-            EndAction2 = onEnd;
+            endAction = onEnd;
         }
 
         internal AsyncWorker(CBCU.InformationWriteRunner runner, List<CBCUInformation> input, Action<AsyncResult<T>> callback, Action onEnd)
