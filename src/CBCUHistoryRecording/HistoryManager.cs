@@ -11,7 +11,7 @@ namespace CBCUHistoryRecording
 {
     internal class HistoryManager
     {
-        private object historyItems;
+        private List<HistoryItem> historyItems;
         private string historyItemsHsn;
         private string historyFolder;
         private HistoryItem currentItem;
@@ -59,7 +59,7 @@ namespace CBCUHistoryRecording
                 historyItems = LoadHistoryItems();
                 historyItemsHsn = CurrentItem.HSN;
             }
-            return (List<HistoryItem>)historyItems;
+            return historyItems;
         }
 
         /// <summary>

@@ -107,8 +107,8 @@ namespace Reporting.Problems
 				break;
 			}
 			string message = (string)(IsDifferent(GetProblemText(description), string.Empty)
-				? FormatMessage(StringDecoder.DecodeBase64Unicode("ewAwAH0ACgAKAHsAMQB9ADoAIAB7ADIAOgBYADgAfQAKAAoAewAzAH0ACgAKAHsANAB9AA=="), new object[] { problem, FindText(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByAA==")), (object)GetErrorCode(problem), FindText(StringDecoder.DecodeBase64Unicode("")), GetProblemText(description) })
-				: FormatMessage(StringDecoder.DecodeBase64Unicode("ewAwAH0ACgAKAHsAMQB9ADoAIAB7ADIAOgBYADgAfQAKAAoAewAzAH0A"), new object[] { problem, FindText(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByAA==")), (object)GetErrorCode(problem), FindText(StringDecoder.DecodeBase64Unicode("")) }));
+				? FormatMessage(StringDecoder.DecodeBase64Unicode("ewAwAH0ACgAKAHsAMQB9ADoAIAB7ADIAOgBYADgAfQAKAAoAewAzAH0ACgAKAHsANAB9AA=="), new object[] { problem, FindText(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByAA==")), GetErrorCode(problem), FindText(StringDecoder.DecodeBase64Unicode("")), GetProblemText(description) })
+				: FormatMessage(StringDecoder.DecodeBase64Unicode("ewAwAH0ACgAKAHsAMQB9ADoAIAB7ADIAOgBYADgAfQAKAAoAewAzAH0A"), new object[] { problem, FindText(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByAA==")), GetErrorCode(problem), FindText(StringDecoder.DecodeBase64Unicode("")) }));
 			message = (string)ReplaceText(message, StringDecoder.DecodeBase64Unicode("XABuAA=="), StringDecoder.DecodeBase64Unicode("CgA="));
 			ShowMessageBox(message, caption, MessageBoxButton.OK, image);
 		}

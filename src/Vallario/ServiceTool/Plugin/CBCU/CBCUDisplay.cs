@@ -171,7 +171,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
             if (editWindow.ParamChanged)
             {
-                item.NewValue = (string)editWindow.Value;
+                item.NewValue = editWindow.Value;
                 writeInformationButton.IsEnabled = m_Plugin.IsFunctionalityEnabled(new Functionality[] {
                     Functionality.ECUInstallationDateWrite,
                     Functionality.OdometerWrite,
@@ -526,7 +526,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
 
             if (editWindow.ParamChanged)
             {
-                item.NewValue = (string)editWindow.Value;
+                item.NewValue = editWindow.Value;
                 editParameterButton.IsEnabled = m_Plugin.IsFunctionalityEnabled(new Functionality[] {
                     Functionality.ParameterWriteLevel1, Functionality.ParameterWriteLevel2, Functionality.ParameterWriteLevel3, 
                     Functionality.ParameterWriteLevel4, Functionality.ParameterWriteLevel5 });

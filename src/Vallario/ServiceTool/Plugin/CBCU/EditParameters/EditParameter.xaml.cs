@@ -12,12 +12,12 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
   public partial class EditParameter : Window
   {
     internal static ParameterTypeEnum m_ParameterType;
-    internal static long IntValue;
+    internal static long RangeMin;
     internal static long RangeMax;
     internal static double MinLimit;
     internal static double MaxLimit;
     private IFormatProvider m_NumberFormatProvider;
-    private object m_AttributedValue;
+    private NewValue m_AttributedValue;
     internal static object SharedState;
 
     public bool ParamChanged { get; private set; }
@@ -44,7 +44,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
       this.ParamFormat.Text = parameter.NewValue;
       this.ParamFormat.TextChanged += (sender, e) =>
       {
-        ((NewValue) this.m_AttributedValue).Value = this.ParamFormat.Text;
+        this.m_AttributedValue.Value = this.ParamFormat.Text;
         this.ValidateValue(this.ParamFormat.Text);
       };
       this.ValidateValue(this.ParamFormat.Text);
@@ -62,71 +62,71 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string CreateMaxValue(ParameterTypeEnum type)
     {
-      string str = (string) null;
+      string text = null;
       switch (type)
       {
         case ParameterTypeEnum.BOOL:
           RangeMax = 1L;
-          str = RangeMax.ToString();
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.BYTE:
         case ParameterTypeEnum.USINT:
-          RangeMax = (long) byte.MaxValue;
-          str = RangeMax.ToString();
+          RangeMax = byte.MaxValue;
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.SINT:
-          RangeMax = (long) sbyte.MaxValue;
-          str = RangeMax.ToString();
+          RangeMax = sbyte.MaxValue;
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.INT:
-          RangeMax = (long) short.MaxValue;
-          str = RangeMax.ToString();
+          RangeMax = short.MaxValue;
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.UINT:
         case ParameterTypeEnum.WORD:
-          RangeMax = (long) ushort.MaxValue;
-          str = RangeMax.ToString();
+          RangeMax = ushort.MaxValue;
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.DINT:
-          RangeMax = (long) int.MaxValue;
-          str = RangeMax.ToString();
+          RangeMax = int.MaxValue;
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.UDINT:
         case ParameterTypeEnum.DWORD:
-          RangeMax = (long) uint.MaxValue;
-          str = RangeMax.ToString();
+          RangeMax = uint.MaxValue;
+          text = RangeMax.ToString();
           break;
         case ParameterTypeEnum.REAL:
-          str = float.MaxValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), this.m_NumberFormatProvider);
-          MaxLimit = double.Parse(str, this.m_NumberFormatProvider);
+          text = float.MaxValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), this.m_NumberFormatProvider);
+          MaxLimit = double.Parse(text, this.m_NumberFormatProvider);
           break;
         case ParameterTypeEnum.TIME:
           RangeMax = long.MaxValue;
           NumberFormatInfo numberFormat = ((CultureInfo) this.m_NumberFormatProvider).NumberFormat;
           numberFormat.NumberDecimalDigits = 0;
           numberFormat.NumberGroupSeparator = "";
-          str = RangeMax.ToString(StringDecoder.DecodeBase64Unicode("bgA="), (IFormatProvider) numberFormat);
+          text = RangeMax.ToString(StringDecoder.DecodeBase64Unicode("bgA="), numberFormat);
           break;
         case ParameterTypeEnum.DATE:
-          IntValue = 0L;
-          str = DateTime.MaxValue.ToString(StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="));
+          RangeMin = 0L;
+          text = DateTime.MaxValue.ToString(StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="));
           break;
         case ParameterTypeEnum.STRING:
         case ParameterTypeEnum.VIN:
-          IntValue = 0L;
-          str = StringDecoder.DecodeBase64Unicode("LQA=");
+          RangeMin = 0L;
+          text = StringDecoder.DecodeBase64Unicode("LQA=");
           break;
         default:
-          str = StringDecoder.DecodeBase64Unicode("VQBuAGUAeABwAGUAYwB0AGUAZAAgAFQAeQBwAGUA");
+          text = StringDecoder.DecodeBase64Unicode("VQBuAGUAeABwAGUAYwB0AGUAZAAgAFQAeQBwAGUA");
           break;
       }
-      return str;
+      return text;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string CreateMinValue(ParameterTypeEnum type)
     {
-      string str = (string) null;
+      string text = null;
       switch (type)
       {
         case ParameterTypeEnum.BOOL:
@@ -135,63 +135,63 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
         case ParameterTypeEnum.UDINT:
         case ParameterTypeEnum.WORD:
         case ParameterTypeEnum.DWORD:
-          IntValue = 0L;
-          str = IntValue.ToString();
+          RangeMin = 0L;
+          text = RangeMin.ToString();
           break;
         case ParameterTypeEnum.SINT:
-          IntValue = (long) sbyte.MinValue;
-          str = IntValue.ToString();
+          RangeMin = sbyte.MinValue;
+          text = RangeMin.ToString();
           break;
         case ParameterTypeEnum.INT:
-          IntValue = (long) short.MinValue;
-          str = IntValue.ToString();
+          RangeMin = short.MinValue;
+          text = RangeMin.ToString();
           break;
         case ParameterTypeEnum.UINT:
-          IntValue = 0L;
-          str = IntValue.ToString();
+          RangeMin = 0L;
+          text = RangeMin.ToString();
           break;
         case ParameterTypeEnum.DINT:
-          IntValue = (long) int.MinValue;
-          str = IntValue.ToString();
+          RangeMin = int.MinValue;
+          text = RangeMin.ToString();
           break;
         case ParameterTypeEnum.REAL:
-          str = float.MinValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), this.m_NumberFormatProvider);
-          MinLimit = double.Parse(str, this.m_NumberFormatProvider);
+          text = float.MinValue.ToString(StringDecoder.DecodeBase64Unicode("UgA="), this.m_NumberFormatProvider);
+          MinLimit = double.Parse(text, this.m_NumberFormatProvider);
           break;
         case ParameterTypeEnum.TIME:
-          IntValue = long.MinValue;
+          RangeMin = long.MinValue;
           NumberFormatInfo numberFormat = ((CultureInfo) this.m_NumberFormatProvider).NumberFormat;
           numberFormat.NumberDecimalDigits = 0;
           numberFormat.NumberGroupSeparator = "";
-          str = IntValue.ToString(StringDecoder.DecodeBase64Unicode("bgA="), (IFormatProvider) numberFormat);
+          text = RangeMin.ToString(StringDecoder.DecodeBase64Unicode("bgA="), numberFormat);
           break;
         case ParameterTypeEnum.DATE:
-          IntValue = 0L;
-          str = DateTime.MinValue.ToString(StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="));
+          RangeMin = 0L;
+          text = DateTime.MinValue.ToString(StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="));
           break;
         case ParameterTypeEnum.STRING:
         case ParameterTypeEnum.VIN:
-          IntValue = 0L;
-          str = StringDecoder.DecodeBase64Unicode("LQA=");
+          RangeMin = 0L;
+          text = StringDecoder.DecodeBase64Unicode("LQA=");
           break;
         default:
-          str = StringDecoder.DecodeBase64Unicode("VQBuAGUAeABwAGUAYwB0AGUAZAAgAFQAeQBwAGUA");
+          text = StringDecoder.DecodeBase64Unicode("VQBuAGUAeABwAGUAYwB0AGUAZAAgAFQAeQBwAGUA");
           break;
       }
-      return str;
+      return text;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void ButtonOK_Click(object sender, RoutedEventArgs e)
     {
-      if (this.ValueLabel.Text == (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBkAG8AbQBlAHQAZQByAFYAYQBsAHUAZQA=")))
+      if (this.ValueLabel.Text == Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBkAG8AbQBlAHQAZQByAFYAYQBsAHUAZQA=")))
       {
-        MessageBoxResult result = MessageBox.Show((string) Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBEAE8AUwB1AHIAZQA=")), (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBEAE8ATQBlAHQAZQByAA==")), MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
+        MessageBoxResult result = MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBEAE8AUwB1AHIAZQA=")), Localizer.Find(StringDecoder.DecodeBase64Unicode("TwBEAE8ATQBlAHQAZQByAA==")), MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
         if (result == MessageBoxResult.No)
           return;
       }
       if (m_ParameterType == ParameterTypeEnum.VIN && this.ParamFormat.Text.Length < 17)
-        ((NewValue) this.m_AttributedValue).Value = this.ParamFormat.Text.PadLeft(17, ' ');
+        this.m_AttributedValue.Value = this.ParamFormat.Text.PadLeft(17, ' ');
       this.ParamChanged = true;
       this.Close();
     }
@@ -200,7 +200,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
     {
       [MethodImpl(MethodImplOptions.NoInlining)] get
       {
-        return (string) ((NewValue) this.m_AttributedValue).Value;
+        return (string) this.m_AttributedValue.Value;
       }
     }
 
@@ -208,10 +208,10 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
     private ValidationResult ValidFail()
     {
       this.OkButton.IsEnabled = false;
-      this.ParamFormat.BorderBrush = (Brush) new SolidColorBrush(System.Windows.Media.Colors.Red);
+      this.ParamFormat.BorderBrush = new SolidColorBrush(System.Windows.Media.Colors.Red);
       this.ParamFormat.BorderThickness = new Thickness(2.0);
       this.WarningLabel.Visibility = Visibility.Visible;
-      return new ValidationResult(false, (object) null);
+      return new ValidationResult(false, null);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -222,34 +222,34 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
         case ParameterTypeEnum.NOTYPE:
           throw new ApplicationException(StringDecoder.DecodeBase64Unicode("UAByAG8AZwByAGEAbQBtAGkAbgBnACAARQByAHIAbwByAC4AIABOAE8AVABZAFAARQAgAGMAYQBuAG4AbwB0ACAAYgBlACAAdgBhAGwAaQBkAGEAdABlAGQA"));
         case ParameterTypeEnum.BOOL:
-          int flag;
+          int boolValue;
           try
           {
-            flag = Convert.ToInt32(value);
+            boolValue = Convert.ToInt32(value);
           }
           catch (Exception)
           {
             return this.ValidFail();
           }
-          if (flag != 0 && flag != 1)
+          if (boolValue != 0 && boolValue != 1)
             return this.ValidFail();
           break;
         case ParameterTypeEnum.REAL:
-          double num1;
+          double realValue;
           try
           {
-            num1 = Convert.ToDouble(value, this.m_NumberFormatProvider);
+            realValue = Convert.ToDouble(value, this.m_NumberFormatProvider);
           }
           catch (Exception)
           {
             return this.ValidFail();
           }
-          if (MinLimit > num1 || num1 > MaxLimit)
+          if (MinLimit > realValue || realValue > MaxLimit)
             return this.ValidFail();
           break;
         case ParameterTypeEnum.DATE:
-          DateTime result1;
-          if (!DateTime.TryParseExact(value, StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out result1))
+          DateTime date;
+          if (!DateTime.TryParseExact(value, StringDecoder.DecodeBase64Unicode("eQB5AHkAeQAtAE0ATQAtAGQAZAA="), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out date))
             return this.ValidFail();
           break;
         case ParameterTypeEnum.STRING:
@@ -260,29 +260,29 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
             return this.ValidFail();
           break;
         default:
-          long result;
+          long longValue;
           try
           {
-            result = Convert.ToInt64(value);
+            longValue = Convert.ToInt64(value);
           }
           catch (Exception)
           {
             return this.ValidFail();
           }
-          if (IntValue > result || result > RangeMax)
+          if (RangeMin > longValue || longValue > RangeMax)
             return this.ValidFail();
           break;
       }
       this.OkButton.IsEnabled = true;
-      this.ParamFormat.BorderBrush = (Brush) new SolidColorBrush(System.Windows.Media.Colors.CornflowerBlue);
+      this.ParamFormat.BorderBrush = new SolidColorBrush(System.Windows.Media.Colors.CornflowerBlue);
       this.WarningLabel.Visibility = Visibility.Hidden;
-      return new ValidationResult(true, (object) null);
+      return new ValidationResult(true, null);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string GetFormatText(ParameterTypeEnum type)
     {
-      string str = StringDecoder.DecodeBase64Unicode("LQA=");
+      string text = StringDecoder.DecodeBase64Unicode("LQA=");
       switch (type)
       {
         case ParameterTypeEnum.BOOL:
@@ -296,24 +296,24 @@ namespace Vallario.ServiceTool.Plugin.CBCU.EditParameters
         case ParameterTypeEnum.WORD:
         case ParameterTypeEnum.DWORD:
         case ParameterTypeEnum.REAL:
-          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode(""));
+          text = Localizer.Find(StringDecoder.DecodeBase64Unicode(""));
           break;
         case ParameterTypeEnum.TIME:
-          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("VABpAG0AZQBUAGUAeAB0AA=="));
+          text = Localizer.Find(StringDecoder.DecodeBase64Unicode("VABpAG0AZQBUAGUAeAB0AA=="));
           break;
         case ParameterTypeEnum.DATE:
-          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode("RABhAHQAZQBUAGUAeAB0AA=="));
+          text = Localizer.Find(StringDecoder.DecodeBase64Unicode("RABhAHQAZQBUAGUAeAB0AA=="));
           break;
         case ParameterTypeEnum.STRING:
           break;
         case ParameterTypeEnum.VIN:
-          str = (string) Localizer.Find(StringDecoder.DecodeBase64Unicode(""));
+          text = Localizer.Find(StringDecoder.DecodeBase64Unicode(""));
           break;
         case ParameterTypeEnum.NOTYPE:
         default:
           throw new ApplicationException(StringDecoder.DecodeBase64Unicode("VAB5AHAAZQAgAG4AbwB0ACAAawBuAG8AdwBuAA=="));
       }
-      return str;
+      return text;
     }
   }
 }

@@ -40,11 +40,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
                {
                   cachedActions = LoadActions();
                }
-               return (System.Collections.Generic.List<ActionItem>)cachedActions; 
+               return cachedActions;
             }
         }
 
-        private object cachedActions;
+        private List<ActionItem> cachedActions;
 
         public DateTime LastModifiedTime 
         { 
@@ -97,7 +97,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
 
         private List<ActionItem> LoadActions()
         {
-            List<ActionItem> aItem = new List<ActionItem>();
+            List<ActionItem> actions = new List<ActionItem>();
             String path = Path.Combine(Folder, FileName);
             if (File.Exists(path))
             {
@@ -116,7 +116,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
 
                             while ((line = r.ReadLine()) != null)
                             {
-                                aItem.Add(ActionItem.Load(line, TheCbcu));
+                                actions.Add(ActionItem.Load(line, TheCbcu));
                             }
                         }
 
@@ -137,7 +137,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
                     throw lastException;
                 }
             }
-            return aItem;
+            return actions;
         }
 
         public static HistoryItem Load(String filename, CBCU theCBCU)
@@ -172,9 +172,9 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
                 {
                     using (StreamWriter w = new StreamWriter(Path.Combine(historyFolder, FileName)))
                     {
-                        foreach (ActionItem aItem in actions)
+                        foreach (ActionItem action in actions)
                         {
-                            w.WriteLine(aItem.Save());
+                            w.WriteLine(action.Save());
                         }
                     }
 
@@ -210,7 +210,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
                 File.Delete(Path.Combine(historyFolder, fileName));
             }
 
-            Actions.AddRange((IEnumerable<ActionItem>)item.Actions);
+            Actions.AddRange(item.Actions);
         }
     }
 }

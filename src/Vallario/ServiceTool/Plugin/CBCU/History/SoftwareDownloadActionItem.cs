@@ -5,7 +5,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
 {
     public class SoftwareDownloadActionItem : ActionItem
     {
-        private string[] pdsData;
+        private string[] downloadValues;
         private HistoryDataSet.SoftwareDownloadDataTable softwareDownloadData;
 
         public SoftwareDownloadActionItem(Action action, string user, DateTime timestamp, string vin, string hsn, string ecuInstallationDate,
@@ -13,7 +13,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
             )
             : base(action, user, timestamp, vin, hsn, ecuInstallationDate, odo, swv)
         {
-            pdsData = data;
+            downloadValues = data;
         }
 
         public HistoryDataSet.SoftwareDownloadDataTable SoftwareDownloadData
@@ -22,25 +22,25 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History
             {
                 if (softwareDownloadData == null)
                 {
-                    softwareDownloadData = initData();
+                    softwareDownloadData = CreateData();
                 }
                 return softwareDownloadData;
             }
         }
 
-        private HistoryDataSet.SoftwareDownloadDataTable initData()
+        private HistoryDataSet.SoftwareDownloadDataTable CreateData()
         {
-            var res = new HistoryDataSet.SoftwareDownloadDataTable();
-            for (int i = 0; i < pdsData.Length; i += res.Columns.Count)
+            var table = new HistoryDataSet.SoftwareDownloadDataTable();
+            for (int i = 0; i < downloadValues.Length; i += table.Columns.Count)
             {
-                if (i + res.Columns.Count > pdsData.Length)
+                if (i + table.Columns.Count > downloadValues.Length)
                 {
                     break;
                 }
-                res.AddSoftwareDownloadRow(pdsData[i]);
+                table.AddSoftwareDownloadRow(downloadValues[i]);
             }
 
-            return res;
+            return table;
         }
 
         public override System.Data.DataTable Data
