@@ -26,7 +26,7 @@ namespace SettingsPersistence
         /// as Functionalities, then the alternative customer code. LoadSettings takes them in the
         /// same order.
         /// </summary>
-        public static void SaveSettings(string filePath, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings, Dictionary<string, bool> customerPlugins, int altCustomerCode)
+        public static void SaveSettings(string filePath, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> customerRights, Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalityRights, Dictionary<string, bool> groupFlags, int altCustomerCode)
         {
             try
             {
@@ -39,15 +39,15 @@ namespace SettingsPersistence
                         using (XmlTextWriter writer = new XmlTextWriter(cryptoStream, Encoding.Default))
                         {
                             writer.WriteStartDocument(true);
-                            writer.WriteStartElement("CbcuSettingsStore");
+                            writer.WriteStartElement(SettingsStoreElement);
                             writer.WriteStartElement(CbcuAllowedElement);
-                            WriteCustomerPlugins(writer, customerPlugins);
+                            WriteGroupFlags(writer, groupFlags);
                             writer.WriteEndElement();
                             writer.WriteStartElement(CustomerPluginsElement);
-                            WriteSettingKeys(writer, functionalities);
+                            WriteSettingKeys(writer, customerRights);
                             writer.WriteEndElement();
                             writer.WriteStartElement(FunctionalitiesElement);
-                            WriteSettingKeys(writer, settings);
+                            WriteSettingKeys(writer, functionalityRights);
                             writer.WriteEndElement();
                             WriteAltCustomerCode(writer, altCustomerCode);
                             writer.WriteEndElement();
@@ -62,12 +62,12 @@ namespace SettingsPersistence
             }
         }
 
-        public static bool LoadSettings(string filePath, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalities, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> settings, ref Dictionary<string, bool> customerPlugins, ref int altCustomerCode)
+        public static bool LoadSettings(string filePath, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> customerRights, ref Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> functionalityRights, ref Dictionary<string, bool> groupFlags, ref int altCustomerCode)
         {
             string elementName = default;
-            customerPlugins = new Dictionary<string, bool>();
-            functionalities = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
-            settings = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
+            groupFlags = new Dictionary<string, bool>();
+            customerRights = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
+            functionalityRights = new Dictionary<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool>(new SettingKeyComparers.SettingKeyComparer());
             bool loaded = false;
             try
             {
@@ -98,17 +98,17 @@ namespace SettingsPersistence
 
                                 if (elementName == CbcuAllowedElement)
                                 {
-                                    ReadCustomerPlugins(reader.ReadSubtree(), ref customerPlugins);
+                                    ReadGroupFlags(reader.ReadSubtree(), ref groupFlags);
                                 }
                                 else if (elementName == CustomerPluginsElement)
                                 {
-                                    ReadSettingKeys(reader.ReadSubtree(), ref functionalities);
+                                    ReadSettingKeys(reader.ReadSubtree(), ref customerRights);
                                 }
                                 else if (elementName == FunctionalitiesElement)
                                 {
-                                    ReadSettingKeys(reader.ReadSubtree(), ref settings);
+                                    ReadSettingKeys(reader.ReadSubtree(), ref functionalityRights);
                                 }
-                                else if (elementName == "AltCustomerCode")
+                                else if (elementName == AltCustomerCodeElement)
                                 {
                                     ReadAltCustomerCode(reader, ref altCustomerCode);
                                 }
@@ -151,29 +151,29 @@ namespace SettingsPersistence
         {
             foreach (KeyValuePair<Vallario.ServiceTool.Plugin.CBCU.Settings.SettingKey, bool> entry in settingKeys)
             {
-                writer.WriteStartElement("Setting");
-                writer.WriteStartAttribute("groupname");
+                writer.WriteStartElement(SettingElement);
+                writer.WriteStartAttribute(GroupNameAttribute);
                 writer.WriteValue(entry.Key.GroupName);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute("itemid");
+                writer.WriteStartAttribute(ItemIdAttribute);
                 writer.WriteValue(entry.Key.Item);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute("allowed");
+                writer.WriteStartAttribute(AllowedAttribute);
                 writer.WriteValue(entry.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
             }
         }
 
-        private static void WriteCustomerPlugins(XmlWriter writer, Dictionary<string, bool> customerPlugins)
+        private static void WriteGroupFlags(XmlWriter writer, Dictionary<string, bool> groupFlags)
         {
-            foreach (KeyValuePair<string, bool> entry in customerPlugins)
+            foreach (KeyValuePair<string, bool> entry in groupFlags)
             {
-                writer.WriteStartElement("Setting");
-                writer.WriteStartAttribute("groupname");
+                writer.WriteStartElement(SettingElement);
+                writer.WriteStartAttribute(GroupNameAttribute);
                 writer.WriteValue(entry.Key);
                 writer.WriteEndAttribute();
-                writer.WriteStartAttribute("allowed");
+                writer.WriteStartAttribute(AllowedAttribute);
                 writer.WriteValue(entry.Value);
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
@@ -182,8 +182,8 @@ namespace SettingsPersistence
 
         private static void WriteAltCustomerCode(XmlWriter writer, int code)
         {
-            writer.WriteStartElement("AltCustomerCode");
-            writer.WriteStartAttribute("code");
+            writer.WriteStartElement(AltCustomerCodeElement);
+            writer.WriteStartAttribute(CodeAttribute);
             writer.WriteValue(code);
             writer.WriteEndAttribute();
             writer.WriteEndElement();
@@ -194,7 +194,7 @@ namespace SettingsPersistence
             code = -1;
             while (reader.MoveToNextAttribute())
             {
-                if (reader.Name != "code")
+                if (reader.Name != CodeAttribute)
                 {
                     continue;
                 }
@@ -203,7 +203,7 @@ namespace SettingsPersistence
             }
         }
 
-        private static void ReadCustomerPlugins(XmlReader reader, ref Dictionary<string, bool> customerPlugins)
+        private static void ReadGroupFlags(XmlReader reader, ref Dictionary<string, bool> groupFlags)
         {
             string groupName = default;
             bool allowed = default;
@@ -215,7 +215,7 @@ namespace SettingsPersistence
                     continue;
                 }
 
-                if (reader.Name != "Setting")
+                if (reader.Name != SettingElement)
                 {
                     continue;
                 }
@@ -230,16 +230,16 @@ namespace SettingsPersistence
                         continue;
                     }
 
-                    if (attributeName == "groupname")
+                    if (attributeName == GroupNameAttribute)
                     {
                         groupName = reader.Value;
                     }
-                    else if (attributeName == "allowed")
+                    else if (attributeName == AllowedAttribute)
                     {
                         allowed = bool.Parse(reader.Value);
                     }
                 }
-                customerPlugins.Add(groupName, allowed);
+                groupFlags.Add(groupName, allowed);
             }
         }
 
@@ -256,7 +256,7 @@ namespace SettingsPersistence
                     continue;
                 }
 
-                if (reader.Name != "Setting")
+                if (reader.Name != SettingElement)
                 {
                     continue;
                 }
@@ -272,15 +272,15 @@ namespace SettingsPersistence
                         continue;
                     }
 
-                    if (attributeName == "groupname")
+                    if (attributeName == GroupNameAttribute)
                     {
                         groupName = reader.Value;
                     }
-                    else if (attributeName == "itemid")
+                    else if (attributeName == ItemIdAttribute)
                     {
                         itemId = int.Parse(reader.Value);
                     }
-                    else if (attributeName == "allowed")
+                    else if (attributeName == AllowedAttribute)
                     {
                         allowed = bool.Parse(reader.Value);
                     }
