@@ -11,163 +11,163 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
         public partial class SoftwareDownloadDataTable : global::System.Data.TypedTableBase<SoftwareDownloadRow> {
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static global::System.Data.DataRowAction GetRowAction(object b) {
-                return ((global::System.Data.DataRowChangeEventArgs)b).Action;
+            internal static global::System.Data.DataRowAction GetRowAction(object args) {
+                return ((global::System.Data.DataRowChangeEventArgs)args).Action;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InvokeRowChangeHandler(object b, object e, object p) {
-                ((HistoryDataSet.SoftwareDownloadRowChangeEventHandler)b)(e, (HistoryDataSet.SoftwareDownloadRowChangeEvent)p);
+            internal static void InvokeRowChangeHandler(object handler, object sender, object args) {
+                ((HistoryDataSet.SoftwareDownloadRowChangeEventHandler)handler)(sender, (HistoryDataSet.SoftwareDownloadRowChangeEvent)args);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowChanging(object b, object e) {
-                ((HistoryDataSet.SoftwareDownloadDataTable)b).OnRowChanging((global::System.Data.DataRowChangeEventArgs)e);
+            internal static void RaiseRowChanging(object table, object args) {
+                ((HistoryDataSet.SoftwareDownloadDataTable)table).OnRowChanging((global::System.Data.DataRowChangeEventArgs)args);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowDeleted(object b, object e) {
-                ((HistoryDataSet.SoftwareDownloadDataTable)b).OnRowDeleted((global::System.Data.DataRowChangeEventArgs)e);
+            internal static void RaiseRowDeleted(object table, object args) {
+                ((HistoryDataSet.SoftwareDownloadDataTable)table).OnRowDeleted((global::System.Data.DataRowChangeEventArgs)args);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RaiseRowDeleting(object b, object e) {
-                ((HistoryDataSet.SoftwareDownloadDataTable)b).OnRowDeleting((global::System.Data.DataRowChangeEventArgs)e);
+            internal static void RaiseRowDeleting(object table, object args) {
+                ((HistoryDataSet.SoftwareDownloadDataTable)table).OnRowDeleting((global::System.Data.DataRowChangeEventArgs)args);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void RemoveRow(object b, object e) {
-                ((global::System.Data.DataRowCollection)b).Remove((global::System.Data.DataRow)e);
+            internal static void RemoveRow(object rows, object row) {
+                ((global::System.Data.DataRowCollection)rows).Remove((global::System.Data.DataRow)row);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAnyNamespace(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaAny)b).Namespace = (string)e;
+            internal static void SetAnyNamespace(object target, object value) {
+                ((global::System.Xml.Schema.XmlSchemaAny)target).Namespace = (string)value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetMinOccurs(object b, decimal e) {
-                ((global::System.Xml.Schema.XmlSchemaParticle)b).MinOccurs = e;
+            internal static void SetMinOccurs(object target, decimal value) {
+                ((global::System.Xml.Schema.XmlSchemaParticle)target).MinOccurs = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetMaxOccurs(object b, decimal e) {
-                ((global::System.Xml.Schema.XmlSchemaParticle)b).MaxOccurs = e;
+            internal static void SetMaxOccurs(object target, decimal value) {
+                ((global::System.Xml.Schema.XmlSchemaParticle)target).MaxOccurs = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetProcessContents(object b, global::System.Xml.Schema.XmlSchemaContentProcessing e) {
-                ((global::System.Xml.Schema.XmlSchemaAny)b).ProcessContents = e;
+            internal static void SetProcessContents(object target, global::System.Xml.Schema.XmlSchemaContentProcessing value) {
+                ((global::System.Xml.Schema.XmlSchemaAny)target).ProcessContents = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetGroupItems(object b) {
-                return ((global::System.Xml.Schema.XmlSchemaGroupBase)b).Items;
+            internal static object GetGroupItems(object target) {
+                return ((global::System.Xml.Schema.XmlSchemaGroupBase)target).Items;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int AddSchemaObject(object b, object e) {
-                return ((global::System.Xml.Schema.XmlSchemaObjectCollection)b).Add((global::System.Xml.Schema.XmlSchemaObject)e);
+            internal static int AddSchemaObject(object target, object value) {
+                return ((global::System.Xml.Schema.XmlSchemaObjectCollection)target).Add((global::System.Xml.Schema.XmlSchemaObject)value);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetAttributeName(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaAttribute)b).Name = (string)e;
+            internal static void SetAttributeName(object target, object value) {
+                ((global::System.Xml.Schema.XmlSchemaAttribute)target).Name = (string)value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetNamespace(object b) {
-                return ((global::System.Data.DataSet)b).Namespace;
+            internal static object GetNamespace(object target) {
+                return ((global::System.Data.DataSet)target).Namespace;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetFixedValue(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaAttribute)b).FixedValue = (string)e;
+            internal static void SetFixedValue(object target, object value) {
+                ((global::System.Xml.Schema.XmlSchemaAttribute)target).FixedValue = (string)value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetAttributes(object b) {
-                return ((global::System.Xml.Schema.XmlSchemaComplexType)b).Attributes;
+            internal static object GetAttributes(object target) {
+                return ((global::System.Xml.Schema.XmlSchemaComplexType)target).Attributes;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetParticle(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchemaComplexType)b).Particle = (global::System.Xml.Schema.XmlSchemaParticle)e;
+            internal static void SetParticle(object target, object value) {
+                ((global::System.Xml.Schema.XmlSchemaComplexType)target).Particle = (global::System.Xml.Schema.XmlSchemaParticle)value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetSerializableSchema(object b) {
-                return ((HistoryDataSet)b).GetSchemaSerializable();
+            internal static object GetSerializableSchema(object target) {
+                return ((HistoryDataSet)target).GetSchemaSerializable();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetTargetNamespace(object b) {
-                return ((global::System.Xml.Schema.XmlSchema)b).TargetNamespace;
+            internal static object GetTargetNamespace(object target) {
+                return ((global::System.Xml.Schema.XmlSchema)target).TargetNamespace;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool HasSchema(object b, object e) {
-                return ((global::System.Xml.Schema.XmlSchemaSet)b).Contains((string)e);
+            internal static bool HasSchema(object target, object value) {
+                return ((global::System.Xml.Schema.XmlSchemaSet)target).Contains((string)value);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void WriteSchemaTo(object b, object e) {
-                ((global::System.Xml.Schema.XmlSchema)b).Write((global::System.IO.Stream)e);
+            internal static void WriteSchemaTo(object target, object value) {
+                ((global::System.Xml.Schema.XmlSchema)target).Write((global::System.IO.Stream)value);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetSchemasByNamespace(object b, object e) {
-                return ((global::System.Xml.Schema.XmlSchemaSet)b).Schemas((string)e);
+            internal static object GetSchemasByNamespace(object target, object value) {
+                return ((global::System.Xml.Schema.XmlSchemaSet)target).Schemas((string)value);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetEnumeratorOf(object b) {
-                return ((global::System.Collections.IEnumerable)b).GetEnumerator();
+            internal static object GetEnumeratorOf(object target) {
+                return ((global::System.Collections.IEnumerable)target).GetEnumerator();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetCurrentItem(object b) {
-                return ((global::System.Collections.IEnumerator)b).Current;
+            internal static object GetCurrentItem(object target) {
+                return ((global::System.Collections.IEnumerator)target).Current;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetStreamLength(object b, long e) {
-                ((global::System.IO.Stream)b).SetLength(e);
+            internal static void SetStreamLength(object target, long value) {
+                ((global::System.IO.Stream)target).SetLength(value);
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static long GetStreamLength(object b) {
-                return ((global::System.IO.Stream)b).Length;
+            internal static long GetStreamLength(object target) {
+                return ((global::System.IO.Stream)target).Length;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetStreamPosition(object b, long e) {
-                ((global::System.IO.Stream)b).Position = e;
+            internal static void SetStreamPosition(object target, long value) {
+                ((global::System.IO.Stream)target).Position = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static long GetStreamPosition(object b) {
-                return ((global::System.IO.Stream)b).Position;
+            internal static long GetStreamPosition(object target) {
+                return ((global::System.IO.Stream)target).Position;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static int ReadStreamByte(object b) {
-                return ((global::System.IO.Stream)b).ReadByte();
+            internal static int ReadStreamByte(object target) {
+                return ((global::System.IO.Stream)target).ReadByte();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool MoveNextItem(object b) {
-                return ((global::System.Collections.IEnumerator)b).MoveNext();
+            internal static bool MoveNextItem(object target) {
+                return ((global::System.Collections.IEnumerator)target).MoveNext();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void CloseStream(object b) {
-                ((global::System.IO.Stream)b).Close();
+            internal static void CloseStream(object target) {
+                ((global::System.IO.Stream)target).Close();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object AddSchema(object b, object e) {
-                return ((global::System.Xml.Schema.XmlSchemaSet)b).Add((global::System.Xml.Schema.XmlSchema)e);
+            internal static object AddSchema(object target, object value) {
+                return ((global::System.Xml.Schema.XmlSchemaSet)target).Add((global::System.Xml.Schema.XmlSchema)value);
             }
         }
         
@@ -216,18 +216,18 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static object GetFileColumn(object b) {
-                return ((HistoryDataSet.SoftwareDownloadDataTable)b).FileColumn;
+            internal static object GetFileColumn(object table) {
+                return ((HistoryDataSet.SoftwareDownloadDataTable)table).FileColumn;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void SetValueByColumn(object b, object e, object p) {
-                ((global::System.Data.DataRow)b)[(global::System.Data.DataColumn)e] = p;
+            internal static void SetValueByColumn(object row, object column, object value) {
+                ((global::System.Data.DataRow)row)[(global::System.Data.DataColumn)column] = value;
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static bool IsColumnNull(object b, object e) {
-                return ((global::System.Data.DataRow)b).IsNull((global::System.Data.DataColumn)e);
+            internal static bool IsColumnNull(object row, object column) {
+                return ((global::System.Data.DataRow)row).IsNull((global::System.Data.DataColumn)column);
             }
         }
         
