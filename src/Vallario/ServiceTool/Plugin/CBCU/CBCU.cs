@@ -64,7 +64,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         private CultureInfo SpnTranslatedCulture = null;
         private ICBCUFacade FacadeObj = null; // Stores the facade object.
         private EcuInfoCallResult EcuInfoObj = null; // Stores the ECU information from the last action.
-        private object[] LastActionFacadeObj = null; // Stores the facade object of the last action (required for history).
+        private object[] LastActionEcuInfos = null; // Stores the ECU information of the last action of each kind (required for history).
         private DiagnosticsTranslator TranslatorObj = null;
         private SynchronizationContext messageQueueContext = null;
         private DispatcherTimer timerCommunicationStopped;
@@ -89,7 +89,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             this.creationConfiguration = instanceConfiguration;
             this._SpnTranslatedCultureLock = new object();
             this.SetUiCulture(Thread.CurrentThread.CurrentUICulture);
-            this.LastActionFacadeObj = new object[4];
+            this.LastActionEcuInfos = new object[4];
             this.messageQueueContext = SynchronizationContext.Current;
             this.timerCommunicationStopped = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(PostActionLockTimeInMillis) };
             this.timerCommunicationStopped.Tick += this.CommunicationStoppedHandler;
@@ -366,11 +366,11 @@ namespace Vallario.ServiceTool.Plugin.CBCU
         }
 
         /// <summary>
-        /// Returns the slot in which the facade data of the given action is kept.
+        /// Returns the slot in which the ECU information of the given action is kept.
         /// </summary>
         /// <param name="historyAction">The type of action that occured</param>
         /// <returns>The slot index, -1 for an unknown action.</returns>
-        private int GetLastActionFacadeObjHistoryId(Action historyAction)
+        private int GetLastActionEcuInfoSlot(Action historyAction)
         {
             int historyActionId;
             switch (historyAction)
@@ -398,18 +398,18 @@ namespace Vallario.ServiceTool.Plugin.CBCU
             return historyActionId;
         }
 
-        private void SetLastActionFacadeObj(Action historyAction, EcuInfoCallResult ecuInfo)
+        private void SetLastActionEcuInfo(Action historyAction, EcuInfoCallResult ecuInfo)
         {
-            int historyActionId = this.GetLastActionFacadeObjHistoryId(historyAction);
-            this.LastActionFacadeObj[historyActionId] = ecuInfo;
+            int historyActionId = this.GetLastActionEcuInfoSlot(historyAction);
+            this.LastActionEcuInfos[historyActionId] = ecuInfo;
 
             this.EcuInfoObj = ecuInfo; // Any ECU information required for the last operation
         }
 
-        private EcuInfoCallResult GetLastActionFacadeObj(Action historyAction)
+        private EcuInfoCallResult GetLastActionEcuInfo(Action historyAction)
         {
-            int historyActionId = this.GetLastActionFacadeObjHistoryId(historyAction);
-            return (EcuInfoCallResult)this.LastActionFacadeObj[historyActionId];
+            int historyActionId = this.GetLastActionEcuInfoSlot(historyAction);
+            return (EcuInfoCallResult)this.LastActionEcuInfos[historyActionId];
         }
 
         #endregion
@@ -639,7 +639,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 using (CBCU.HistoryScope historyObject = new CBCU.HistoryScope(this, Action.InformationWrite, functionalityList.ToArray()))
                 {
                     // Call the facade to do the writing
-                    EcuInfoCallResult ecuInfo = GetLastActionFacadeObj(Action.InformationWrite);
+                    EcuInfoCallResult ecuInfo = GetLastActionEcuInfo(Action.InformationWrite);
 
                     string ECUSN = ecuInfo.ECUSN;
                     string SSPLCSVN = ecuInfo.SSPLCSVN;
@@ -778,7 +778,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                 using (new BusyScope(this, Localizer.Find("SpaT6Me3tq21w6muuaq7sQ")))
                 {
                     // Call the facade to do the clearing
-                    EcuInfoCallResult ecuInfo = GetLastActionFacadeObj(Action.DiagnosticsClear);
+                    EcuInfoCallResult ecuInfo = GetLastActionEcuInfo(Action.DiagnosticsClear);
                     string ECUSN = ecuInfo.ECUSN;
                     string SSPLCSVN = ecuInfo.SSPLCSVN;
                     string[] diagnosticList = this.CurrentFacade.ClearDiagnostics(ECUSN, SSPLCSVN);
@@ -1095,7 +1095,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     }
 
                     // Call the facade to do the writing
-                    EcuInfoCallResult ecuInfo = GetLastActionFacadeObj(Action.ParametersWrite);
+                    EcuInfoCallResult ecuInfo = GetLastActionEcuInfo(Action.ParametersWrite);
                     string ECUSN = ecuInfo.ECUSN;
                     string SSPLCSVN = ecuInfo.SSPLCSVN;
 
@@ -1425,7 +1425,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU
                     if (this.storeEcuInfo && this.completed)
                     {
                         EcuInfoCallResult ecuInfo = this.owner.CurrentFacade.GetEcuInfo();
-                        this.owner.SetLastActionFacadeObj(this.action, ecuInfo);
+                        this.owner.SetLastActionEcuInfo(this.action, ecuInfo);
                         this.owner.GetHistoryRecorder().RecordEcuInfo(ecuInfo);
                     }
                     else if (!this.completed)
