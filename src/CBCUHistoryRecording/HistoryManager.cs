@@ -7,11 +7,11 @@ using Vallario.ServiceTool.Plugin.CBCU;
 using Vallario.ZR32AFacade;
 using Vallario.ServiceTool.Plugin.CBCU.History;
 
-namespace C17D9AJMTbFWsmvTuW
+namespace CBCUHistoryRecording
 {
     internal class HistoryManager
     {
-        private object historyItems;
+        private List<HistoryItem> historyItems;
         private string historyItemsHsn;
         private string historyFolder;
         private HistoryItem currentItem;
@@ -59,7 +59,7 @@ namespace C17D9AJMTbFWsmvTuW
                 historyItems = LoadHistoryItems();
                 historyItemsHsn = CurrentItem.HSN;
             }
-            return (List<HistoryItem>)historyItems;
+            return historyItems;
         }
 
         /// <summary>
