@@ -1,4 +1,4 @@
-namespace dZXxWEwBywjesYakc2 {
+namespace XmlSettings {
     internal class CultureSettingsResolver {
         private object readers;
 
