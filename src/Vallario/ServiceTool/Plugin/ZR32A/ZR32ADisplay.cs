@@ -43,8 +43,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         private string _reportExtension;
         private string _reportFile;
         private EnvDataInfoManager _envDataFile;
-        private Dictionary<string, List<string>> _historyGroups;
-        private Dictionary<string, List<string>> _historyFilters;
+        private Dictionary<string, List<string>> _historyFilesByVin;
+        private Dictionary<string, List<string>> _historyFilesByHsn;
         private List<ZR32AInformation> _information;
         private string _softwarePackagesFolder;
         private FileSystemWatcher _packagesWatcher;
@@ -145,10 +145,10 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             {
                 ShowError(ex.Message);
             }
-            SubmitButton.IsDefault = !writable;
-            WriteButton.IsEnabled = writable;
-            WriteButton.IsDefault = writable;
-            ApplyButton.IsEnabled = false;
+            ReadInformationButton.IsDefault = !writable;
+            EditInformationButton.IsEnabled = writable;
+            EditInformationButton.IsDefault = writable;
+            WriteInformationButton.IsEnabled = false;
         }
 
         private void EditInformation_Click(object sender, RoutedEventArgs e)
@@ -173,7 +173,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             if (editor.ParamChanged)
             {
                 information.NewValue = editor.Value;
-                ApplyButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.VINWrite });
+                WriteInformationButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.VINWrite });
                 ResizeColumns((GridView)InformationList.View);
             }
         }
@@ -232,18 +232,18 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                 }
                 InformationList.SelectedItem = selected;
                 InformationList.ScrollIntoView(selected);
-                SubmitButton.IsDefault = true;
-                WriteButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.VINWrite });
-                ApplyButton.IsEnabled = false;
+                ReadInformationButton.IsDefault = true;
+                EditInformationButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.VINWrite });
+                WriteInformationButton.IsEnabled = false;
                 ResizeColumns((GridView)InformationList.View);
             }
             catch (FacadeException ex)
             {
                 ProblemReporter.ShowProblemMessage(ex.ErrorCode, ex.Message);
                 ResetControlStates();
-                SubmitButton.IsDefault = true;
-                WriteButton.IsEnabled = false;
-                ApplyButton.IsEnabled = false;
+                ReadInformationButton.IsDefault = true;
+                EditInformationButton.IsEnabled = false;
+                WriteInformationButton.IsEnabled = false;
             }
             catch (HistoryException ex)
             {
@@ -251,12 +251,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             }
         }
 
-        private void ParametersTab_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void InformationTab_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (ApplyButton.IsEnabled && (e.Key == Key.Left || e.Key == Key.Right))
+            if (WriteInformationButton.IsEnabled && (e.Key == Key.Left || e.Key == Key.Right))
             {
                 _plugin.CheckIfHaspIsPresent();
-                if (e.Source is TabItem && (TabItem)e.Source == ParametersTab)
+                if (e.Source is TabItem && (TabItem)e.Source == InformationTab)
                 {
                     MessageBoxResult answer = MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                     if (answer == MessageBoxResult.Cancel)
@@ -343,7 +343,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             {
                 ShowError(ex.Message);
             }
-            clearDTC.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.DiagnosticClear }) && !DiagnosticsView.IsEmpty;
+            ClearDiagnosticsButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.DiagnosticClear }) && !DiagnosticsView.IsEmpty;
         }
 
         private void OnParametersRead(AsyncResult<List<Parameter>> result)
@@ -390,9 +390,9 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             }
             ReadParametersButton.IsDefault = !writable;
             ReadParametersButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterReadLevel1, Functionality.ParameterReadLevel2, Functionality.ParameterReadLevel3, Functionality.ParameterReadLevel4, Functionality.ParameterReadLevel5 });
-            WriteParametersButton.IsEnabled = writable;
-            WriteParametersButton.IsDefault = writable;
-            ClearParametersButton.IsEnabled = false;
+            EditParameterButton.IsEnabled = writable;
+            EditParameterButton.IsDefault = writable;
+            WriteParametersButton.IsEnabled = false;
         }
 
         private void OnParametersWritten(AsyncResult<List<Parameter>> result)
@@ -423,17 +423,17 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                 }
                 ParametersList.SelectedItem = selected;
                 ParametersList.ScrollIntoView(selected);
-                WriteParametersButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterWriteLevel1, Functionality.ParameterWriteLevel2, Functionality.ParameterWriteLevel3, Functionality.ParameterWriteLevel4, Functionality.ParameterWriteLevel5 });
-                WriteParametersButton.IsDefault = true;
-                ClearParametersButton.IsEnabled = false;
+                EditParameterButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterWriteLevel1, Functionality.ParameterWriteLevel2, Functionality.ParameterWriteLevel3, Functionality.ParameterWriteLevel4, Functionality.ParameterWriteLevel5 });
+                EditParameterButton.IsDefault = true;
+                WriteParametersButton.IsEnabled = false;
                 ResizeColumns((GridView)ParametersList.View);
             }
             catch (FacadeException ex)
             {
                 ProblemReporter.ShowProblemMessage(ex.ErrorCode, ex.Message);
                 ResetControlStates();
+                EditParameterButton.IsEnabled = false;
                 WriteParametersButton.IsEnabled = false;
-                ClearParametersButton.IsEnabled = false;
             }
             catch (HistoryException ex)
             {
@@ -448,7 +448,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                 return;
             }
             _plugin.ReadParametersAsync(new Action<AsyncResult<List<Parameter>>>(OnParametersRead));
-            ClearParametersButton.IsEnabled = false;
+            WriteParametersButton.IsEnabled = false;
         }
 
         private void EditParameter_Click(object sender, RoutedEventArgs e)
@@ -456,7 +456,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             OpenParameterEditor((Parameter)ParametersList.SelectedItem);
         }
 
-        private void MouseDoubleClick_OpenDialog(object sender, MouseButtonEventArgs e)
+        private void ParametersList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             DependencyObject source = (DependencyObject)e.OriginalSource;
             while (source != null && !(source is ListViewItem))
@@ -497,17 +497,17 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             if (editor.ParamChanged)
             {
                 parameter.NewValue = editor.Value;
-                ClearParametersButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterWriteLevel1, Functionality.ParameterWriteLevel2, Functionality.ParameterWriteLevel3, Functionality.ParameterWriteLevel4, Functionality.ParameterWriteLevel5 });
+                WriteParametersButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterWriteLevel1, Functionality.ParameterWriteLevel2, Functionality.ParameterWriteLevel3, Functionality.ParameterWriteLevel4, Functionality.ParameterWriteLevel5 });
                 ResizeColumns((GridView)ParametersList.View);
             }
         }
 
-        private void DiagnosticsTab_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void ParametersTab_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (ClearParametersButton.IsEnabled && (e.Key == Key.Left || e.Key == Key.Right))
+            if (WriteParametersButton.IsEnabled && (e.Key == Key.Left || e.Key == Key.Right))
             {
                 _plugin.CheckIfHaspIsPresent();
-                if (e.Source is TabItem && (TabItem)e.Source == DiagnosticsTab)
+                if (e.Source is TabItem && (TabItem)e.Source == ParametersTab)
                 {
                     MessageBoxResult answer = MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("RQBkAGkAdABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                     if (answer == MessageBoxResult.Cancel)
@@ -521,12 +521,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         private void Plugin_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             TabItem tab = e.Source as TabItem;
-            if (tab != null && tab != DiagnosticsTab && _currentTab == DiagnosticsTab && ClearParametersButton.IsEnabled)
+            if (tab != null && tab != ParametersTab && _currentTab == ParametersTab && WriteParametersButton.IsEnabled)
             {
                 MessageBoxResult answer = MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("RQBkAGkAdABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (answer == MessageBoxResult.Cancel)
                 {
-                    _currentTab = DiagnosticsTab;
+                    _currentTab = ParametersTab;
                     e.Handled = true;
                 }
                 else
@@ -534,12 +534,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                     MainTabs.SelectedItem = tab;
                 }
             }
-            if (tab != null && tab != ParametersTab && _currentTab == ParametersTab && ApplyButton.IsEnabled)
+            if (tab != null && tab != InformationTab && _currentTab == InformationTab && WriteInformationButton.IsEnabled)
             {
                 MessageBoxResult answer = MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (answer == MessageBoxResult.Cancel)
                 {
-                    _currentTab = ParametersTab;
+                    _currentTab = InformationTab;
                     e.Handled = true;
                 }
                 else
@@ -558,7 +558,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
         [SuppressMessage("Microsoft.Maintainability", "CA1505:AvoidUnmaintainableCode")]
-        private void actionsTabControl_SelectedTabChanged(object sender, SelectionChangedEventArgs e)
+        private void MainTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.Source == MainTabs)
             {
@@ -582,8 +582,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
 
         private void LoadHistoryGroups()
         {
-            _historyGroups = new Dictionary<string, List<string>>();
-            _historyFilters = new Dictionary<string, List<string>>();
+            _historyFilesByVin = new Dictionary<string, List<string>>();
+            _historyFilesByHsn = new Dictionary<string, List<string>>();
             string historyFolder = _plugin.GetInstanceConfiguration().HistoryFolder;
             if (Directory.Exists(historyFolder))
             {
@@ -592,32 +592,32 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                 {
                     string file = files[index];
                     string pluginName = null;
-                    string group = null;
-                    string filter = null;
-                    HistoryManager.ParseFileName(Path.GetFileName(file), out pluginName, out group, out filter);
+                    string vin = null;
+                    string hsn = null;
+                    HistoryManager.ParseFileName(Path.GetFileName(file), out pluginName, out vin, out hsn);
                     if (pluginName == _plugin.Name)
                     {
-                        if (!_historyGroups.ContainsKey(group))
+                        if (!_historyFilesByVin.ContainsKey(vin))
                         {
-                            _historyGroups[group] = new List<string>();
+                            _historyFilesByVin[vin] = new List<string>();
                         }
-                        _historyGroups[group].Add(file);
-                        if (!_historyFilters.ContainsKey(filter))
+                        _historyFilesByVin[vin].Add(file);
+                        if (!_historyFilesByHsn.ContainsKey(hsn))
                         {
-                            _historyFilters[filter] = new List<string>();
+                            _historyFilesByHsn[hsn] = new List<string>();
                         }
-                        _historyFilters[filter].Add(file);
+                        _historyFilesByHsn[hsn].Add(file);
                     }
                 }
             }
-            GroupComboBox.ItemsSource = new ObservableCollection<string>(_historyGroups.Keys);
-            GroupComboBox.SelectedIndex = -1;
-            FilterComboBox.ItemsSource = new ObservableCollection<string>(_historyFilters.Keys);
-            FilterComboBox.SelectedIndex = -1;
-            GroupComboBox.SelectionChanged -= new SelectionChangedEventHandler(GroupComboBox_SelectionChanged);
-            GroupComboBox.SelectionChanged += new SelectionChangedEventHandler(GroupComboBox_SelectionChanged);
-            FilterComboBox.SelectionChanged -= new SelectionChangedEventHandler(FilterComboBox_SelectionChanged);
-            FilterComboBox.SelectionChanged += new SelectionChangedEventHandler(FilterComboBox_SelectionChanged);
+            VinComboBox.ItemsSource = new ObservableCollection<string>(_historyFilesByVin.Keys);
+            VinComboBox.SelectedIndex = -1;
+            HsnComboBox.ItemsSource = new ObservableCollection<string>(_historyFilesByHsn.Keys);
+            HsnComboBox.SelectedIndex = -1;
+            VinComboBox.SelectionChanged -= new SelectionChangedEventHandler(VinComboBox_SelectionChanged);
+            VinComboBox.SelectionChanged += new SelectionChangedEventHandler(VinComboBox_SelectionChanged);
+            HsnComboBox.SelectionChanged -= new SelectionChangedEventHandler(HsnComboBox_SelectionChanged);
+            HsnComboBox.SelectionChanged += new SelectionChangedEventHandler(HsnComboBox_SelectionChanged);
             _ignoreSelectionChanges = true;
         }
 
@@ -645,7 +645,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                 ShowError(ex.Message);
                 succeeded = false;
             }
-            NotesButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.SoftwareDownload });
+            DownloadButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.SoftwareDownload });
             if (succeeded)
             {
                 ResetControlStates();
@@ -663,7 +663,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             {
                 return;
             }
-            NotesButton.IsEnabled = false;
+            DownloadButton.IsEnabled = false;
             _plugin.DownloadSoftwareAsync(package.Object, new Action<DeferredException>(OnSoftwareDownloaded));
         }
 
@@ -696,7 +696,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
 
         public void packagesList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            NotesButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.SoftwareDownload }) && PackagesList.SelectedItem != null;
+            DownloadButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.SoftwareDownload }) && PackagesList.SelectedItem != null;
         }
 
         private void InitializePackagesWatcher()
@@ -713,8 +713,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         {
             _softwarePackagesFolder = folder;
             _plugin.GetInstanceConfiguration().SoftwarePackagesFolder = _softwarePackagesFolder;
-            StatusText.Text = folder;
-            StatusText.ToolTip = folder;
+            PackagesFolderText.Text = folder;
+            PackagesFolderText.ToolTip = folder;
             LoadPackages(_softwarePackagesFolder);
             if (!Directory.Exists(_softwarePackagesFolder))
             {
@@ -753,19 +753,19 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             }
             if (PackagesList.Items.Count > 0)
             {
-                HistoryLabel.Visibility = Visibility.Hidden;
+                NoPackagesLabel.Visibility = Visibility.Hidden;
             }
             else
             {
-                HistoryLabel.Visibility = Visibility.Visible;
-                NotesButton.IsEnabled = false;
+                NoPackagesLabel.Visibility = Visibility.Visible;
+                DownloadButton.IsEnabled = false;
             }
             ResizeColumns((GridView)PackagesList.View);
         }
 
         private void Plugin_FirstTabFocusRequested(object sender, EventArgs e)
         {
-            ConfigurationTab.Focus();
+            OverviewTab.Focus();
         }
 
         private void OnHistoryRead(AsyncResult<List<ActionItem>> result)
@@ -892,35 +892,35 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             }
         }
 
-        private void GroupComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void VinComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox comboBox = (ComboBox)sender;
             if (comboBox.SelectedIndex != -1)
             {
-                FilterComboBox.SelectedIndex = -1;
+                HsnComboBox.SelectedIndex = -1;
             }
             object selected = comboBox.SelectedValue;
             if (selected == null)
             {
                 return;
             }
-            _plugin.ReadHistoryAsync(_historyGroups[selected.ToString()], new Action<AsyncResult<List<ActionItem>>>(OnHistoryRead));
+            _plugin.ReadHistoryAsync(_historyFilesByVin[selected.ToString()], new Action<AsyncResult<List<ActionItem>>>(OnHistoryRead));
             e.Handled = true;
         }
 
-        private void FilterComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void HsnComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox comboBox = (ComboBox)sender;
             if (comboBox.SelectedIndex != -1)
             {
-                GroupComboBox.SelectedIndex = -1;
+                VinComboBox.SelectedIndex = -1;
             }
             object selected = comboBox.SelectedValue;
             if (selected == null)
             {
                 return;
             }
-            _plugin.ReadHistoryAsync(_historyFilters[selected.ToString()], new Action<AsyncResult<List<ActionItem>>>(OnHistoryRead));
+            _plugin.ReadHistoryAsync(_historyFilesByHsn[selected.ToString()], new Action<AsyncResult<List<ActionItem>>>(OnHistoryRead));
             e.Handled = true;
         }
 
@@ -970,14 +970,14 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             InitializePackagesWatcher();
             InitializeHistoryWatcher();
             UpdateFunctionalityStates();
-            WriteParametersButton.IsEnabled = false;
-            ParametersList.MouseDoubleClick += new MouseButtonEventHandler(MouseDoubleClick_OpenDialog);
+            EditParameterButton.IsEnabled = false;
+            ParametersList.MouseDoubleClick += new MouseButtonEventHandler(ParametersList_MouseDoubleClick);
             InformationList.MouseDoubleClick += new MouseButtonEventHandler(InformationList_MouseDoubleClick);
         }
 
         private void Plugin_Unloaded(object sender, RoutedEventArgs e)
         {
-            ParametersList.MouseDoubleClick -= new MouseButtonEventHandler(MouseDoubleClick_OpenDialog);
+            ParametersList.MouseDoubleClick -= new MouseButtonEventHandler(ParametersList_MouseDoubleClick);
             InformationList.MouseDoubleClick -= new MouseButtonEventHandler(InformationList_MouseDoubleClick);
             _packagesWatcher.Dispose();
             _historyWatcher.Dispose();
@@ -989,32 +989,32 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         {
             _information.Clear();
             InformationList.ItemsSource = new List<ZR32AInformation>();
-            WriteButton.IsEnabled = false;
-            ApplyButton.IsEnabled = false;
+            EditInformationButton.IsEnabled = false;
+            WriteInformationButton.IsEnabled = false;
             ParametersList.ItemsSource = new List<Parameter>();
+            EditParameterButton.IsEnabled = false;
             WriteParametersButton.IsEnabled = false;
-            ClearParametersButton.IsEnabled = false;
             DiagnosticsView.ClearItems();
-            clearDTC.IsEnabled = false;
+            ClearDiagnosticsButton.IsEnabled = false;
         }
 
         internal bool ConfirmUnsavedParameters()
         {
             bool confirmed = true;
-            if (ClearParametersButton.IsEnabled)
+            if (WriteParametersButton.IsEnabled)
             {
                 confirmed = MessageBoxResult.OK == MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("RQBkAGkAdABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (!confirmed)
                 {
-                    DiagnosticsTab.Focus();
+                    ParametersTab.Focus();
                 }
             }
-            if (ApplyButton.IsEnabled)
+            if (WriteInformationButton.IsEnabled)
             {
                 confirmed &= MessageBoxResult.OK == MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("VQBuAHMAYQB2AGUAZABQAGEAcgBhAG0AZQB0AGUAcgBzAA==")), Localizer.Find(StringDecoder.DecodeBase64Unicode("")), MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (!confirmed)
                 {
-                    ParametersTab.Focus();
+                    InformationTab.Focus();
                 }
             }
             return confirmed;
@@ -1027,7 +1027,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
 
         private void UpdateFunctionalityStates()
         {
-            ResetButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.DiagnosticRead });
+            ReadDiagnosticsButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.DiagnosticRead });
             ReadParametersButton.IsEnabled = _plugin.IsFunctionalityEnabled(new Functionality[] { Functionality.ParameterReadLevel1, Functionality.ParameterReadLevel2, Functionality.ParameterReadLevel3, Functionality.ParameterReadLevel4, Functionality.ParameterReadLevel5 });
             packagesList_SelectionChanged(PackagesList, null);
             IoMonitor.Device = _plugin;
