@@ -470,7 +470,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             return _configuration.LoggedInUser.Groups.Any(group => _settingsStore.isGroupAllowedToUsePlugin(group));
         }
 
-        internal void BeginReadMemory2()
+        internal void BeginReadMemory()
         {
             _facade.BeginReadMemory();
         }
@@ -480,7 +480,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
             return _facade.DoReadMemory(addresses, sizes);
         }
 
-        internal void EndReadMemory2()
+        internal void EndReadMemory()
         {
             _facade.EndReadMemory();
         }

@@ -46,11 +46,11 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
         public static RoutedCommand ShowGraphCommand = new RoutedCommand();
         public static RoutedCommand ShowDashboardCommand = new RoutedCommand();
         #endregion Commands
-        #region Fühlder
+        #region Fields
         private bool _isUpdatingGraphSignals;
         private bool _isUpdatingDashboardSignals;
         private ObservableCollection<IOSignal> _signals;
-        private bool _freeze;
+        private bool _isCapturing;
         private List<IOSignal> _dashboardSignalsToUpdate;
         private List<IOSignal> _graphSignalsToUpdate;
         private IOGraphView _graphView;
@@ -120,7 +120,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
         {
             if (CheckInGraph())
             {
-                StartGraphView();
+                ShowSignalLimitPopup();
             }
         }
 
@@ -133,7 +133,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
         {
             if (CheckInDashboard())
             {
-                StartGraphView();
+                ShowSignalLimitPopup();
             }
         }
 
@@ -211,7 +211,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                     {
                         var storage = serializer.Deserialize(reader) as IOSignalStorage;
 
-                        Freeze(false);
+                        SetCapturing(false);
 
                         IOMonitor.ReleaseGraphColor(-1);
 
@@ -247,7 +247,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             {
                 try
                 {
-                    Freeze(false);
+                    SetCapturing(false);
                     var storage = new IOSignalStorage(this.Signals);
                     var serializer = new XmlSerializer(typeof(IOSignalStorage));
                     using (var fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Create))
@@ -264,7 +264,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
         private void ParseSignalsCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            Freeze(false);
+            SetCapturing(false);
             IOMonitor.ReleaseGraphColor(-1);
 
             var view = new IOParseView();
@@ -294,7 +294,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
         private void CaptureSignalsCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            Freeze(!this._freeze);
+            SetCapturing(!this._isCapturing);
         }
 
         private void ShowGraphCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -345,7 +345,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                 {
                     this._dashboardView = new IODashboardView();
                     this._dashboardView.Owner = Window.GetWindow(this);
-                    this._dashboardView.Closed += this._dashboard_Closed;
+                    this._dashboardView.Closed += this._dashboardView_Closed;
                 }
 
                 this._dashboardView.Data = new ObservableCollection<IOGaugeData>(
@@ -356,9 +356,9 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             }
         }
 
-        private void _dashboard_Closed(object sender, EventArgs e)
+        private void _dashboardView_Closed(object sender, EventArgs e)
         {            
-            this._dashboardView.Closed -= this._dashboard_Closed;
+            this._dashboardView.Closed -= this._dashboardView_Closed;
             this._dashboardView = null;
             if (this._graphView == null)
             {
@@ -367,12 +367,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             }
         }
 
-        private void Freeze(bool b)
+        private void SetCapturing(bool capturing)
         {
-            this._freeze = b;
+            this._isCapturing = capturing;
             UpdateUI();
 
-            if (this._freeze)
+            if (this._isCapturing)
             {
                 this.startStopButton.Content = StringDecoder.DecodeBase64Unicode("UwB0AG8AcAA=");
                 StartAutomaticSignalUpdate();
@@ -391,11 +391,11 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
         private bool CheckInGraph()
         {
-            var b1 = false;
+            var limitReached = false;
             if (_isUpdatingGraphSignals)
             {
                 UpdateUI();
-                return b1;
+                return limitReached;
             }
 
             _isUpdatingGraphSignals = true;
@@ -407,7 +407,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                     if (_graphSignalsToUpdate.Count >= 4)
                     {
                         ioSignal.IsInGraph = false;
-                        b1 = true;
+                        limitReached = true;
                     }
                     else
                     {
@@ -417,16 +417,16 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             }
             _isUpdatingGraphSignals = false;
             UpdateUI();
-            return b1;
+            return limitReached;
         }
 
         private bool CheckInDashboard()
         {
-            var b1 = false;
+            var limitReached = false;
             if (_isUpdatingDashboardSignals)
             {
                 UpdateUI();
-                return b1;
+                return limitReached;
             }
 
             _isUpdatingDashboardSignals = true;
@@ -438,7 +438,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                     if (_dashboardSignalsToUpdate.Count >= 6)
                     {
                         ioSignal.IsInDashboard = false;
-                        b1 = true;
+                        limitReached = true;
                     }
                     else
                     {
@@ -448,27 +448,27 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             }
             _isUpdatingDashboardSignals = false;
             UpdateUI();
-            return b1;
+            return limitReached;
         }
 
         private void UpdateUI()
         {
             var hasSignals = Signals != null && Signals.Count() > 0;
 
-            timeBaseBox.IsEnabled = !_freeze;
-            removeButton.IsEnabled = !_freeze;
-            openButton.IsEnabled = !_freeze;
-            startStopButton.IsEnabled = hasSignals || _freeze;
+            timeBaseBox.IsEnabled = !_isCapturing;
+            signalsButton.IsEnabled = !_isCapturing;
+            openButton.IsEnabled = !_isCapturing;
+            startStopButton.IsEnabled = hasSignals || _isCapturing;
             var anyInDashboard = hasSignals && this.Signals.Any(b => b.IsInDashboard);
-            graphButton.IsEnabled = anyInDashboard;
+            dashboardButton.IsEnabled = anyInDashboard;
             saveButton.IsEnabled = anyInDashboard;
-            checkButton.IsEnabled = hasSignals && this.Signals.Any(b => b.IsInGraph);
-            editButton.IsEnabled = !_freeze && hasSignals && signalList.SelectedItems != null && signalList.SelectedItems.Count > 0;
-            addGraphButton.IsEnabled = !_freeze && hasSignals && !(Signals.Count > 4);
-            dashboardButton.IsEnabled = !_freeze && hasSignals && this.Signals.Any(b => b.IsInDashboard || b.IsInGraph);
+            graphButton.IsEnabled = hasSignals && this.Signals.Any(b => b.IsInGraph);
+            removeButton.IsEnabled = !_isCapturing && hasSignals && signalList.SelectedItems != null && signalList.SelectedItems.Count > 0;
+            checkAllButton.IsEnabled = !_isCapturing && hasSignals && !(Signals.Count > 4);
+            uncheckAllButton.IsEnabled = !_isCapturing && hasSignals && this.Signals.Any(b => b.IsInDashboard || b.IsInGraph);
         }
 
-        private void StartGraphView()
+        private void ShowSignalLimitPopup()
         {
             signalPopup.IsOpen = true;
             popupTimer.Start();
@@ -508,11 +508,11 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                     var additionalMessage = e.Exception is Vallario.ZR32AFacade.FacadeException && e.Exception.InnerException != null ? e.Exception.InnerException.Message : e.Exception.Message;
                     MessageBox.Show(StringDecoder.DecodeBase64Unicode("RQByAHIAbwByACAAcgBlAHQAcgBpAGUAdgBpAG4AZwAgAHQAaABlACAAcwBpAGcAbgBhAGwAIABzAGEAbQBwAGwAZQBzAC4ACgBUAGUAYwBoAG4AaQBjAGEAbAAgAGQAZQB0AGEAaQBsAHMAOgAKAA==") + additionalMessage, StringDecoder.DecodeBase64Unicode("RQBSAFIATwBSAA=="), MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
-                Freeze(false);
+                SetCapturing(false);
                 return;
             }
             this._signalSampleProvider.UpdateSignals();
-            StopGraphView();
+            UpdateViews();
         }
         private bool JustAddSignal(IOSignal ioSignal, bool updateUI)
         {
@@ -535,7 +535,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             return result;
         }
 
-        private void StopGraphView()
+        private void UpdateViews()
         {
             if (this._graphView != null)
                 this._graphView.UpdateSignals();
@@ -543,7 +543,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
                 this._dashboardView.UpdateSignals();
         }
 
-        private void UpdateInGraph()
+        private void ClearAllSamples()
         {
             if (this.Signals == null) return;
             foreach (var ioSignal in this.Signals)

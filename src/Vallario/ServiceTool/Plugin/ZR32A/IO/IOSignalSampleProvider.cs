@@ -33,9 +33,9 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
         public event EventHandler<IOSignalSampleProviderEventArgs> Sampled;
 
-        public IOSignalSampleProvider(EcuDevice zr32A, double sampleRate, IEnumerable<IOSignal> signals)
+        public IOSignalSampleProvider(EcuDevice device, double sampleRate, IEnumerable<IOSignal> signals)
         {
-            this.Device = zr32A;
+            this.Device = device;
             this.SampleRate = sampleRate;
             this.SignalSampleInfos = signals.Select(v => new IOECUSignalSampleInfo(v)).ToArray();
         }
@@ -143,7 +143,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             {
                 worker.ReportProgress(0);
 
-                this.Device.BeginReadMemory2();
+                this.Device.BeginReadMemory();
 
                 DateTime start;
                 int waitTime = 0;
@@ -171,7 +171,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
             {
                 try
                 {
-                    this.Device.EndReadMemory2();
+                    this.Device.EndReadMemory();
                 }
                 catch
                 {
@@ -199,8 +199,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO
 
             if (handler != null)
             {
-                var e2 = e != null ? new IOSignalSampleProviderEventArgs(status, e) : new IOSignalSampleProviderEventArgs(status);
-                handler(this, e2);
+                var eventArgs = e != null ? new IOSignalSampleProviderEventArgs(status, e) : new IOSignalSampleProviderEventArgs(status);
+                handler(this, eventArgs);
             }
         }
     }
