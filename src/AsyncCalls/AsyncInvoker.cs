@@ -1,6 +1,6 @@
 namespace AsyncCalls {
     internal class AsyncInvoker {
-        private object callback;
+        private System.Action<Async.DeferredException> callback;
 
         protected AsyncInvoker() {
             SyncContext = System.ComponentModel.AsyncOperationManager.SynchronizationContext;
@@ -53,11 +53,11 @@ namespace AsyncCalls {
         }
 
         private void InvokeReadCallback(object state) {
-            ((System.Action<Async.DeferredException>) callback).Invoke((Async.DeferredException) state);
+            callback.Invoke((Async.DeferredException) state);
         }
 
         private void InvokeDownloadCallback(object state) {
-            ((System.Action<Async.DeferredException>) callback).Invoke((Async.DeferredException) state);
+            callback.Invoke((Async.DeferredException) state);
         }
 
         internal static object GetAsyncState(object result) {

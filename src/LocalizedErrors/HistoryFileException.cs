@@ -10,7 +10,7 @@ namespace LocalizedErrors
         {
             get
             {
-                return Vallario.ServiceTool.Plugin.Localizer.Find("", new object[1] { ReturnFalse() });
+                return Vallario.ServiceTool.Plugin.Localizer.Find("", new object[1] { GetFileName() });
             }
         }
 
@@ -20,7 +20,7 @@ namespace LocalizedErrors
             SetFileName(filename);
         }
 
-        internal string ReturnFalse()
+        internal string GetFileName()
         {
             return fileName;
         }

@@ -89,15 +89,15 @@ namespace Recording
             if (Directory.Exists(HistoryItemDirectoryName))
             {
                 string[] files = Directory.GetFiles(HistoryItemDirectoryName);
-                foreach (string text in files)
+                foreach (string file in files)
                 {
-                    string text2 = null;
-                    string text3 = null;
-                    string text4 = null;
-                    ParseFileName(text, out text3, out text2, out text4);
-                    if (_CurrentHistoryItem == null || text4 == _CurrentHistoryItem.HSN)
+                    string vin = null;
+                    string name = null;
+                    string hsn = null;
+                    ParseFileName(file, out name, out vin, out hsn);
+                    if (_CurrentHistoryItem == null || hsn == _CurrentHistoryItem.HSN)
                     {
-                        list.Add(HistoryItem.Load(text, _ZR32ADevice));
+                        list.Add(HistoryItem.Load(file, _ZR32ADevice));
                     }
                 }
             }

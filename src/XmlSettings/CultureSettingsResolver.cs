@@ -1,6 +1,6 @@
 namespace XmlSettings {
     internal class CultureSettingsResolver {
-        private object readers;
+        private System.Collections.Generic.Dictionary<string, XmlSettings.XmlSettingsReader> readers;
 
         /// <summary>Resolves entries from the given settings files, keyed by name.</summary>
         internal CultureSettingsResolver(System.Collections.Generic.Dictionary<string, XmlSettings.XmlSettingsReader> readers) {
@@ -18,12 +18,12 @@ namespace XmlSettings {
         }
 
         public bool TryResolve(string name, string key, out string value) {
-            if (!((System.Collections.Generic.Dictionary<string, XmlSettings.XmlSettingsReader>) readers).ContainsKey(name)) {
+            if (!readers.ContainsKey(name)) {
                 value = name;
                 return false;
             }
 
-            XmlSettings.XmlSettingsReader reader = ((System.Collections.Generic.Dictionary<string, XmlSettings.XmlSettingsReader>) readers)[name];
+            XmlSettings.XmlSettingsReader reader = readers[name];
             string culture = (string) GetCultureName(GetCurrentUICulture(GetCurrentThread()));
             if (reader.Sections.ContainsKey(culture) && TryGetEntry(reader.Sections[culture], key, out value)) {
                 return true;

@@ -495,7 +495,7 @@ namespace Vallario.ZR32AFacade
       uint sequence = 0;
 
       FileStream fileStream = new FileStream(fullPath, FileMode.Create);
-      BinaryWriter bw = new BinaryWriter(fileStream);
+      BinaryWriter writer = new BinaryWriter(fileStream);
 
       try
       {
@@ -523,22 +523,22 @@ namespace Vallario.ZR32AFacade
           totalSize += (uint)result[3 + index] << (int)(index * 8);
         }
 
-        bw.Write(result, 7, blockLength - 6);
+        writer.Write(result, 7, blockLength - 6);
         sequence = 1;
 
-        while (bw.BaseStream.Length < totalSize)
+        while (writer.BaseStream.Length < totalSize)
         {
           result = _KWP2000Protocol.TransferData(new byte[] { (byte)sequence, 0 });
           this.CheckResponse(result, 0x76, 0x02080300u);
-          bw.Write(result, 3, blockLength - 2);
+          writer.Write(result, 3, blockLength - 2);
           sequence++;
         }
 
-        bw.BaseStream.SetLength(totalSize);
+        writer.BaseStream.SetLength(totalSize);
       }
       finally
       {
-        bw.Close();
+        writer.Close();
       }
 
       result = _KWP2000Protocol.RequestTransferExit(null);
@@ -657,17 +657,17 @@ namespace Vallario.ZR32AFacade
     public byte[][] DoReadMemory(uint[] addresses, int[] sizes)
     {
       byte[][] buffer = new byte[addresses.Length][];
-      byte[] array = new byte[3], array2;
+      byte[] address = new byte[3], response;
 
       for (int i = 0; i < addresses.Length; i++)
       {
-        array[0] = (byte)((addresses[i] & 0xFF0000) >> 16);
-        array[1] = (byte)((addresses[i] & 0xFF00) >> 8);
-        array[2] = (byte)(addresses[i] & 0xFF);
+        address[0] = (byte)((addresses[i] & 0xFF0000) >> 16);
+        address[1] = (byte)((addresses[i] & 0xFF00) >> 8);
+        address[2] = (byte)(addresses[i] & 0xFF);
 
-        array2 = _KWP2000Protocol.ReadMemoryByAddress(array, (byte)sizes[i]);
+        response = _KWP2000Protocol.ReadMemoryByAddress(address, (byte)sizes[i]);
 
-        buffer[i] = array2[0] == 0x63 ? this.CopyFrom(array2, 1) : null;
+        buffer[i] = response[0] == 0x63 ? this.CopyFrom(response, 1) : null;
       }
 
       return buffer;
@@ -1033,42 +1033,42 @@ namespace Vallario.ZR32AFacade
       }
     }
 
-    private void CheckResponse(byte[] b, byte e, uint p)
+    private void CheckResponse(byte[] response, byte expectedResponseId, uint errorCode)
     {
-      if (b[0] != e)
+      if (response[0] != expectedResponseId)
       {
-        if ((b.Length != 3) || (b[0] != 0) || (b[1] != 0) || (b[2] != 0))
+        if ((response.Length != 3) || (response[0] != 0) || (response[1] != 0) || (response[2] != 0))
         {
-          this.ThrowFacadeError(p | (b.Length > 2 ? b[2] : 0u));
+          this.ThrowFacadeError(errorCode | (response.Length > 2 ? response[2] : 0u));
         }
-        ThrowFacadeError(p, "UnknownErrorResponse " + this._KWP2000Protocol.GetLastInterfaceErrorMessage() + ".");
+        ThrowFacadeError(errorCode, "UnknownErrorResponse " + this._KWP2000Protocol.GetLastInterfaceErrorMessage() + ".");
       }
     }
 
     private void VerifyEcuIdentity(string ECUSN, string SSPLCSVN)
     {
-      byte[] mmmbs = null;
-      StringBuilder mmmsb;
+      byte[] response = null;
+      StringBuilder softwareVersion;
 
-      mmmbs = this._KWP2000Protocol.ReadEcuIdentification(EcuSerialNumberIdentificationOption);
-      this.CheckResponse(mmmbs, 0x5A, 0x02060100u);
+      response = this._KWP2000Protocol.ReadEcuIdentification(EcuSerialNumberIdentificationOption);
+      this.CheckResponse(response, 0x5A, 0x02060100u);
 
-      if (ECUSN != Encoding.Default.GetString(this.CopyRange(mmmbs, 29, 32)))
+      if (ECUSN != Encoding.Default.GetString(this.CopyRange(response, 29, 32)))
       {
         this.ThrowFacadeError(0x02060200u);
       }
 
-      mmmbs = this._KWP2000Protocol.ReadEcuIdentification(SoftwareVersionIdentificationOption);
-      this.CheckResponse(mmmbs, 0x5A, 0x02060300u);
+      response = this._KWP2000Protocol.ReadEcuIdentification(SoftwareVersionIdentificationOption);
+      this.CheckResponse(response, 0x5A, 0x02060300u);
 
-      mmmsb = new StringBuilder();
+      softwareVersion = new StringBuilder();
 
       for (int i = 0; i < 7; i++)
       {
-        mmmsb.Append(mmmbs[i + 2].ToString(StringDecoder.DecodeBase64Unicode("WAAyAA==")));
+        softwareVersion.Append(response[i + 2].ToString(StringDecoder.DecodeBase64Unicode("WAAyAA==")));
       }
 
-      if (SSPLCSVN != mmmsb.ToString())
+      if (SSPLCSVN != softwareVersion.ToString())
       {
         this.ThrowFacadeError(0x02060400u);
       }

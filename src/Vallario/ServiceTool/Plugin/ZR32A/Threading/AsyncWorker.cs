@@ -63,14 +63,14 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Threading
       SendOrPostCallback callback = null;
 
       EcuDevice.DiagnosticsWork diagnostics;
-      object out1;
+      object output;
 
       try
       {
         diagnostics = (EcuDevice.DiagnosticsWork)result.AsyncState;
-        out1 = diagnostics.EndInvoke(result);
+        output = diagnostics.EndInvoke(result);
 
-        diagnosticsResult = new AsyncResult<T>((T)out1);
+        diagnosticsResult = new AsyncResult<T>((T)output);
       }
       catch (Exception ex)
       {
@@ -91,12 +91,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Threading
       try
       {
         EcuDevice.ParameterReadWork parameters;
-        object out1;
+        object output;
 
         parameters = (EcuDevice.ParameterReadWork)result.AsyncState;
-        out1 = parameters.EndInvoke(result);
+        output = parameters.EndInvoke(result);
 
-        parametersResult = new AsyncResult<T>((T)out1);
+        parametersResult = new AsyncResult<T>((T)output);
       }
       catch (Exception ex)
       {
@@ -117,12 +117,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Threading
       try
       {
         EcuDevice.ParameterWriteWork parameters;
-        object out1;
+        object output;
 
         parameters = (EcuDevice.ParameterWriteWork)result.AsyncState;
-        out1 = parameters.EndInvoke(result);
+        output = parameters.EndInvoke(result);
 
-        writeParametersResult = new AsyncResult<T>((T)out1);
+        writeParametersResult = new AsyncResult<T>((T)output);
       }
       catch (Exception ex)
       {
@@ -141,13 +141,13 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Threading
 
       try
       {
-        EcuDevice.WriteInformationWork param;
-        object out1;
+        EcuDevice.WriteInformationWork information;
+        object output;
 
-        param = (EcuDevice.WriteInformationWork)result.AsyncState;
-        out1 = param.EndInvoke(result);
+        information = (EcuDevice.WriteInformationWork)result.AsyncState;
+        output = information.EndInvoke(result);
 
-        writeInformationResult = new AsyncResult<T>((T)out1);
+        writeInformationResult = new AsyncResult<T>((T)output);
       }
       catch (Exception ex)
       {
@@ -168,12 +168,12 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Threading
       try
       {
         EcuDevice.HistoryReadWork loadVehicleHistoryData;
-        object out1;
+        object output;
 
         loadVehicleHistoryData = (EcuDevice.HistoryReadWork)result.AsyncState;
-        out1 = loadVehicleHistoryData.EndInvoke(result);
+        output = loadVehicleHistoryData.EndInvoke(result);
 
-        loadHistoryDataResult = new AsyncResult<T>((T)out1);
+        loadHistoryDataResult = new AsyncResult<T>((T)output);
       }
       catch (Exception ex)
       {
