@@ -2,24 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Windows;
 using System.Xml;
 using System.Xml.Serialization;
 using Vallario.ServiceTool.Interface;
 
 namespace Vallario.ServiceTool.Plugin.ZR32A.Diagnostics
 {
-    public partial class EnvDataGraphItem
-    {
-        public Point Point { get; private set; }
-        public double Value { get; private set; }
-
-        public EnvDataGraphItem(double x, double y, double value)
-            : this(new Point(x, y), value)
-        {
-        }
-    }
-
     /// <summary>
     /// One signal of a DTC's environment data: its code, the meta file's info on it
     /// (EnvDataInfoManager.SetInfoTo) and its raw samples, one every DataInfo.SampleTime ms.
