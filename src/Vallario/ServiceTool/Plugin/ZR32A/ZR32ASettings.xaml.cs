@@ -84,9 +84,9 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         {
             try
             {
-                DependencyObject dep = control.ItemContainerGenerator.ContainerFromItem(item) as DependencyObject;
-                MethodInfo mi = typeof(TreeViewItem).GetMethod("Select", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                mi.Invoke(dep, new object[] { true });
+                DependencyObject container = control.ItemContainerGenerator.ContainerFromItem(item) as DependencyObject;
+                MethodInfo selectMethod = typeof(TreeViewItem).GetMethod("Select", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                selectMethod.Invoke(container, new object[] { true });
             }
             catch { }
         }
