@@ -462,7 +462,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             [global::System.Diagnostics.DebuggerNonUserCode]
             public ParameterReadRow AddParameterReadRow(string Name, string Value, string Type) {
-                ParameterReadRow rowParameterReadRow = ((ParameterReadRow)(NewRow4(this)));
+                ParameterReadRow rowParameterReadRow = ((ParameterReadRow)(CreateRow(this)));
                 object[] columnValuesArray = new object[] {
                         Name,
                         Value,
@@ -508,7 +508,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             [global::System.Diagnostics.DebuggerNonUserCode]
             public ParameterReadRow NewParameterReadRow() {
-                return ((ParameterReadRow)(NewRow4(this)));
+                return ((ParameterReadRow)(CreateRow(this)));
             }
             
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -76,7 +76,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.History
                 ((DataRowCollection)rows).Add((DataRow)row);
             }
 
-            internal static object NewRow4(object table)
+            internal static object CreateRow(object table)
             {
                 return ((DataTable)table).NewRow();
             }

@@ -11,7 +11,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO.A2L
     {
         private const string REGEX_CHARACTERISTIC = "^\\s*(?<name>[a-zA-Z0-9_$]+)[^\\r\\n]*[\\r\\n]+\\s*\"(?<remarks>.*?)\"[^\\r\\n]*[\\r\\n]+\\s*(?<dataType>[a-zA-Z0-9_]+)[^\\r\\n]*[\\r\\n]+\\s*(?<conversion>[a-zA-Z0-9_$]+)[^\\r\\n]*[\\r\\n]+[^\\r\\n]*[\\r\\n]+[^\\r\\n]*[\\r\\n]+\\s*(?<minValue>[\\d\\.]+)[^\\r\\n]*[\\r\\n]+\\s*(?<maxValue>[\\d\\.]+)[^\\r\\n]*[\\r\\n]+(\\s*ARRAY_SIZE\\s+(?<arraySize>\\d+)[^\\r\\n]*[\\r\\n]+)?\\s*/begin\\s+IF_DATA\\s+ASAP1B_ADDRESS[^\\r\\n]*[\\r\\n]+\\s*/begin\\s+KP_BLOB[^\\r\\n]*[\\r\\n]+\\s*0x(?<address>[0-9a-fA-F]+)";
         private const string REGEX_MEASUREMENT = "^\\s*(?<name>[a-zA-Z0-9_$]+)[^\\r\\n]*[\\r\\n]+\\s*\"(?<longId>.*?)\"[^\\r\\n]*[\\r\\n]+\\s*(?<valueType>[a-zA-Z_]+)[^\\r\\n]*[\\r\\n]+[^\\r\\n]*[\\r\\n]+\\s*(?<deposit>[a-zA-Z_]+)[^\\r\\n]*[\\r\\n]+[^\\r\\n]*[\\r\\n]+\\s*(?<conversion>[a-zA-Z0-9_$]+)[^\\r\\n]*[\\r\\n]+\\s*(?<minValue>[\\d\\.]+)[^\\r\\n]*[\\r\\n]+\\s*(?<maxValue>[\\d\\.]+)[^\\r\\n]*[\\r\\n]+(\\s*NUMBER\\s+(?<arraySize>\\d+)[^\\r\\n]*[\\r\\n]+)?\\s*/begin\\s+IF_DATA\\s+ASAP1B_ADDRESS[^\\r\\n]*[\\r\\n]+\\s*/begin\\s+KP_BLOB[^\\r\\n]*[\\r\\n]+\\s*0x(?<address>[0-9a-fA-F]+)";
-        private static readonly object NUM;
+        private static readonly object NumberCulture;
         private string name;
         private string remarks;
         private string valueType;
@@ -40,7 +40,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO.A2L
         }
         static IOA2LParam()
         {
-            NUM = new CultureInfo(StringDecoder.DecodeBase64Unicode("ZQBuAC0AVQBTAA=="));
+            NumberCulture = new CultureInfo(StringDecoder.DecodeBase64Unicode("ZQBuAC0AVQBTAA=="));
         }
         public string Name
         {
@@ -211,8 +211,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO.A2L
             SetSignalRemarks(signalMeta, Remarks);
             SetSignalAddress(signalMeta, ParseHexAddress(Address, 16));
             SetSignalDataType(signalMeta, (IOSignalMetaDataType)ParseEnumValue(typeof(IOSignalMetaDataType), ValueType));
-            signalMeta.RawMinValue = ParseDouble(MinValue, NUM);
-            signalMeta.RawMaxValue = ParseDouble(MaxValue, NUM);
+            signalMeta.RawMinValue = ParseDouble(MinValue, NumberCulture);
+            signalMeta.RawMaxValue = ParseDouble(MaxValue, NumberCulture);
             if (CompuMethod == null)
             {
                 SetSignalUnit(signalMeta, string.Empty);
@@ -229,8 +229,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO.A2L
             else
             {
                 SetSignalUnit(signalMeta, IsEmptyString(GetCompuUnit(CompuMethod)) || StringEquals(GetCompuUnit(CompuMethod), StringDecoder.DecodeBase64Unicode("SQBuAGMAcgBlAG0AZQBuAHQAcwA="), StringComparison.InvariantCultureIgnoreCase) || StringEquals(GetCompuUnit(CompuMethod), " ", StringComparison.InvariantCultureIgnoreCase) ? string.Empty : GetCompuUnit(CompuMethod));
-                SetSignalAllDigits(signalMeta, ParseInt(GetAllDigits(CompuMethod), NUM));
-                SetSignalFractionalDigits(signalMeta, ParseInt(GetFractionalDigits(CompuMethod), NUM));
+                SetSignalAllDigits(signalMeta, ParseInt(GetAllDigits(CompuMethod), NumberCulture));
+                SetSignalFractionalDigits(signalMeta, ParseInt(GetFractionalDigits(CompuMethod), NumberCulture));
                 if (IsRatioFunction(CompuMethod) && GetCoefficients(CompuMethod) != null)
                 {
                     SetSignalCoefficients(signalMeta, ((IEnumerable<string>)GetCoefficients(CompuMethod)).Select(ParseCoefficient).ToArray());
@@ -293,7 +293,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.IO.A2L
         }
         private static double ParseCoefficient(string coefficient)
         {
-            return ParseDouble(TrimString(coefficient), NUM);
+            return ParseDouble(TrimString(coefficient), NumberCulture);
         }
         private bool MatchesConversion(IOA2LCompuMethod method)
         {
