@@ -42,7 +42,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         private string _historyReportsFolder;
         private string _reportExtension;
         private string _reportFile;
-        private EnvDataInfoManager _envDataFile;
+        private EnvDataInfoManager _envDataInfoManager;
         private Dictionary<string, List<string>> _historyFilesByVin;
         private Dictionary<string, List<string>> _historyFilesByHsn;
         private List<ZR32AInformation> _information;
@@ -74,11 +74,11 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
         {
             get
             {
-                if (_envDataFile == null)
+                if (_envDataInfoManager == null)
                 {
-                    _envDataFile = EnvDataInfoManager.FromFile(_plugin.GetInstanceConfiguration().EnvDataFilePath);
+                    _envDataInfoManager = EnvDataInfoManager.FromFile(_plugin.GetInstanceConfiguration().EnvDataFilePath);
                 }
-                return _envDataFile;
+                return _envDataInfoManager;
             }
         }
 
@@ -318,7 +318,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A
                             writer.Write(reader.ReadToEnd());
                         }
                     }
-                    _envDataFile = null;
+                    _envDataInfoManager = null;
                     MessageBox.Show(Localizer.Find(StringDecoder.DecodeBase64Unicode("TABvAGEAZABFAG4AdgBEAGEAdABhAE0AZQB0AGEAUwB1AGMAYwBlAHMAcwA=")));
                 }
             }
