@@ -18,7 +18,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
             SetAnyNamespace(any, GetNamespace(ds));
             AddSchemaObject(GetGroupItems(sequence), any);
             SetParticle(type, sequence);
-            global::System.Xml.Schema.XmlSchema dsSchema = ((global::System.Xml.Schema.XmlSchema)(GetSchemaSerializable2(ds)));
+            global::System.Xml.Schema.XmlSchema dsSchema = ((global::System.Xml.Schema.XmlSchema)(SerializeSchema(ds)));
             // Only when the set already holds a schema for this target namespace is a byte
             // comparison needed; otherwise the schema is added directly below.
             if (SchemaSetContains(xs, GetTargetNamespace(dsSchema))) {
@@ -29,7 +29,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
                     // The dataset's schema is written once to s1, and each candidate is written to
                     // s2, so both are compared in the same serialized form.
                     WriteSchemaToStream(dsSchema, s1);
-                    for (global::System.Collections.IEnumerator schemas = ((global::System.Collections.IEnumerator)(GetEnumeratorOf(GetSchemasByNamespace(xs, GetTargetNamespace(dsSchema))))); MoveNext4(schemas); ) {
+                    for (global::System.Collections.IEnumerator schemas = ((global::System.Collections.IEnumerator)(GetEnumeratorOf(GetSchemasByNamespace(xs, GetTargetNamespace(dsSchema))))); MoveNextItem(schemas); ) {
                         schema = ((global::System.Xml.Schema.XmlSchema)(GetEnumeratorCurrent(schemas)));
                         // Truncating s2 to zero before each write keeps a longer earlier candidate
                         // from leaving trailing bytes that would spoil the comparison.
@@ -256,7 +256,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
             ((global::System.Xml.Schema.XmlSchemaComplexType)(complexType)).Particle = ((global::System.Xml.Schema.XmlSchemaParticle)(particle));
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object GetSchemaSerializable2(object dataSet) {
+        internal static object SerializeSchema(object dataSet) {
             return ((HistoryDataSet)(dataSet)).GetSchemaSerializable();
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -302,7 +302,7 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
             return ((global::System.IO.Stream)(stream)).ReadByte();
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static bool MoveNext4(object enumerator) {
+        internal static bool MoveNextItem(object enumerator) {
             return ((global::System.Collections.IEnumerator)(enumerator)).MoveNext();
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -351,13 +351,13 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
             /// Backing delegates for the four row events, held as object and combined or removed
             /// under the event accessors below.
             /// </summary>
-            private object DiagnosticsRowChanging2;
+            private object diagnosticsRowChanging;
             
-            private object DiagnosticsRowChanged2;
+            private object diagnosticsRowChanged;
             
-            private object DiagnosticsRowDeleting2;
+            private object diagnosticsRowDeleting;
             
-            private object DiagnosticsRowDeleted2;
+            private object diagnosticsRowDeleted;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -506,45 +506,45 @@ namespace Vallario.ServiceTool.Plugin.CBCU.History {
                 add {
                     // The combined delegate is cast back to DiagnosticsRowChangeEventHandler, so
                     // only handlers of that type can be stored.
-                    this.DiagnosticsRowChanging2 = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.DiagnosticsRowChanging2, value)));
+                    this.diagnosticsRowChanging = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.diagnosticsRowChanging, value)));
                 }
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
                     // Removing a handler that was never added leaves the list unchanged.
-                    this.DiagnosticsRowChanging2 = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.DiagnosticsRowChanging2, value)));
+                    this.diagnosticsRowChanging = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.diagnosticsRowChanging, value)));
                 }
             }
             
             public event DiagnosticsRowChangeEventHandler DiagnosticsRowChanged {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.DiagnosticsRowChanged2 = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.DiagnosticsRowChanged2, value)));
+                    this.diagnosticsRowChanged = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.diagnosticsRowChanged, value)));
                 }
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.DiagnosticsRowChanged2 = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.DiagnosticsRowChanged2, value)));
+                    this.diagnosticsRowChanged = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.diagnosticsRowChanged, value)));
                 }
             }
             
             public event DiagnosticsRowChangeEventHandler DiagnosticsRowDeleting {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.DiagnosticsRowDeleting2 = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.DiagnosticsRowDeleting2, value)));
+                    this.diagnosticsRowDeleting = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.diagnosticsRowDeleting, value)));
                 }
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.DiagnosticsRowDeleting2 = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.DiagnosticsRowDeleting2, value)));
+                    this.diagnosticsRowDeleting = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.diagnosticsRowDeleting, value)));
                 }
             }
             
             public event DiagnosticsRowChangeEventHandler DiagnosticsRowDeleted {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.DiagnosticsRowDeleted2 = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.DiagnosticsRowDeleted2, value)));
+                    this.diagnosticsRowDeleted = ((DiagnosticsRowChangeEventHandler)(CombineDelegates(this.diagnosticsRowDeleted, value)));
                 }
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining | global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.DiagnosticsRowDeleted2 = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.DiagnosticsRowDeleted2, value)));
+                    this.diagnosticsRowDeleted = ((DiagnosticsRowChangeEventHandler)(RemoveDelegate(this.diagnosticsRowDeleted, value)));
                 }
             }
             
