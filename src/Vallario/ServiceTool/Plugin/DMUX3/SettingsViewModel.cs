@@ -77,16 +77,16 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
                 // The add-on node starts from the stored permission; the constructor sets the
                 // initial state without going through the IsChecked setter.
                 bool allowedToUsePlugin = theSettingsStore.isGroupAllowedToUsePlugin(oneGroup);
-                SettingsViewModelDMUX3 dmuxSettingsViewModel3 =
+                SettingsViewModelDMUX3 dmux3ViewModel =
                     new SettingsViewModelDMUX3(Localizer.Find(StringDecoder.DecodeBase64Unicode("RQBuAGEAYgBsAGUAUABsAHUAZwBpAG4A"), dmux3InstanceName), oneGroup.Name, allowedToUsePlugin);
-                dmuxSettingsViewModel3.Children = new List<SettingsViewModel>();
+                dmux3ViewModel.Children = new List<SettingsViewModel>();
                 foreach (KeyValuePair<int, bool> kV in customerPluginSettings)
                 {
                     if (customerIds.Contains(kV.Key))
                     {
                         string name = GetCustomerName(kV.Key);
                         SettingsViewModelCustomerPlugin item = new SettingsViewModelCustomerPlugin(name, kV.Key, oneGroup.Name, kV.Value);
-                        dmuxSettingsViewModel3.Children.Add(item);
+                        dmux3ViewModel.Children.Add(item);
                     }
                 }
                 foreach (KeyValuePair<int, bool> kV in functionalitySettings)
@@ -100,9 +100,9 @@ namespace Vallario.ServiceTool.Plugin.DMUX3
                         viewModel.Enabled = false;
                     }
 
-                    dmuxSettingsViewModel3.Children.Add(viewModel);
+                    dmux3ViewModel.Children.Add(viewModel);
                 }
-                groupSetting.Children.Add(dmuxSettingsViewModel3);
+                groupSetting.Children.Add(dmux3ViewModel);
                 dmuxSettingsViewModel.Children.Add(groupSetting);
             }
             // Parents are linked only after the whole tree is built; before this call, ticking a
