@@ -303,8 +303,8 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Settings
             bool add = false;
 
             Array functionalityValues = Enum.GetValues(typeof(Functionality));
-            var items2 = new List<int>(functionalityValues.Cast<int>());
-            foreach (int functionalityEnum in items2)
+            var functionalityIds = new List<int>(functionalityValues.Cast<int>());
+            foreach (int functionalityEnum in functionalityIds)
             {
                 bool contains = fnIDs.Contains(functionalityEnum);
                 if (!contains)
@@ -318,7 +318,7 @@ namespace Vallario.ServiceTool.Plugin.ZR32A.Settings
             }
             foreach (int fnID in fnIDs)
             {
-                bool contains = items2.Contains(fnID);
+                bool contains = functionalityIds.Contains(fnID);
                 if (!contains)
                 {
                     add = true;
